@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace CABuilder
+{
+		public class EHistoryEvent : EventBase
+		{
+				public EHistoryEvent() : base()
+				{
+						
+				}
+		}
+}

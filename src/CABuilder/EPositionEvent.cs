@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace CABuilder
+{
+		public class EPositionEvent : EventBase
+		{
+				public Vector3 pos;
+				
+				public EPositionEvent() : base()
+				{
+						
+				}
+		}
+}

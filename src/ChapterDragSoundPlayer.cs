@@ -1,0 +1,7 @@
+public class ChapterDragSoundPlayer : UIHitSoundPlayer
+{
+	protected override void DispatchSoundEvent()
+	{
+		G.DispatchEvent( EventCreator.ChangeChapterFocus() );
+	}
+}

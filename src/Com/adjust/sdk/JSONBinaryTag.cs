@@ -1,0 +1,18 @@
+/*
+ * Tags marking the kind of each node in a binary JSON form, numbered 1 to 7.
+ */
+using System;
+
+namespace com.adjust.sdk
+{
+    public enum JSONBinaryTag
+    {
+        Array = 1,
+        Class = 2,
+        Value = 3,
+        IntValue = 4,
+        DoubleValue = 5,
+        BoolValue = 6,
+        FloatValue = 7,
+    }
+}

@@ -1,0 +1,12 @@
+public class CommonBlockPanel : BasePanel
+{
+	protected override void InitPanel()
+	{
+		autoStartTween = false;
+		base.InitPanel();
+		BeforeLazyStart();
+		SetActiveChildren();
+
+		LazyStart();
+	}
+}

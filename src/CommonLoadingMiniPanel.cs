@@ -1,0 +1,12 @@
+public class CommonLoadingMiniPanel : BasePanel
+{
+	protected override void InitPanel()
+	{
+		autoStartTween = false;
+		base.InitPanel();
+		BeforeLazyStart();
+		SetActiveChildren();
+
+		LazyStart();
+	}
+}

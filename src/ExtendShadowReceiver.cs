@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ExtendShadowReceiver : ShadowReceiver
+{
+	protected override void OnInit()
+	{
+		SingletonMB2<ShadowReceiverControl>.instance.AddReceiver(this);
+	}
+}

@@ -1,0 +1,12 @@
+/*
+ * Leaderboard time windows, daily, weekly and all time, numbered 1 to 3.
+ */
+namespace GooglePlayGames.BasicApi
+{
+    public enum LeaderboardTimeSpan
+    {
+        Daily = 1,
+        Weekly,
+        AllTime
+    }
+}

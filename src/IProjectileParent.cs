@@ -1,0 +1,6 @@
+public interface IProjectileParent
+{
+
+    void IncrSpawnCount();
+    void DecrSpawnCount();
+}

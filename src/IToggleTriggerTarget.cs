@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IToggleTriggerTarget
+{
+    void OnSignTriggerToggle(bool _isOn);
+}

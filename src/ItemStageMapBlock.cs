@@ -1,0 +1,16 @@
+/*
+ * Map block data whose ToString writes the reward flag as 1 or 0, for example "1,5,2".
+ */
+using UnityEngine;
+
+public class ItemStageMapBlock : MonoBehaviour
+{
+	public bool reward;
+	public int stageNum;
+	public int pathOrder;
+
+	public override string ToString()
+	{
+		return string.Format("{0},{1},{2}", reward ? 1 : 0, stageNum, pathOrder);
+	}
+}

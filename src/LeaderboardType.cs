@@ -1,0 +1,4 @@
+public enum LeaderboardType
+{
+	StarTotalNum = 0,
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class LobbyTutorialFocusPosControl : MonoBehaviour
+{
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    
+    }
+}

@@ -1,0 +1,106 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class PanelBatteryRace : BasePanel
+{
+    #region Property
+
+    public UIWidget widBattery0;
+    public UIWidget widBattery1234;
+    public UIWidget widBattery5;
+
+    public UILabel[] lblCount;
+    public UILabel[] lblRemain;
+
+    readonly int MAX_COUNT = 10;
+
+    #endregion
+
+    #region Method
+    // Use this for initialization
+    protected override void InitPanel()
+    {
+        autoStartTween = false;
+        base.InitPanel();
+
+        StartTweenDelay(() => 
+        {
+            SetMode();
+        });
+    }  
+
+    void Update()
+    {
+        string remainTimeSt = "00:00";
+        if (G.BATTERY.GetCount(TYPE_BATTERY.race) < MAX_COUNT)
+        {
+            int remainTime = G.BATTERY.GetRemainTime(TYPE_BATTERY.race);
+            if (remainTime > 0)
+            {
+                remainTimeSt = TimeUtil.ConvertTime(remainTime);
+            }
+        }
+
+        NguiUtil.SetText(lblCount, G.BATTERY.GetCount(TYPE_BATTERY.race).ToString());
+        NguiUtil.SetText(lblRemain, remainTimeSt);
+    }
+
+    void SetMode()
+    {
+        NGUITools.SetActive(widBattery0.gameObject, false);
+        NGUITools.SetActive(widBattery1234.gameObject, false);
+        NGUITools.SetActive(widBattery5.gameObject, false);
+
+        if (G.BATTERY.GetCount(TYPE_BATTERY.race) == 0)
+        {
+            NGUITools.SetActive(widBattery0.gameObject, true);
+        }
+        else if (G.BATTERY.GetCount(TYPE_BATTERY.race) < MAX_COUNT)
+        {
+            NGUITools.SetActive(widBattery1234.gameObject, true);
+        }
+        else
+        {
+            NGUITools.SetActive(widBattery5.gameObject, true);
+        }
+    }
+
+    public void OnClick_Buy()
+    {
+        if (5 <= G.MONEY.cube)
+        {
+            PanelBuyConfirm buyConfirm = PopupControl.OpenPopup(TYPE_POPUP.buyConfirm, gameObject) as PanelBuyConfirm;
+            buyConfirm.InitBatteryBuy(TYPE_MONEY.cube, 5, "ProcBuy");
+        }
+        else
+        {
+            PopupControl.OpenPopup(TYPE_POPUP.needCube, owner, historyWithMe);
+        }
+    }
+
+    public void OnClick_Close()
+    {
+        DestroyWithTween();
+    }
+
+    void ProcBuy()
+    {
+        PopupControl.ToggleMiniLoadingPopup(true);
+        DRequestParam param = new DRequestParam();
+        param.Add("bt", 3); // card: 1, crazy: 2, race: 3
+        RequestUtil.Api("BUY_BATTERY", param.ToForm(), ProcBuy_Complete, ProcBuy_Error);
+    }
+
+    void ProcBuy_Error(TYPE_ERROR_MSG _type)
+    {
+        PopupControl.ToggleMiniLoadingPopup(false);
+        OnClick_Close();
+    }
+
+    void ProcBuy_Complete(Dictionary<string, object> _json)
+    {
+        SetMode();
+        PopupControl.ToggleMiniLoadingPopup(false);
+    }
+    #endregion
+}

@@ -1,0 +1,6 @@
+public class PanelInvitationConfirm : PanelConfirmBase
+{
+    public PanelInvitationConfirm()
+    {
+	}
+}

@@ -1,0 +1,6 @@
+public class PanelKeyRequestConfirm : PanelConfirmBase
+{
+    public PanelKeyRequestConfirm()
+    {
+	}
+}

@@ -1,0 +1,6 @@
+public class PanelKeySendConfirm : PanelConfirmBase
+{
+    public PanelKeySendConfirm()
+    {
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum PromotionReward
+{
+	None = 0,
+	Click = 1,
+	Install = 2
+}

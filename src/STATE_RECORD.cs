@@ -1,0 +1,6 @@
+public enum STATE_RECORD
+{
+    stop = 1,
+    pause,
+    @record,
+}

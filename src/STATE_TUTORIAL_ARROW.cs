@@ -1,0 +1,5 @@
+public enum STATE_TUTORIAL_ARROW
+{
+    arrow = 1,
+    guide,
+}

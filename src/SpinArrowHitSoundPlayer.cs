@@ -1,0 +1,15 @@
+using UnityEngine;
+
+
+
+public class SpinArrowHitSoundPlayer : UIHitSoundPlayer
+{
+	#region UIHitSoundPlayer override
+
+	protected override void DispatchSoundEvent()
+	{
+		G.DispatchEvent<EUIEvent>(EventCreator.HitSpinArrow());
+	}
+
+	#endregion
+}

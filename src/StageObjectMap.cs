@@ -1,0 +1,33 @@
+using System;
+using UnityEngine;
+
+public class StageObjectMap
+{
+    public string uid;
+    public string parentUid;
+    public string name;
+    public Vector3 pos;
+    public Vector3 rot;
+    public bool useCollider;
+    public string faces;
+
+    public static StageObjectMap Decode( string _data )
+    {
+        StageObjectMap ret = new StageObjectMap();
+        string[] data = _data.Split('|');
+
+        // 共通部の解析
+        string[] parent = data[0].Split(':');
+        ret.uid = parent[1];
+        if(parent.Length > 2)ret.parentUid = parent[2];
+        ret.name = BuilderUtil.DecodePrefabName(data[1]);
+        ret.pos = data[2].ToVector3();
+        ret.rot = BuilderUtil.DecodeRotation(data[3]);
+
+        // 個別部の解析
+        ret.useCollider = data[4] == "1";
+        ret.faces = Constants.BLOCK_KEY_TO_FACE[data[5]];
+
+        return ret;
+    }
+}

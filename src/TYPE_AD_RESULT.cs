@@ -1,0 +1,6 @@
+public enum TYPE_AD_RESULT
+{
+	error = 0,
+	cancel = 1,
+	success = 2,
+}

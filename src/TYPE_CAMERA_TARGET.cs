@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum TYPE_CAMERA_TARGET
+{
+    actor = 0,
+    boss,
+}

@@ -1,0 +1,7 @@
+public enum TYPE_CP_MODEL
+{
+    lobby = 0,
+    panel,
+    actor,
+    ghost,
+}

@@ -1,0 +1,4 @@
+public enum TYPE_OBSTACLE_FOLLOW
+{
+    actor = 1,
+}
