@@ -1,7 +1,6 @@
 using UnityEngine;
 using Facebook.Unity;
 using System.Collections.Concurrent;
-using Facebook.Unity.Mobile.Android;
 
 public class AUControl : MonoBehaviour {
     

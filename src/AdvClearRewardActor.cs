@@ -34,7 +34,7 @@ public class AdvClearRewardActor : MonoBehaviour
     int curAlphaRewardBoxStageID = -1;
     System.Action onEnd = () => { };
 
-    public void SetRewardBoxes(List<LobbyStageMapBlock> stageBlockList)
+    public void SetRewardBoxes(List<ItemStageMapBlock> stageBlockList)
     {
         Clear();
 
@@ -144,7 +144,7 @@ public class AdvClearRewardActor : MonoBehaviour
         }
     }
 
-    GameObject CreateRewardObject(int _stageID, LobbyStageMapBlock _stageBlock)
+    GameObject CreateRewardObject(int _stageID, ItemStageMapBlock _stageBlock)
     {
         GameObject _rewardBox = ResourceUtil.Instantiate(rewardBoxPrefab);
         _rewardBox.transform.parent = _stageBlock.transform;

@@ -59,7 +59,7 @@ public class BasePanel : MonoBehaviour {
 
 		switch ( _t )
 		{
-		case TYPE_POPUP_NAV.TITLE_CC: nav = NGUITools.AddChild( gameObject, Resources.Load<GameObject>( "Scene/Panels/Bar/NavTL_CC" )).GetComponent<BaseNav>(); break;
+		case TYPE_POPUP_NAV.NavTL_CC: nav = NGUITools.AddChild( gameObject, Resources.Load<GameObject>( "Scene/Panels/Bar/NavTL_CC" )).GetComponent<BaseNav>(); break;
 		}
 
 		if ( nav != null ) {

@@ -46,6 +46,7 @@ public class CDSettings : ScriptableObject
 
     public string version = "0.0.0";
     public string bundleNo = "0";
+    public bool xignCode = false;
 
     public static CDSettings instance
     {

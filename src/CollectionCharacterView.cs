@@ -22,14 +22,14 @@ public class CollectionCharacterView : MonoBehaviour {
         characterList = new List<GameObject>();
         for ( int i = 0; i < data.dataGroup.Count; i++ ) {
             string modelName = string.Empty;
-            if ( data.dataGroup[i].type == PanelCollection.CollectionItemType.CubieGacha ||
+            if ( data.dataGroup[i].type == PanelCollection.CollectionItemType.Character ||
                  data.dataGroup[i].type == PanelCollection.CollectionItemType.CompleteCharGacha ) {
                 modelName = PrefabUtil.GetCarModel( data.dataGroup[i].mid );
             }
             else {
                 modelName = PrefabUtil.GetPetModel( data.dataGroup[i].mid );
             }
-            var character = Instantiate( ResourceUtil.LoadGameObject( modelName ) ) as GameObject;
+            var character = Instantiate( ResourceUtil.Load<GameObject>( modelName ) ) as GameObject;
 
             int listIndex = data.dataGroup.Count - 1 - i;
             character.transform.SetParent( pivotList[listIndex] );  // 가차결과 Dictionary 순서의 반대 순서로 element가 들어가 있으므로, 반대 순서로 입력

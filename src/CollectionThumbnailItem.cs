@@ -34,7 +34,7 @@ public class CollectionThumbnailItem : MonoBehaviour {
         PanelCollection.CollectionItemData itemData = data.GetCompleteGachaData();
 
         string imageName = string.Empty;
-        if ( itemData.type == PanelCollection.CollectionItemType.CubieGacha ||
+        if ( itemData.type == PanelCollection.CollectionItemType.Character ||
              itemData.type == PanelCollection.CollectionItemType.CompleteCharGacha ) {
             imageName = PrefabUtil.GetCarImg( itemData.mid );
         }

@@ -22,7 +22,7 @@ public class CrazyFailInfoRequest
 		dRequestParam.Add( "rvm", Game.result.reviveMoney );
 		dRequestParam.Add( "lc", Game.result.logCount );
 
-		byte[] file = Game.result.actionLog;
+		string file = Game.result.actionLog;
 		dRequestParam.form.AddField( "al", file );
 
 		RequestUtil.Api( "GAME_CRAZY_FAIL", dRequestParam.ToForm(), _onSuccess, OnError );

@@ -10,11 +10,11 @@ public class CrazyMapHolderManager : MapHolderManagerBase<CrazyMapHolderManager>
 		}
 	}
 
-	protected override bool IsLastStage(LobbyStageMapBlock _stageBlock) {
+	protected override bool IsLastStage(ItemStageMapBlock _stageBlock) {
 		return G.LOBBY_CRA.stage.id == _stageBlock.StageID;
 	}
 
-	protected override void SetHolderActive(GameObject _holder, LobbyStageMapBlock _stageBlock, bool _enabled, bool _isLastStage) {
+	protected override void SetHolderActive(GameObject _holder, ItemStageMapBlock _stageBlock, bool _enabled, bool _isLastStage) {
 		SetStageActive(_holder, _enabled);
 		SetStageNumberActive(_holder, _stageBlock, _enabled);
 		SetEffectActive(_holder, _stageBlock, _enabled, _isLastStage);
@@ -24,11 +24,11 @@ public class CrazyMapHolderManager : MapHolderManagerBase<CrazyMapHolderManager>
 		return "P_SM_CrazyMapBaseModel";
 	}
 
-	protected override string GetStageNumber(LobbyStageMapBlock _stageBlock) {
+	protected override string GetStageNumber(ItemStageMapBlock _stageBlock) {
 		return (_stageBlock.StageID % 10).ToString();
 	}
 
-	protected override bool IsEnabled(LobbyStageMapBlock _stageBlock) {
+	protected override bool IsEnabled(ItemStageMapBlock _stageBlock) {
 		bool _isCrazyComplete = DCrazyLobby.IsCrazyComplete;
 		if (_isCrazyComplete) {
 			return true;

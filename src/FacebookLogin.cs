@@ -70,7 +70,7 @@ public class FacebookLogin {
     /// 연동 진행
     static void OnComplete_Login( TYPE_LOGIN_STATUS _type, bool _success ) {
         // 연동 완료
-        if ( _type == TYPE_LOGIN_STATUS.LOGGED_IN && _success ) {
+        if ( _type == TYPE_LOGIN_STATUS.login && _success ) {
             PopupControl.ToggleMiniLoadingPopup( false );
 
             if ( false == SocialPlatformManager.isFriendLoggedIn )

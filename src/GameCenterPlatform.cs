@@ -22,7 +22,7 @@ public class GameCenterPlatform : ISocialGamePlatform
 	readonly float LOGIN_LIMIT_TIME = 12f;
 
 	public GameCenterPlatform() {
-		platformCode = ( ( int )TYPE_PLATFORM.GameCenter ).ToString();
+		platformCode = ( ( int )TYPE_SOCIAL_GAME.gameCenter ).ToString();
 	}
 
 	public void Init( Action< bool > _onComplete ) {
@@ -110,7 +110,7 @@ public class GameCenterPlatform : ISocialGamePlatform
 	public void SetScore( LeaderboardType _leaderboardType, int _score, Action< bool > _onComplete ) {
 		string lbID = string.Empty;
 		switch( _leaderboardType ) {
-		case LeaderboardType.TOTAL_NUM:
+		case LeaderboardType.StarTotalNum:
 			lbID = LEADER_BOARD_STAR_TOTAL_NUM;
 			break;
 		}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SolvonorSecurity;
 
 public class GameModeBase : SceneBase {
     #region Fields
@@ -122,14 +121,14 @@ public class GameModeBase : SceneBase {
         base.InitScene();
 
         // 이벤트 핸들러 등록
-        G.ED.AddEventListener<EGameEvent>(SolvonorEventType.GAME_READY, OnEvent_GameReady);
-        G.ED.AddEventListener<EGameEvent>(SolvonorEventType.GAME_START, OnEvent_GameStart);
-        G.ED.AddEventListener<EGameEvent>(SolvonorEventType.GAME_PAUSE, OnEvent_GamePause);
-        G.ED.AddEventListener<EGameEvent>(SolvonorEventType.GAME_RESUME, OnEvent_GameResume);
-        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CLICK_RETRY_IN_PAUSE_PANEL, OnClick_RetryInPausePanel);
-        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CLICK_EXIT_INGAME, OnClick_ExitInGame);
-        G.ED.AddEventListener<ETutorialEvent>(SolvonorEventType.TUTORIAL_ACTION, OnEvent_TutorialAction);
-        G.ED.AddEventListener<EUIEvent>(SolvonorEventType.CHANGE_GAME_QUALITY, OnChangeGameQuality);
+        G.ED.AddEventListener<EGameEvent>(CubieEventType.GAME_READY, OnEvent_GameReady);
+        G.ED.AddEventListener<EGameEvent>(CubieEventType.GAME_START, OnEvent_GameStart);
+        G.ED.AddEventListener<EGameEvent>(CubieEventType.GAME_PAUSE, OnEvent_GamePause);
+        G.ED.AddEventListener<EGameEvent>(CubieEventType.GAME_RESUME, OnEvent_GameResume);
+        G.ED.AddEventListener<EUIEvent>(CubieEventType.CLICK_RETRY_IN_PAUSE_PANEL, OnClick_RetryInPausePanel);
+        G.ED.AddEventListener<EUIEvent>(CubieEventType.CLICK_EXIT_INGAME, OnClick_ExitInGame);
+        G.ED.AddEventListener<ETutorialEvent>(CubieEventType.TUTORIAL_ACTION, OnEvent_TutorialAction);
+        G.ED.AddEventListener<EUIEvent>(CubieEventType.CHANGE_GAME_QUALITY, OnChangeGameQuality);
 
         GameAudioListener.Create();
 

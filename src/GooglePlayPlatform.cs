@@ -21,7 +21,7 @@ public class GooglePlayPlatform : ISocialGamePlatform {
 	Action< bool > completeHandle;
 
 	public GooglePlayPlatform() {
-		platformCode = ( ( int )TYPE_PLATFORM.GooglePlay ).ToString();
+		platformCode = ( ( int )TYPE_SOCIAL_GAME.googlePlay ).ToString();
 	}
 
 	public void Init( Action< bool > _onComplete ) {
@@ -94,7 +94,7 @@ public class GooglePlayPlatform : ISocialGamePlatform {
 	public void SetScore( LeaderboardType _leaderboardType, int _score, Action< bool > _onComplete ) {
 		string lbID = string.Empty;
 		switch( _leaderboardType ) {
-		case LeaderboardType.TOTAL_NUM:
+		case LeaderboardType.StarTotalNum:
 			lbID = LEADER_BOARD_STAR_TOTAL_NUM;
 			break;
 		}

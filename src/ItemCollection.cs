@@ -56,7 +56,7 @@ public class ItemCollection : MonoBehaviour
     {
         PanelCollection.CollectionItemData completeItemData = data.GetCompleteGachaData();
         string texPath = string.Empty;
-        if (completeItemData.type == PanelCollection.CollectionItemType.Car ||
+        if (completeItemData.type == PanelCollection.CollectionItemType.Character ||
             completeItemData.type == PanelCollection.CollectionItemType.CompleteCharGacha)
         {
             texPath = PrefabUtil.GetCarImg(completeItemData.mid);

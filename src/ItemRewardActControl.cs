@@ -48,7 +48,7 @@ public class ItemRewardActControl : MonoBehaviour
 		ItemRewardAct act = null;
 		for( int i = 0; i < actCount; i++ )
 		{
-			act = ResourceUtil.Instantiate<GameObject>( obj ).GetComponent<ItemRewardAct>();
+			act = ResourceUtil.Instantiate( obj ).GetComponent<ItemRewardAct>();
 			act.transform.parent = transform;
 			act.transform.localPosition = Vector3.zero;
 			act.transform.localScale = Vector3.one;

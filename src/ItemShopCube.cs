@@ -282,7 +282,7 @@ public class ItemShopCube : MonoBehaviour
 		} else {
 			// A skip result shows the ad error popup. Any other failure only closes the block
 			// screen.
-			if (_result == TYPE_AD_RESULT.skip) {
+			if (_result == TYPE_AD_RESULT.error) {
 				// not avaibale 인 경우 skip
 				PopupControl.OpenPopup(TYPE_POPUP.adError);
 			}

@@ -8,6 +8,9 @@ public class ItemStageMapBlock : MonoBehaviour
 	public bool reward;
 	public int stageNum;
 	public int pathOrder;
+	public int StageID { get { return stageNum; } }
+	// whether the stage is open, set by the map's owner (stage holders read it)
+	[System.NonSerialized] public bool Usable;
 
 	public override string ToString()
 	{

@@ -9,7 +9,7 @@ public abstract class MapHolderManagerBase<T> : MonoBehaviour where T : MapHolde
 
 	protected List<HolderInfo> holderInfoList;
 
-	public static T Init(Transform _map, List<LobbyStageMapBlock> _stageBlockList) {
+	public static T Init(Transform _map, List<ItemStageMapBlock> _stageBlockList) {
 		instance = new GameObject().AddComponent<T>();
 		instance.name = typeof(T).ToString();
 
@@ -56,15 +56,15 @@ public abstract class MapHolderManagerBase<T> : MonoBehaviour where T : MapHolde
 		
 	}
 
-	protected virtual void SetHolderActive(GameObject _holder, LobbyStageMapBlock _stageBlock, bool _enabled, bool _isLastStage) {
+	protected virtual void SetHolderActive(GameObject _holder, ItemStageMapBlock _stageBlock, bool _enabled, bool _isLastStage) {
 		
 	}
 
-	protected virtual bool IsEnabled(LobbyStageMapBlock _stageBlock) {
+	protected virtual bool IsEnabled(ItemStageMapBlock _stageBlock) {
 		return _stageBlock.Usable;
 	}
 
-	protected virtual void SetHolderStars(GameObject _holder, LobbyStageMapBlock _stageBlock) {
+	protected virtual void SetHolderStars(GameObject _holder, ItemStageMapBlock _stageBlock) {
 		
 	}
 
@@ -94,7 +94,7 @@ public abstract class MapHolderManagerBase<T> : MonoBehaviour where T : MapHolde
 		}
 	}
 
-	protected void SetStarActive(GameObject _holder, LobbyStageMapBlock _stageBlock, bool _enabled) {
+	protected void SetStarActive(GameObject _holder, ItemStageMapBlock _stageBlock, bool _enabled) {
 		GameObject _markObject = _holder.transform.FindChild("StageMark").gameObject;
 		_markObject.SetActive(false);
 		if (_enabled) {
@@ -111,7 +111,7 @@ public abstract class MapHolderManagerBase<T> : MonoBehaviour where T : MapHolde
 		}
 	}
 
-	protected void SetStageNumberActive(GameObject _holder, LobbyStageMapBlock _stageBlock, bool _enabled) {
+	protected void SetStageNumberActive(GameObject _holder, ItemStageMapBlock _stageBlock, bool _enabled) {
 		TextMesh _stageNumberTextMesh = null;
 		if (_enabled) {
 			_stageNumberTextMesh = _holder.transform.FindChild("StageBase_On/3dText_StageNum").GetComponent<TextMesh>();
@@ -122,7 +122,7 @@ public abstract class MapHolderManagerBase<T> : MonoBehaviour where T : MapHolde
 		_stageNumberTextMesh.text = GetStageNumber(_stageBlock);
 	}
 
-	protected void SetEffectActive(GameObject _holder, LobbyStageMapBlock _stageBlock, bool _enabled, bool _isLastActive) {
+	protected void SetEffectActive(GameObject _holder, ItemStageMapBlock _stageBlock, bool _enabled, bool _isLastActive) {
 		GameObject _lastStageEffect = _holder.transform.FindChild("StageBase_Last").gameObject;
 		_lastStageEffect.SetActive(false);
 
@@ -134,7 +134,7 @@ public abstract class MapHolderManagerBase<T> : MonoBehaviour where T : MapHolde
 		}
 	}
 
-	private Transform CreateHolder(LobbyStageMapBlock _stageBlock) {
+	private Transform CreateHolder(ItemStageMapBlock _stageBlock) {
 		GameObject _holder = ResourceUtil.CreateGameObject(transform, PrefabUtil.GetStagePrefabPath(GetHolderPrefabName()));
 		_holder.transform.position = _stageBlock.transform.position;
 		return _holder.transform;
@@ -142,15 +142,15 @@ public abstract class MapHolderManagerBase<T> : MonoBehaviour where T : MapHolde
 
 	protected abstract string GetHolderPrefabName();
 
-	protected abstract string GetStageNumber(LobbyStageMapBlock _stageBlock);
+	protected abstract string GetStageNumber(ItemStageMapBlock _stageBlock);
 
-	protected abstract bool IsLastStage(LobbyStageMapBlock _stageBlock);
+	protected abstract bool IsLastStage(ItemStageMapBlock _stageBlock);
 
 	protected class HolderInfo {
 		public Transform holder;
-		public LobbyStageMapBlock mapBlockInfo;
+		public ItemStageMapBlock mapBlockInfo;
 
-		public HolderInfo(Transform _holder, LobbyStageMapBlock _mapBlockInfo) {
+		public HolderInfo(Transform _holder, ItemStageMapBlock _mapBlockInfo) {
 			holder = _holder;
 			mapBlockInfo = _mapBlockInfo;
 		}

@@ -265,7 +265,7 @@ public class PanelBatteryNormal : BasePanel
 		{
 			PopupControl.CloseBlockPopup( TYPE_BLOCK_SCREEN.normal );
 			
-			if ( _result == TYPE_AD_RESULT.fail )
+			if ( _result == TYPE_AD_RESULT.error )
 			{
 				PopupControl.OpenPopup( TYPE_POPUP.adError, gameObject );
 			}

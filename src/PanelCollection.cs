@@ -256,7 +256,7 @@ public class PanelCollection : BasePanel
 
         data.mid = _cubieInfo.mid;
         data.name = _cubieInfo.name;
-        data.desc = _cubieInfo.desc;
+        data.desc = _cubieInfo.descLong;
         data.has = -1 != G.ME.purchasedCarList.FindIndex(e => e.pid == _cubieInfo.pid);
         data.order = _cubieInfo.order;
         data.grade = _cubieInfo.grade;
@@ -271,8 +271,8 @@ public class PanelCollection : BasePanel
         {
             mid = _petInfo.mid,
             name = _petInfo.name,
-            nick = _petInfo.nick,
-            desc = _petInfo.desc,
+            nick = _petInfo.descShort,
+            desc = _petInfo.descLong,
             has = -1 != G.ME.purchasedPetList.FindIndex(e => e.pid == _petInfo.pid),
             order = _petInfo.order,
             grade = _petInfo.grade,

@@ -52,7 +52,7 @@ public class PanelCollectionItemInfo : BasePanel {
     }
 
     private bool IsCubie() {
-        return ( data.type == PanelCollection.CollectionItemType.CubieGacha || data.type == PanelCollection.CollectionItemType.CompleteCharGacha );
+        return ( data.type == PanelCollection.CollectionItemType.Character || data.type == PanelCollection.CollectionItemType.CompleteCharGacha );
     }
 
 	private void SetIcon() {
@@ -69,9 +69,9 @@ public class PanelCollectionItemInfo : BasePanel {
 	
 	private void SetModel() {
         if ( IsCubie() )
-            cubieView.Init( data.mid, !data.has );
+            cubieView.CreateModel( data.mid, !data.has );
         else
-            petView.Init( data.mid, !data.has );
+            petView.CreateModel( data.mid, !data.has );
 	}
 	
 	private void SetName() {

@@ -28,11 +28,11 @@ public class PanelCollectionReward : BasePanel
             if (_data.type == PanelCollection.CollectionItemType.Character ||
                 _data.type == PanelCollection.CollectionItemType.CompleteCharGacha)
             {
-                cubieView.Init(_data.mid);
+                cubieView.CreateModel(_data.mid);
             }
             else
             {
-                petView.Init(_data.mid);
+                petView.CreateModel(_data.mid);
             }
         });
     }

@@ -141,7 +141,7 @@ public class PanelCrazyContinue : BasePanel
 		if ( _result == TYPE_AD_RESULT.success )
 		{
 			DRequestParam goodsParam	= new DRequestParam();
-			goodsParam.Add( "scene", ( int )TYPE_AD_SCENE.crazy_retry );
+			goodsParam.Add( "scene", ( int )TYPE_AD_SCENE.retryCrazy );
 			goodsParam.Add( "pcode", ( int )G.LOBBY_CRA.id );
 			
 			RequestUtil.Api( "WATCH_AD", goodsParam.ToForm(), ProcClaim_Complete, ProcClaim_Error );
@@ -150,7 +150,7 @@ public class PanelCrazyContinue : BasePanel
 		{
 			PopupControl.CloseBlockPopup( TYPE_BLOCK_SCREEN.normal );
 			
-			if ( _result == TYPE_AD_RESULT.fail )
+			if ( _result == TYPE_AD_RESULT.error )
 			{
 				PopupControl.OpenPopup( TYPE_POPUP.adError, gameObject );
 			}

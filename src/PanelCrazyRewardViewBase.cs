@@ -56,12 +56,12 @@ public abstract class PanelCrazyRewardViewBase : BasePanel
         {
             case TYPE_REWARD.car:
                 {
-                    cubieView.Init(rewardInfo.param);
+                    cubieView.CreateModel(rewardInfo.param);
                     break;
                 }
             case TYPE_REWARD.pet:
                 {
-                    petView.Init(rewardInfo.param);
+                    petView.CreateModel(rewardInfo.param);
                     break;
                 }
             default:

@@ -109,11 +109,11 @@ public class PanelEventShop : BasePanel
             data.id = item["id"].ToString();
             data.sid = item["sid"].ToString();
             int packageSlot = int.Parse(item["slot"].ToString());
-            data.productType = packageSlot == 1 ? ItemEventShopList.ProductType.First : ItemEventShopList.ProductType.Free;
+            data.productType = packageSlot == 1 ? ItemEventShopList.ProductType.RandomBox : ItemEventShopList.ProductType.Package;
             data.name = Localization2.Get(item["name"].ToString());
             data.price = int.Parse(item["price"].ToString());
 
-            if (data.productType == ItemEventShopList.ProductType.First)
+            if (data.productType == ItemEventShopList.ProductType.RandomBox)
             {
                 var remainArr = item["remain"].ToString().Split('|');
                 data.remainFree = int.Parse(remainArr[0]);

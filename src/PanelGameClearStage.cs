@@ -10,7 +10,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ClientCommon;
 
 public class PanelGameClearStage : BasePanel
 {

@@ -10,7 +10,7 @@ using UnityEngine;
 public class PanelGameLoadingRace : BasePanel
 {
     [SerializeField]
-    private PanelBgmPlayer bgmPlayer;
+    private GameResultBgmPlayer bgmPlayer;
     [SerializeField]
     private GameObject msgChallenge;
 

@@ -10,7 +10,7 @@ using UnityEngine;
 public class PanelGameLoadingRaceReplay : BasePanel
 {
     [SerializeField]
-    private PanelBgmPlayer bgmPlayer;
+    private GameResultBgmPlayer bgmPlayer;
 
     public WidPvpReadyUserTag[] widUser;
     public TweenPosition[] objCarHolder;

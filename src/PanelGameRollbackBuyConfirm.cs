@@ -223,7 +223,7 @@ public class PanelGameRollbackBuyConfirm : BasePanel
             _params.Add("scene", 2);
             _params.Add("pcode", G.stageId);
             RequestUtil.Api("WATCH_AD", _params.ToForm(), ProcClaim_Complete, ProcClaim_Error);
-        } else if(_result == TYPE_AD_RESULT.fail)
+        } else if(_result == TYPE_AD_RESULT.error)
         {
             PopupControl.OpenPopup(TYPE_POPUP.adError, gameObject);
         }

@@ -99,7 +99,7 @@ public class PanelInvenCubie : PanelInvenBase
     {
         if (this.oldCharacterPID != G.ME.car.pid)
         {
-            G.ED.DispatchEvent<EUIEvent>(EventCreator.ChangedCPE(eChangeCPE.CAR));
+            G.ED.DispatchEvent<EUIEvent>(EventCreator.ChangedCPE(CreateParam.TYPE_CPE.CAR));
         }
         base.Close();
     }

@@ -89,7 +89,7 @@ public class PanelInvenPet : PanelInvenBase
     {
         if (this.oldCharacterPID != G.ME.pet.pid)
         {
-            G.ED.DispatchEvent<EUIEvent>(EventCreator.ChangedCPE(eChangeCPE.PET));
+            G.ED.DispatchEvent<EUIEvent>(EventCreator.ChangedCPE(CreateParam.TYPE_CPE.PET));
         }
         base.Close();
     }

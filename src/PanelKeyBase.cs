@@ -7,7 +7,6 @@
  * until the WATCH_AD claim returns or the ad fails.
  */
 using DG.Tweening;
-using Fyber;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Linq;
-using GameDataEditor;
 
 public class PanelLoginBlocked : BasePanel
 {
@@ -38,7 +37,7 @@ public class PanelLoginBlocked : BasePanel
 			return;
 		}
 
-		var sec = (this.account.unregDT == 0) ? 0 : Mathf.Max(0, Mathf.RoundToInt((float)this.account.unregDT - (Time.time - this.account.updated)));
+		var sec = (this.account.expire == 0) ? 0 : Mathf.Max(0, Mathf.RoundToInt((float)this.account.expire - (Time.time - this.account.updated)));
 		//남은 정지시간이 0 이면
 		if (sec <= 0) {
 			//닫기

@@ -107,7 +107,7 @@ public class PanelMyCar : BasePanel
     {
         if (selectedItemPid != G.ME.car.pid)
         {
-            G.ED.DispatchEvent<EUIEvent>(EventCreator.ChangedCPE(CPE.Item));
+            G.ED.DispatchEvent<EUIEvent>(EventCreator.ChangedCPE(CreateParam.TYPE_CPE.CAR));
         }
 
         base.LazyDestroy();
@@ -124,7 +124,7 @@ public class PanelMyCar : BasePanel
     private void UpdateStat()
     {
         lblName.text = focusedCubieInfo.card.name;
-        lblDesc.text = focusedCubieInfo.card.desc;
+        lblDesc.text = focusedCubieInfo.card.descLong;
 
         NGUITools.SetActive(widSelect.gameObject, false);
 

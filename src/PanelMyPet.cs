@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameDataEditor;
 
 public class PanelMyPet : BasePanel
 {
@@ -125,7 +124,7 @@ public class PanelMyPet : BasePanel
 		public override void LazyDestroy()
 		{
 			if (this.selectedItemId != G.ME.pet.pid) {
-				G.ED.DispatchEvent(EventCreator.ChangedCPE(EUIEvent.EEvent.CHANGE_MY_PET));
+				G.ED.DispatchEvent(EventCreator.ChangedCPE(CreateParam.TYPE_CPE.PET));
 			}
 
 			base.LazyDestroy();
@@ -154,11 +153,11 @@ public class PanelMyPet : BasePanel
 		private void SetPetInfo(DProdPet _petData)
 		{
 			this.lblName.text = _petData.card.name;
-			this.lblDesc.text = _petData.card.nick;
+			this.lblDesc.text = _petData.card.descShort;
 			this.lblDesc2.gameObject.SetActive(false);
 			this.lblDescWith.gameObject.SetActive(false);
 
-			var desc = _petData.card.desc;
+			var desc = _petData.card.descLong;
 			var descs = desc.Split(new string[]{"\n"}, System.StringSplitOptions.None);
 
 			if (string.Empty != descs[0]) {
@@ -228,7 +227,7 @@ public class PanelMyPet : BasePanel
 
 		private void OnSelectGatchaResult(GatchaType _gatchaType, int _gatchaItemID)
 		{
-			if (_gatchaType == GatchaType.Random_Pet) {
+			if (_gatchaType == GatchaType.Cubie) {
 				this.DestroyWithoutTween();
 				var panelCar = PopupControl.OpenPopup(TYPE_POPUP.carShop, this.gameObject) as PanelMyCar;
 				panelCar.Init(_gatchaItemID);

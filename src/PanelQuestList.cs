@@ -106,7 +106,7 @@ public class PanelQuestList : BasePanel {
 			if( quest_info.questType > 100 ) {
 				dailyQuesList.Add( quest_info );
 			} else {
-				if( quest_info.status == TYPE_QUEST_STATUS.progress ) {
+				if( quest_info.status == TYPE_QUEST_STATUS.open ) {
 					progressList.Add( quest_info );
 				} else if( quest_info.status == TYPE_QUEST_STATUS.clear ) {
 					clearList.Add( quest_info );

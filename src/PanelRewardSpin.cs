@@ -92,7 +92,7 @@ public class PanelRewardSpin : BasePanel
         adCountRoot.SetActive(false);
         HideSpinRemainTime();
 
-        var freeSpin = G.SPIN.moneyType == TYPE_MONEY.gold && G.SPIN.info.count > 0;
+        var freeSpin = G.SPIN.moneyType == TYPE_MONEY.free && G.SPIN.info.count > 0;
         if (freeSpin == true)
         {
             NGUITools.SetActive(btnSpin.gameObject, true);
@@ -353,7 +353,7 @@ public class PanelRewardSpin : BasePanel
         else
         {
             PopupControl.CloseBlockPopup(TYPE_BLOCK_SCREEN.normal);
-            if (_result == TYPE_AD_RESULT.fail)
+            if (_result == TYPE_AD_RESULT.error)
             {
                 PopupControl.OpenPopup(TYPE_POPUP.adError, this.gameObject);
             }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDataEditor;
 
 /// <summary>
 /// 게임 진입 후, 게임 처음 들어왔을 때 주는 튜토리얼 연출

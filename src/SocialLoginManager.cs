@@ -86,7 +86,7 @@ public class SocialLoginManager : SingletonMB<SocialLoginManager>
 
     void OnComplete_Login(TYPE_LOGIN_STATUS _type, bool _success)
     {
-        if (_type == TYPE_LOGIN_STATUS.Complete && _success)
+        if (_type == TYPE_LOGIN_STATUS.login && _success)
         {
             PopupControl.ToggleMiniLoadingPopup(false);
 

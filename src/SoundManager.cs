@@ -1467,12 +1467,12 @@ public class SoundManager : SingletonMB<SoundManager>
 		// Any other type value plays nothing.
 		switch(_e.type)
 		{
-			case 400:	// Start
+			case CubieEventType.FEVER_START:	// Start
 				PlaySound_SFX_Cubie(SoundType.FeverStart);
 				PlayItemUsingSound(SoundType.UsingFever);
 				break;
 				
-			case 401:	// End
+			case CubieEventType.FEVER_END:	// End
 				StopItemUsingSound();
 				break;
 		}

@@ -2,11 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class StageMapHolderManager : MapHolderManagerBase<StageMapHolderManager> {
-	protected override bool IsLastStage(LobbyStageMapBlock _stageBlock) {
+	protected override bool IsLastStage(ItemStageMapBlock _stageBlock) {
 		return G.ME.lastUnlockStageID == _stageBlock.StageID;
 	}
 
-	protected override void SetHolderActive(GameObject _holder, LobbyStageMapBlock _stageBlock, bool _enabled, bool _isLastStage) {
+	protected override void SetHolderActive(GameObject _holder, ItemStageMapBlock _stageBlock, bool _enabled, bool _isLastStage) {
 		SetStageActive(_holder, _enabled);
 		SetStarActive(_holder, _stageBlock, _enabled);
 		SetStageNumberActive(_holder, _stageBlock, _enabled);
@@ -18,11 +18,11 @@ public class StageMapHolderManager : MapHolderManagerBase<StageMapHolderManager>
 		return "P_SM_StageMapBaseModel";
 	}
 
-	protected override string GetStageNumber(LobbyStageMapBlock _stageBlock) {
+	protected override string GetStageNumber(ItemStageMapBlock _stageBlock) {
 		return _stageBlock.StageID.ToString();
 	}
 
-	protected override void SetHolderStars(GameObject _holder, LobbyStageMapBlock _stageBlock) {
+	protected override void SetHolderStars(GameObject _holder, ItemStageMapBlock _stageBlock) {
 		int _numStar = G.LOBBY_ADV.GetStageStar(_stageBlock.StageID);
 
 		List<GameObject> _starList = new List<GameObject>();

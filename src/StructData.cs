@@ -451,7 +451,7 @@ public class DReward
         this.type = (TYPE_REWARD)int.Parse(_json.Has("rt") ? _json["rt"].ToString() : _json["type"].ToString());
         this.param = int.Parse(_json.Has("rp") ? _json["rp"].ToString() : _json["param"].ToString());
         this.amount = int.Parse(_json.Has("ra") ? _json["ra"].ToString() : _json["amount"].ToString());
-        if (this.type == TYPE_REWARD.NONE)
+        if (this.type == TYPE_REWARD.none)
             return;
 
         if (_json.Has("ext"))
@@ -546,7 +546,7 @@ public class DQuest
     }
     public void UpdateProgress()
     {
-        this.progress = this.status == TYPE_QUEST_STATUS.normal ? this.score * 1f / limit : 1f;
+        this.progress = this.status == TYPE_QUEST_STATUS.open ? this.score * 1f / limit : 1f;
     }
     public void CopyFrom(DQuest _info)
     {
@@ -611,7 +611,7 @@ public class DRaceLobby
     public List<DUserPvp> ranks { get; private set; }
 
 
-    private int reset;
+    public int reset;
     public int remainTime
     {
         get { return this.reset - TimeUtil.GetTimeStamp(); }

@@ -52,7 +52,7 @@ public class TG : MonoBehaviour
 
     public static bool NavUnlock(LOCK_NAV nav)
 	{
-		if (nav == LOCK_NAV.Lobby)
+		if (nav == LOCK_NAV.Adventure)
 			return true;
 
 		if (nav == LOCK_NAV.Home)

@@ -3,7 +3,6 @@
  * clone of the first renderer's material.
  */
 using UnityEngine;
-using UnityEngine.UI;
 
 public class TextureUtil {
 

@@ -29,7 +29,7 @@ public class UDWManager : SingletonMB<UDWManager>
         instance.ResetCheckServiceStatusByStore();
     }
 
-    public static void CheckServiceStatus(Action _onComplete, bool _fromResume)
+    public static void CheckServiceStatus(Action _onComplete, bool _fromResume = false)
     {
         instance.ProcCheckServiceStatus(_onComplete, _fromResume);
     }

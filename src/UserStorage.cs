@@ -45,9 +45,9 @@ public class UserStorage
         Game.lastPlacedCrazyChapterID = 0;
         Game.lobbyPopupData = string.Empty;
         // Booster
-        Game.boosterLockAdv = new int[(int)TYPE_GAME_MODE.TEST];
-        Game.boosterLockCrazy = new int[(int)TYPE_GAME_MODE.TEST];
-        Game.boosterLockRace = new int[(int)TYPE_GAME_MODE.TEST];
+        Game.boosterLockAdv = new int[(int)TYPE_ADVENTURE_ITEM.TIME + 1];
+        Game.boosterLockCrazy = new int[(int)TYPE_ADVENTURE_ITEM.TIME + 1];
+        Game.boosterLockRace = new int[(int)TYPE_ADVENTURE_ITEM.TIME + 1];
         // Quest
         Game.closedQuests = new int[0];
 

@@ -2,7 +2,6 @@
  * States of the map builder's input handling (build, wait, or a camera drag, zoom or rotate) and
  * its event kinds, from NONE to SELECT_BLOCK_RES.
  */
-using SimpleJSON;
 using UnityEngine;
 
 namespace CABuilder

@@ -1,0 +1,191 @@
+/*
+ * The host example: plays the engine player's part for the game's scripts. It builds the scenes the
+ * scripts load from the prefab-format files in host/scenes, runs the frame loop, takes input as text
+ * commands (one a line, from standard input or a file) and prints the active UI as text.
+ */
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Program
+	{
+		public static int Main(string[] _args)
+		{
+			string root = null, data = null, script = null;
+			for (int i = 0; i + 1 < _args.Length; i += 2)
+			{
+				switch (_args[i])
+				{
+					case "--root": root = _args[i + 1]; break;
+					case "--data": data = _args[i + 1]; break;
+					case "--script": script = _args[i + 1]; break;
+					case "--step": EngineHost.frameStep = float.Parse(_args[i + 1], System.Globalization.CultureInfo.InvariantCulture); break;
+				}
+			}
+			root = root ?? FindProjectRoot();
+			data = data ?? Path.Combine(root, "run", "data");
+			TextReader input = script != null ? new StreamReader(script) : Console.In;
+			Player player = new Player(root, data, Console.Out);
+			player.Start();
+			string line;
+			while (!player.quit && (line = input.ReadLine()) != null)
+			{
+				player.Command(line);
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// The folder that holds Assets/: walks up from the host's folder and from the current one.
+		/// </summary>
+		public static string FindProjectRoot()
+		{
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			{
+				for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+				{
+					if (Directory.Exists(Path.Combine(dir.FullName, "Assets")) && Directory.Exists(Path.Combine(dir.FullName, "host")))
+					{
+						return dir.FullName;
+					}
+				}
+			}
+			return Directory.GetCurrentDirectory();
+		}
+	}
+
+	/// <summary>
+	/// One run of the game: the scene table, the frame loop and the text commands.
+	/// </summary>
+	public class Player
+	{
+		public bool quit;
+		private readonly TextWriter output;
+		private readonly string scenesPath;
+
+		public Player(string _root, string _data, TextWriter _output)
+		{
+			this.output = _output;
+			this.scenesPath = Path.Combine(_root, "host", "scenes");
+			EngineHost.Init(_root, _data);
+			EngineHost.sceneBuilder = this.BuildScene;
+		}
+
+		public void Start()
+		{
+			EngineHost.LoadSceneNow("UI_001_Splash");
+			this.Frames(1);
+		}
+
+		/// <summary>
+		/// A scene is a prefab-format file holding the scene's root objects.
+		/// </summary>
+		private bool BuildScene(string _name)
+		{
+			string file = Path.Combine(this.scenesPath, _name + ".json");
+			if (!File.Exists(file))
+			{
+				EngineHost.log.WriteLine("[host] unknown scene " + _name);
+				return false;
+			}
+			EngineHost.InstantiatePrefabFile(file);
+			return true;
+		}
+
+		public void Frames(int _count)
+		{
+			for (int i = 0; i < _count && !this.quit; i++)
+			{
+				EngineHost.Frame();
+				this.quit = EngineHost.quitRequested;
+			}
+		}
+
+		public void Command(string _line)
+		{
+			_line = _line.Trim();
+			if (_line.Length == 0 || _line.StartsWith("#"))
+			{
+				return;
+			}
+			int space = _line.IndexOf(' ');
+			string verb = space < 0 ? _line : _line.Substring(0, space);
+			string arg = space < 0 ? string.Empty : _line.Substring(space + 1).Trim();
+			GameObject target;
+			switch (verb)
+			{
+				case "tap":
+					if ((target = this.Find(arg)) != null)
+					{
+						target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					}
+					break;
+				case "press":
+				case "release":
+					if ((target = this.Find(arg)) != null)
+					{
+						target.SendMessage("OnPress", verb == "press", SendMessageOptions.DontRequireReceiver);
+					}
+					break;
+				case "type":
+					int split = arg.IndexOf(' ');
+					if ((target = this.Find(split < 0 ? arg : arg.Substring(0, split))) != null)
+					{
+						UIInput field = target.GetComponent<UIInput>();
+						field.value = split < 0 ? string.Empty : arg.Substring(split + 1);
+						field.Submit();
+					}
+					break;
+				case "key":
+					EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+					break;
+				case "touch":
+					EngineHost.SetMouse(true, new Vector3(Screen.width / 2, Screen.height / 2, 0f));
+					this.Frames(1);
+					EngineHost.SetMouse(false, new Vector3(Screen.width / 2, Screen.height / 2, 0f));
+					break;
+				case "wait":
+					float seconds = float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
+					this.Frames(Mathf.Max(1, Mathf.CeilToInt(seconds / EngineHost.frameStep)));
+					return;
+				case "screen":
+					ScreenView.Print(this.output);
+					return;
+				case "quit":
+					this.quit = true;
+					return;
+				default:
+					this.output.WriteLine("? " + _line);
+					return;
+			}
+			this.Frames(1);
+		}
+
+		/// <summary>
+		/// An active object by path ("UI Root/Panel/BtnOk") or by name; the newest one wins, so a
+		/// name finds the button of the popup on top.
+		/// </summary>
+		private GameObject Find(string _pathOrName)
+		{
+			GameObject found = null;
+			foreach (GameObject root in EngineHost.RootObjects())
+			{
+				foreach (Transform t in root.GetComponentsInChildren<Transform>())
+				{
+					if (t.gameObject.activeInHierarchy && (t.name == _pathOrName || ScreenView.PathOf(t).EndsWith("/" + _pathOrName)))
+					{
+						found = t.gameObject;
+					}
+				}
+			}
+			if (found == null)
+			{
+				this.output.WriteLine("? no active object " + _pathOrName);
+			}
+			return found;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The car jumped; isMulti for a jump in the air.
+/// </summary>
+public class EJumpEvent : EventBase
+{
+	public bool isMulti;
+}

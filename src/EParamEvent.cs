@@ -1,0 +1,7 @@
+/// <summary>
+/// A car parameter (giant, fever, shield, score2x, magnet...) started or ended.
+/// </summary>
+public class EParamEvent : EventBase
+{
+	public string paramName;
+}

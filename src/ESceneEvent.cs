@@ -1,0 +1,7 @@
+/// <summary>
+/// A scene started (sent by SceneBase.InitScene).
+/// </summary>
+public class ESceneEvent : EventBase
+{
+	public TYPE_SCENE sceneType;
+}

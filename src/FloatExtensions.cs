@@ -1,0 +1,7 @@
+public static class FloatExtensions
+{
+	public static bool IsSame(this float _a, float _b)
+	{
+		return MathUtil.IsSame(_a, _b);
+	}
+}

@@ -1,0 +1,4 @@
+// Confirms the reward won by watching an ad (ready screens).
+public class PanelAdRewardConfirm : PanelRewardConfirmBase
+{
+}

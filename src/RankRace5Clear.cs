@@ -1,0 +1,4 @@
+// The place shown on a race result screen (RankRace5Clear).
+public class RankRace5Clear : ResultMyRank
+{
+}

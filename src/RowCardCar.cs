@@ -1,0 +1,7 @@
+/// <summary>
+/// A row of the CarCards table (TableCardCar).
+/// </summary>
+public class RowCardCar
+{
+	public int pid;
+}

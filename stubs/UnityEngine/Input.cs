@@ -1,0 +1,76 @@
+// Stands in for UnityEngine.Input, KeyCode and Touch: keys, mouse and one touch, fed by the host.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
+		KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt, Menu = 319,
+		Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
+		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6, JoystickButton7,
+		JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15,
+		JoystickButton16, JoystickButton17, JoystickButton18, JoystickButton19
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public static class Input
+	{
+		internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+		static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		internal static bool nextDown;
+		internal static Vector3 nextPos;
+		static bool mouse, mouseDown, mouseUp;
+		static Vector3 pos, lastPos;
+
+		internal static void Reset() { pressed.Clear(); down.Clear(); up.Clear(); nextDown = mouse = mouseDown = mouseUp = false; nextPos = pos = lastPos = Vector3.zero; }
+
+		// Start of a frame: keys pressed since the last frame go down now and up the frame after.
+		internal static void NextFrame()
+		{
+			up = down;
+			down = new HashSet<KeyCode>(pressed);
+			pressed.Clear();
+			mouseDown = nextDown && !mouse;
+			mouseUp = !nextDown && mouse;
+			mouse = nextDown;
+			lastPos = pos;
+			pos = nextPos;
+		}
+
+		public static bool GetKey(KeyCode _key) => down.Contains(_key) || _key == KeyCode.Mouse0 && mouse;
+		public static bool GetKeyDown(KeyCode _key) => down.Contains(_key) || _key == KeyCode.Mouse0 && mouseDown;
+		public static bool GetKeyUp(KeyCode _key) => up.Contains(_key) || _key == KeyCode.Mouse0 && mouseUp;
+
+		public static bool GetMouseButton(int _button) => _button == 0 && mouse;
+		public static bool GetMouseButtonDown(int _button) => _button == 0 && mouseDown;
+		public static bool GetMouseButtonUp(int _button) => _button == 0 && mouseUp;
+		public static Vector3 mousePosition => pos;
+
+		public static bool multiTouchEnabled = true;
+		public static int touchCount => mouse || mouseUp ? 1 : 0;
+		public static Touch GetTouch(int _index) => new Touch
+		{
+			position = pos, deltaPosition = pos - lastPos, deltaTime = Time.unscaledDeltaTime, tapCount = 1,
+			phase = mouseDown ? TouchPhase.Began : mouseUp ? TouchPhase.Ended : pos != lastPos ? TouchPhase.Moved : TouchPhase.Stationary
+		};
+
+		public static float GetAxis(string _axis) => 0f;
+		public static string[] GetJoystickNames() => new string[0];
+	}
+}
