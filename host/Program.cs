@@ -15,6 +15,7 @@ namespace Host
 		public static int Main(string[] _args)
 		{
 			string root = null, data = null, script = null;
+			bool server = true;
 			for (int i = 0; i + 1 < _args.Length; i += 2)
 			{
 				switch (_args[i])
@@ -22,18 +23,27 @@ namespace Host
 					case "--root": root = _args[i + 1]; break;
 					case "--data": data = _args[i + 1]; break;
 					case "--script": script = _args[i + 1]; break;
+					case "--server": server = _args[i + 1] != "off"; break;
 					case "--step": EngineHost.frameStep = float.Parse(_args[i + 1], System.Globalization.CultureInfo.InvariantCulture); break;
 				}
 			}
 			root = root ?? FindProjectRoot();
 			data = data ?? Path.Combine(root, "run", "data");
 			TextReader input = script != null ? new StreamReader(script) : Console.In;
+			if (server)
+			{
+				GameServer.Server.Start(0);
+			}
 			Player player = new Player(root, data, Console.Out);
 			player.Start();
 			string line;
 			while (!player.quit && (line = input.ReadLine()) != null)
 			{
 				player.Command(line);
+			}
+			if (server)
+			{
+				GameServer.Server.Stop();
 			}
 			return 0;
 		}

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class BtnSkill : MonoBehaviour
 {
-	public UISprite sprGauge;
+	public UIProgressBar barGauge;
 
 	GameModeBase ctlGame;
 	AbilityManager.Ability ability;
@@ -14,11 +14,6 @@ public class BtnSkill : MonoBehaviour
 	{
 		ctlGame = _ctlGame;
 		ability = _ability;
-	}
-
-	void OnPress(bool _isDown)
-	{
-		FireAction(_isDown);
 	}
 
 	void OnClick()
@@ -35,6 +30,6 @@ public class BtnSkill : MonoBehaviour
 	void Update()
 	{
 		if (ability != null)
-			sprGauge.fillAmount = ability.ratio;
+			barGauge.value = ability.ratio;
 	}
 }

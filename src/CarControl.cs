@@ -17,6 +17,33 @@ public class CarControl : MonoBehaviour
 		public bool isGrounded = true;
 	}
 
+	// The model's Animation for clips played by obstacles and tweens (AnimationManager).
+	public class ModelAnimation
+	{
+		public Animation anim;
+		CarBodyAnimation body;
+
+		public ModelAnimation(Animation _anim, CarBodyAnimation _body)
+		{
+			anim = _anim;
+			body = _body;
+		}
+
+		public void Play(string _name, WrapMode _wrapMode)
+		{
+			anim[_name].wrapMode = _wrapMode;
+			anim.CrossFade(_name);
+		}
+
+		// Stops the clip; with _playBase the car's own animation plays again at once.
+		public void Stop(bool _playBase)
+		{
+			anim.Stop();
+			if (_playBase)
+				body.PlayBaseAnim();
+		}
+	}
+
 	// Height a car steps up onto a block; a higher block is a wall.
 	const float STEP = 0.35f;
 
@@ -27,7 +54,7 @@ public class CarControl : MonoBehaviour
 	[System.NonSerialized] public Transform modelTransform;
 	[System.NonSerialized] public Transform startTransform;
 	[System.NonSerialized] public Transform lastTouchedSign;
-	[System.NonSerialized] public Animation modelAnim;
+	[System.NonSerialized] public ModelAnimation modelAnim;
 	[System.NonSerialized] public CarBodyAnimation bodyAnim;
 	[System.NonSerialized] public CarBounds bodyBounds;
 	[System.NonSerialized] public CarHitStatus hitStatus = new CarHitStatus();
@@ -124,13 +151,14 @@ public class CarControl : MonoBehaviour
 			modelTransform.localPosition = Vector3.zero;
 			modelTransform.localRotation = Quaternion.identity;
 		}
-		modelAnim = modelTransform.GetComponentInChildren<Animation>(true);
-		if (modelAnim == null)
-			modelAnim = modelTransform.gameObject.AddComponent<Animation>();
-		bodyAnim = modelAnim.GetComponent<CarBodyAnimation>();
+		Animation anim = modelTransform.GetComponentInChildren<Animation>(true);
+		if (anim == null)
+			anim = modelTransform.gameObject.AddComponent<Animation>();
+		bodyAnim = anim.GetComponent<CarBodyAnimation>();
 		if (bodyAnim == null)
-			bodyAnim = modelAnim.gameObject.AddComponent<CarBodyAnimation>();
-		bodyAnim.Init(modelAnim.transform);
+			bodyAnim = anim.gameObject.AddComponent<CarBodyAnimation>();
+		bodyAnim.Init(anim.transform);
+		modelAnim = new ModelAnimation(anim, bodyAnim);
 
 		BoxCollider body = modelTransform.GetComponentInChildren<BoxCollider>(true);
 		if (body == null)

@@ -423,7 +423,7 @@ public class GameModeRace : GameModeBase
 			ctlCar.ghostRec.ClearData();
 		}
 
-        ctlCar.bodyAnim.ForcePlay(Game.result.rank <= 3 ? TYPE_CAR_BODY_EXTRA_ANIM.Clear : TYPE_CAR_BODY_EXTRA_ANIM.Fail, false);
+        ctlCar.bodyAnim.ForcePlay(Game.result.rank <= 3 ? TYPE_CAR_BODY_EXTRA_ANIM.Clear : TYPE_CAR_BODY_EXTRA_ANIM.Cry, false);
 
         if (G.LOBBY_RAC.stage.type == TYPE_PVP.vs5)
             AnalyticService.TrackRace5Clear(G.LOBBY_RAC.stage.leagueId, G.LOBBY_RAC.stage.id, _isClear, Game.result.score, Mathf.FloorToInt(Game.result.time * 1000), Game.result.rank);
@@ -444,10 +444,10 @@ public class GameModeRace : GameModeBase
 		G.DispatchEvent( EventCreator.InGameClear() );
 
 		if (G.LOBBY_RAC.stage.type == TYPE_PVP.vs5) {
-			RequestRace5Clear.Request(OnSuccess_RequestClearInfoRace5, OnError_RequestClearInfo);
+			Race5ClearInfoRequest.Request(OnSuccess_RequestClearInfoRace5, OnError_RequestClearInfo);
         }
 		else {
-			RequestRace2Clear.Request(OnSuccess_RequestClearInfoRace2, OnError_RequestClearInfo);
+			Race2ClearInfoRequest.Request(OnSuccess_RequestClearInfoRace2, OnError_RequestClearInfo);
 		}
 	}
 

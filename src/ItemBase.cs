@@ -40,7 +40,7 @@ public abstract class ItemBase : MonoBehaviour
 		d.y += car.bodyBounds.centerY;
 		float reach = radius * colliderScale + car.bodyBounds.halfWidth;
 		if (car.ctlParam.magnet > 0f && d.magnitude < 3f)
-			transform.position = Vector3.MoveTowards(transform.position, car.pos, 8f * Game.deltaTime);
+			transform.position = Vector3.Lerp(transform.position, car.pos, 8f * Game.deltaTime / d.magnitude);
 		else if (d.magnitude > reach + 0.3f)
 			return;
 

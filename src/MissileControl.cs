@@ -47,8 +47,9 @@ public class MissileControl : MonoBehaviour
 			return;
 		}
 
-		transform.position = Vector3.MoveTowards(transform.position, target.position, step);
-		if (Vector3.Distance(transform.position, target.position) > 0.3f && life > 0f)
+		float dist = Vector3.Distance(transform.position, target.position);
+		transform.position = Vector3.Lerp(transform.position, target.position, dist > 0f ? step / dist : 1f);
+		if (dist - step > 0.3f && life > 0f)
 			return;
 
 		BossControl boss = target.GetComponent<BossControl>();

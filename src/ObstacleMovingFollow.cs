@@ -88,7 +88,7 @@ public class ObstacleMovingFollow : MonoBehaviour
 			float d = Vector3.Distance(transform.position, to);
 			if (d > step)
 			{
-				transform.position = Vector3.MoveTowards(transform.position, to, step);
+				transform.position = Vector3.Lerp(transform.position, to, step / d);
 				break;
 			}
 			transform.position = to;

@@ -129,7 +129,7 @@ public class ParamControl
 		}
 	}
 
-	public class Revive
+	public class ReviveInfo
 	{
 		public Vector3 lastPosition;
 		public Quaternion lastRotation = Quaternion.identity;
@@ -196,7 +196,7 @@ public class ParamControl
 	public Slope slope = new Slope();
 	public Jump jump = new Jump();
 	public Status status = new Status();
-	public Revive revive = new Revive();
+	public ReviveInfo revive = new ReviveInfo();
 	public Fever fever = new Fever();
 	public bool isGiantMode;
 	// Seconds left of the magnet and score x2 power-ups, and of the shield.

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class WidBossEnergy : MonoBehaviour
 {
-	public UISprite sprGauge;
+	public UIProgressBar barGauge;
 	public UILabel lblHp;
 
 	int maxHp;
@@ -13,7 +13,7 @@ public class WidBossEnergy : MonoBehaviour
 	public void UpdateEnergy(int _hp)
 	{
 		maxHp = Mathf.Max(maxHp, _hp);
-		sprGauge.fillAmount = maxHp > 0 ? (float)_hp / maxHp : 0f;
+		barGauge.value = maxHp > 0 ? (float)_hp / maxHp : 0f;
 		lblHp.text = _hp.ToString();
 	}
 }

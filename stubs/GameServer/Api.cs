@@ -92,7 +92,15 @@ namespace GameServer
 				else if (c.user == null && !open.Contains(_key))
 					c.r["kick"] = 1;
 				else
-					handler(c);
+				{
+					try { handler(c); }
+					catch (Exception e)
+					{
+						// a fault of the stand-in: logged, answered as a bad request
+						Console.Error.WriteLine("[GameServer] " + _key + ": " + e);
+						c.r["success"] = 1;
+					}
+				}
 				c.r["_tm"] = c.now;
 				if (c.user != null)
 				{
@@ -215,14 +223,29 @@ namespace GameServer
 			if (status == "B" || status == "P" || status == "E") _u.banUntil = _now + 3 * 86400;
 		}
 
+		/// <summary>
+		/// Time moves statuses on: a ban or sanction ends, a year away makes an account dormant, a pending deletion
+		/// deletes it (true).
+		/// </summary>
+		static bool Expire(User _u, long _now)
+		{
+			if ((_u.status == "B" || _u.status == "P" || _u.status == "E") && _u.banUntil <= _now) _u.status = "N";
+			if (_u.status == "N" && _now - _u.lastLogin > 365 * 86400) _u.status = "S";
+			if (_u.status != "U" || _u.delAt > _now) return false;
+			foreach (string pf in _u.platforms) platformUsers.Remove(pf);
+			users.Remove(_u.uid);
+			return true;
+		}
+
 		static void Check(Ctx _c)
 		{
 			var list = new List<object>();
 			var platforms = Platforms(_c);
-			foreach (int uid in platforms.Where(platformUsers.ContainsKey).Select(e => platformUsers[e]).Distinct())
+			foreach (int uid in platforms.Where(platformUsers.ContainsKey).Select(e => platformUsers[e]).Distinct().ToList())
 			{
 				User u = users[uid];
 				ApplyStatusSetting(u, _c.now);
+				if (Expire(u, _c.now)) continue;
 				string pf = platforms.First(e => platformUsers.TryGetValue(e, out int id) && id == uid);
 				list.Add(J("uid", u.uid, "active", 1, "log_t", u.lastLogin, "status", u.status,
 					"del_t", u.status == "U" ? Math.Max(0, u.delAt - _c.now) : 0, "ban_t", u.status == "B" || u.status == "P" || u.status == "E" ? Math.Max(1, u.banUntil - _c.now) : 0,
@@ -252,10 +275,10 @@ namespace GameServer
 			}
 			else
 			{
-				u = Find(aid);
-				ApplyStatusSetting(u ?? new User(0, 0), _c.now);
 				// only a normal account plays
-				if (u == null || u.status != "N" || u.uid >= 900001) { Fail(_c); return; }
+				u = Find(aid);
+				if (u != null) ApplyStatusSetting(u, _c.now);
+				if (u == null || Expire(u, _c.now) || u.status != "N" || u.uid >= 900001) { Fail(_c); return; }
 			}
 			string name = Uri.UnescapeDataString(_c.F("name"));
 			if (string.IsNullOrEmpty(u.name)) u.name = name.Length > 0 ? name : "Cubie" + u.uid;

@@ -291,7 +291,7 @@ namespace GameServer
 			User u = _c.user;
 			ResetCrazyIfFailed(u);
 			SelectCrazy(u, _c.I("crazy", u.crazyId));
-			if (!Start(_c, 2)) { Fail(_c); return; }
+			if (u.finalCleared < 25 || !Start(_c, 2)) { Fail(_c); return; }
 			_c.r["stage"] = CrazyJson(u);
 			StartPlay(_c, 21, u.crazyStep + 1);
 		}
