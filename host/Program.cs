@@ -80,6 +80,8 @@ namespace Host
 		{
 			this.output = _output;
 			this.scenesPath = Path.Combine(_root, "host", "scenes");
+			// The player loads the game's scripts, so the scenes' component names resolve to them.
+			System.Reflection.Assembly.Load("Assembly-CSharp");
 			EngineHost.Init(_root, _data);
 			EngineHost.sceneBuilder = this.BuildScene;
 		}

@@ -75,7 +75,7 @@ public class CarControl : MonoBehaviour
 	[System.NonSerialized] public TYPE_ITEM gfxTrailType;
 	[System.NonSerialized] public AbilityManager mgrAbility;
 	[System.NonSerialized] public ActionManager mgrAction;
-	[System.NonSerialized] public RoadPathChecker roadPathChecker;
+	[System.NonSerialized] public RoadPathChecker roadPathChecker = new RoadPathChecker(null);
 	[System.NonSerialized] public Character ctlCharacter = new Character();
 
 	bool cancel;
@@ -107,7 +107,7 @@ public class CarControl : MonoBehaviour
 	// Progress along the road path, to order the racers.
 	public float progress
 	{
-		get { return roadPathChecker != null ? roadPathChecker.GetProgress(pos) : 0f; }
+		get { return roadPathChecker.GetProgress(pos); }
 	}
 
 	#region Init
@@ -248,8 +248,7 @@ public class CarControl : MonoBehaviour
 			return;
 		Move(Game.deltaTime);
 		CheckSigns();
-		if (roadPathChecker != null)
-			roadPathChecker.Update(pos);
+		roadPathChecker.Update(pos);
 	}
 
 	protected virtual bool CanUpdatingMove()
@@ -380,7 +379,15 @@ public class CarControl : MonoBehaviour
 					sign.OnCarExit(this);
 			}
 			if (active && sign.isTouchSign && sign.IsInTouchRange(this))
-				touchSign = sign;
+			{
+				// The sign just turned at waits until the car has left its range.
+				if (sign.compTransform != lastTouchedSign)
+					touchSign = sign;
+			}
+			else if (sign != null && sign.compTransform == lastTouchedSign)
+			{
+				lastTouchedSign = null;
+			}
 			if (isDead || ctlParam.teleport.active)
 				return;
 		}

@@ -80,8 +80,7 @@ public class CarGhost : CarControl
 		if (d.sqrMagnitude > 0.000001f)
 			compTransform.rotation = Constants.ROTATIONS[Quaternion.LookRotation(d).ToDirIndex()];
 		compTransform.position = p;
-		if (roadPathChecker != null)
-			roadPathChecker.Update(p);
+		roadPathChecker.Update(p);
 
 		if (endTime >= 0f && t >= endTime)
 		{

@@ -28,7 +28,8 @@ public class InGameTutorialControl : SingletonMB2<InGameTutorialControl>
 
 	public void Open(int _tutorialIdx)
 	{
-		if (shownIds.Contains(_tutorialIdx) || IsOpen())
+		// A step without its panel is skipped.
+		if (shownIds.Contains(_tutorialIdx) || IsOpen() || Resources.Load<GameObject>(string.Format("Scene/Panels/Tutorial/PanelTutoIngame_{0:0000}", _tutorialIdx)) == null)
 			return;
 		shownIds.Add(_tutorialIdx);
 		Game.isPaused = true;

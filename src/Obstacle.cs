@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// An obstacle on the track. The player's car running into it takes damage and a moment of
-/// shield; an unbeatable car (fever, shield, giant, that moment) knocks it away instead. Once
+/// shield (obstacles pass it by meanwhile); an unbeatable car (fever, shield, giant) knocks it away. Once
 /// started it may move along its WaypointPath, chase the car (ObstacleMovingFollow), drive along
 /// the road as an NPC steered by NPC signs, or fly as a projectile. Bullets and missiles break it,
 /// and abilities can turn it into an item.
@@ -183,7 +183,7 @@ public class Obstacle : MonoBehaviour
 	void CheckHit()
 	{
 		CarActor car = ctlGame != null ? ctlGame.ctlCar : null;
-		if (car == null || !car.isReady || car.isDead || car.ctlParam.teleport.active)
+		if (car == null || !car.isReady || car.isDead || car.ctlParam.teleport.active || car.ctlParam.status.momentaryShield > 0f)
 			return;
 
 		Vector3 d = car.pos - pos;

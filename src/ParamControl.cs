@@ -212,9 +212,10 @@ public class ParamControl
 		effect = new Effect(this);
 	}
 
+	// Knocks obstacles away: fever, shield, giant.
 	public bool isUnbeatable
 	{
-		get { return fever.active || shield > 0f || isGiantMode || status.momentaryShield > 0f; }
+		get { return fever.active || shield > 0f || isGiantMode; }
 	}
 
 	public int scoreRate
@@ -337,8 +338,7 @@ public class ParamControl
 		combo.Reset();
 		if (_reviveType != TYPE_REVIVE.none)
 			energy.Incr(startEnergy - energy.remains);
-		if (car.roadPathChecker != null)
-			car.roadPathChecker.pathIdx = revive.pathIdx;
+		car.roadPathChecker.pathIdx = revive.pathIdx;
 		car.ctlGame.mgrTrack.ResetSignActionState();
 		Game.triggeredSign = null;
 	}

@@ -13,7 +13,7 @@ public class Request
 
 	/// <summary>
 	/// Why a call failed. HTTP statuses keep their numbers and an unlisted status is kept as it is
-	/// (e.g. 404); Offline and Maintenance are no HTTP statuses.
+	/// (e.g. 404); Offline and Maintenance are not HTTP statuses.
 	/// </summary>
 	public enum HttpError
 	{

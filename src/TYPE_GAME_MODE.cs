@@ -11,4 +11,5 @@ public enum TYPE_GAME_MODE
     crazy = 21,//":미친마블",
     race = 31,//":레이스",
     raceReplay = 32,//":질투의유령",
+    freeDrive = 99,// a drive with no pet; no scene starts it
 }

@@ -47,6 +47,7 @@ public enum TYPE_TUTORIAL_ARROW_ANIM
 	Action1Full,
 	Action2,
 	Action2Full,
+	HowToPlay1,// shows no arrow: the how-to-play panel guides instead
 }
 
 public enum TYPE_TUTORIAL_ARROW_PROGRESS
