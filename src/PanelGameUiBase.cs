@@ -58,7 +58,7 @@ public abstract class PanelGameUiBase : BasePanel
 	#region Pause
 	public void OnClickPause()
 	{
-		if (!isOpenedPausePanel && ctlGame.isStarted && !ctlGame.isActorDead)
+		if (!isOpenedPausePanel && !ctlGame.isActorDead)
 			OpenPausePanel();
 	}
 
