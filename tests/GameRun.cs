@@ -21,6 +21,14 @@ namespace Tests
 
 		public static string Play(string _data, params string[] _commands)
 		{
+			return PlayWith(null, _data, _commands);
+		}
+
+		/// <summary>
+		/// A run with server stand-in settings (environment variables, e.g. GAME_SERVER_MAINTENANCE=1).
+		/// </summary>
+		public static string PlayWith(string[] _env, string _data, params string[] _commands)
+		{
 			string script = Path.Combine(_data, "script.txt");
 			File.WriteAllLines(script, _commands);
 			ProcessStartInfo info = new ProcessStartInfo("dotnet")
@@ -29,6 +37,10 @@ namespace Tests
 				RedirectStandardError = true,
 				UseShellExecute = false,
 			};
+			foreach (string pair in _env ?? new string[0])
+			{
+				info.Environment[pair.Split('=')[0]] = pair.Substring(pair.IndexOf('=') + 1);
+			}
 			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
 			foreach (string arg in new[] { "--root", Root, "--data", _data, "--script", script })
 			{
