@@ -103,6 +103,7 @@ namespace Host
 				EngineHost.log.WriteLine("[host] unknown scene " + _name);
 				return false;
 			}
+			this.output.WriteLine("-- scene " + _name);
 			EngineHost.InstantiatePrefabFile(file);
 			return true;
 		}
