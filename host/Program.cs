@@ -15,7 +15,7 @@ namespace Host
 		public static int Main(string[] _args)
 		{
 			string root = null, data = null, script = null;
-			bool server = true;
+			bool server = true, serverOnly = false;
 			for (int i = 0; i + 1 < _args.Length; i += 2)
 			{
 				switch (_args[i])
@@ -23,7 +23,7 @@ namespace Host
 					case "--root": root = _args[i + 1]; break;
 					case "--data": data = _args[i + 1]; break;
 					case "--script": script = _args[i + 1]; break;
-					case "--server": server = _args[i + 1] != "off"; break;
+					case "--server": server = _args[i + 1] != "off"; serverOnly = _args[i + 1] == "only"; break;
 					case "--step": EngineHost.frameStep = float.Parse(_args[i + 1], System.Globalization.CultureInfo.InvariantCulture); break;
 				}
 			}
@@ -33,6 +33,14 @@ namespace Host
 			if (server)
 			{
 				GameServer.Server.Start(0);
+			}
+			if (serverOnly)
+			{
+				// The server alone, kept across game starts (run those with --server off) until input ends.
+				Console.WriteLine("server on " + GameServer.Server.BaseUrl);
+				while (input.ReadLine() != null) { }
+				GameServer.Server.Stop();
+				return 0;
 			}
 			Player player = new Player(root, data, Console.Out);
 			player.Start();

@@ -79,6 +79,7 @@ public class LobbyCoin : MonoBehaviour
     private void OnStartSkillRewardAct(EUIEvent _e)
     {
         update = false;
+        plusActor.Init(coin);
     }
 
     private void OnEndSkillRewardActCoin(EUIEvent _e)

@@ -79,6 +79,7 @@ public class LobbyCubistal : MonoBehaviour
     private void OnStartSkillRewardAct(EUIEvent _e)
     {
         update = false;
+        plusActor.Init(cube);
     }
 
     private void OnEndSkillRewardActGem(EUIEvent _e)

@@ -42,9 +42,9 @@ public class PanelLoginSleep : BasePanel
 		this.account = _account;
 		this.onConfirm = _onConfirm;
 		DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		// Each unit of lastLogin adds 100 ticks (10 microseconds) to the Unix epoch. The result
+		// lastLogin is a Unix time in seconds (CHECK's log_t) added to the epoch. The result
 		// stays in UTC, with no conversion to local time.
-		this.lblTime.text = string.Format("{0:yyyy-MM-dd HH:mm}", dateTime.AddTicks((long)(this.account.lastLogin * 100)));
+		this.lblTime.text = string.Format("{0:yyyy-MM-dd HH:mm}", dateTime.AddSeconds(this.account.lastLogin));
 		base.StartTweenDelay(new Action(delegate
 		{
 		}));

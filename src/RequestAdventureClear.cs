@@ -12,7 +12,7 @@ public class RequestAdventureClear
 	public static void Request()
 	{
 		response = null;
-		RequestUtil.Api("GAME_STAGE_CLEAR", GetResultParam().ToForm(), (Dictionary<string, object> _json) => response = _json, OnError);
+		RequestUtil.Api("GAME_STAGE_CLEAR", GetResultParam().ToForm(), (Dictionary<string, object> _json) => { G.isNewAdvStageOpen = G.LOBBY_ADV.stage.isFirst; response = _json; }, OnError);
 	}
 
 	/// <summary>

@@ -19,15 +19,48 @@ namespace Tests
 			return dir;
 		}
 
-		public static string Play(string _data, params string[] _commands)
+		/// <summary>
+		/// The server stand-in, in this process, kept across the game starts of one test; its settings are
+		/// environment variables (e.g. GAME_SERVER_MAINTENANCE=1), set here until it stops.
+		/// </summary>
+		public static IDisposable Server(params string[] _env)
 		{
-			return PlayWith(null, _data, _commands);
+			foreach (string pair in _env)
+			{
+				Environment.SetEnvironmentVariable(pair.Split('=')[0], pair.Substring(pair.IndexOf('=') + 1));
+			}
+			GameServer.Server.Start(0);
+			return new Stopper(_env);
 		}
 
 		/// <summary>
-		/// A run with server stand-in settings (environment variables, e.g. GAME_SERVER_MAINTENANCE=1).
+		/// Sets a field of a player the server stand-in holds, as time and play would (cleared stages, pot time).
 		/// </summary>
-		public static string PlayWith(string[] _env, string _data, params string[] _commands)
+		public static void SetServerUser(int _uid, string _field, object _value)
+		{
+			Type api = typeof(GameServer.Server).Assembly.GetType("GameServer.Api");
+			System.Collections.IDictionary users = (System.Collections.IDictionary)api.GetField("users", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+			object user = users[_uid];
+			user.GetType().GetField(_field).SetValue(user, _value);
+		}
+
+		private class Stopper : IDisposable
+		{
+			private readonly string[] env;
+
+			public Stopper(string[] _env) { this.env = _env; }
+
+			public void Dispose()
+			{
+				GameServer.Server.Stop();
+				foreach (string pair in this.env)
+				{
+					Environment.SetEnvironmentVariable(pair.Split('=')[0], null);
+				}
+			}
+		}
+
+		public static string Play(string _data, params string[] _commands)
 		{
 			string script = Path.Combine(_data, "script.txt");
 			File.WriteAllLines(script, _commands);
@@ -37,12 +70,8 @@ namespace Tests
 				RedirectStandardError = true,
 				UseShellExecute = false,
 			};
-			foreach (string pair in _env ?? new string[0])
-			{
-				info.Environment[pair.Split('=')[0]] = pair.Substring(pair.IndexOf('=') + 1);
-			}
 			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-			foreach (string arg in new[] { "--root", Root, "--data", _data, "--script", script })
+			foreach (string arg in new[] { "--root", Root, "--data", _data, "--script", script, "--server", "off" })
 			{
 				info.ArgumentList.Add(arg);
 			}

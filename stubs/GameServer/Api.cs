@@ -81,6 +81,16 @@ namespace GameServer
 		/// Runs one API call (the key in upper case) and gives the reply: the handler's fields, the server time and,
 		/// for a signed-in player, the account block. An unknown session gets "kick" (restart).
 		/// </summary>
+		// A stopped server forgets its players, as a new one starts with none.
+		public static void Reset()
+		{
+			lock (sync)
+			{
+				users.Clear(); platformUsers.Clear(); tokens.Clear(); statusApplied.Clear();
+				nextUid = 10001; nextId = 1;
+			}
+		}
+
 		public static Dictionary<string, object> Call(string _key, IFormCollection _form)
 		{
 			lock (sync)
@@ -261,6 +271,9 @@ namespace GameServer
 			int aid = _c.I("aid", -1);
 			User u;
 			bool created = aid == -1;
+			// the client reads "new" and "uid" of every INIT reply, a refused one too
+			_c.r["new"] = created ? 1 : 0;
+			_c.r["uid"] = aid.ToString();
 			if (created)
 			{
 				u = new User(nextUid++, _c.now);
@@ -292,13 +305,14 @@ namespace GameServer
 				platformUsers[pf] = u.uid;
 				if (!u.platforms.Contains(pf)) u.platforms.Add(pf);
 			}
+			// a new account the status setting restricts is refused like an existing one; the next CHECK shows it
+			_c.r["uid"] = u.uid.ToString();
+			if (u.status != "N") { Fail(_c); return; }
 			foreach (var t in tokens.Where(e => e.Value == u.uid).ToList()) tokens.Remove(t.Key);
 			string token = Guid.NewGuid().ToString("N");
 			tokens[token] = u.uid;
 			_c.user = u;
 
-			_c.r["new"] = created ? 1 : 0;
-			_c.r["uid"] = u.uid.ToString();
 			_c.r["lastChapter"] = GameData.lastChapter;
 			_c.r["spc"] = GameData.spc;
 			_c.r["tk"] = token + "|" + rnd.Next(1, 1000000);

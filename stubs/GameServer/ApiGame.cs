@@ -97,7 +97,7 @@ namespace GameServer
 				if (!progress.TryGetValue(q.Value.type % 100, out var p) || QuestStatus(u, q.Key) != 0) continue;
 				int score = u.questScore.TryGetValue(q.Key, out int s) ? s : 0;
 				u.questScore[q.Key] = p.max ? Math.Max(score, p.value) : score + p.value;
-				if (QuestStatus(u, q.Key) == 1) done.Add(q.Value.qc);
+				if (QuestStatus(u, q.Key) == 1) done.Add(q.Key.ToString());
 			}
 			if (done.Count > 0) _c.r["nqc"] = string.Join(",", done);
 			_c.r["coin"] = coin;

@@ -27,7 +27,7 @@ namespace GameServer
 		public static readonly Dictionary<int, Card> cars = new Dictionary<int, Card>(), pets = new Dictionary<int, Card>();
 		// Collections rows: gid → reward and slots (unit type 1 car, 2 pet; pid).
 		public static readonly List<(int gid, int[] reward, List<(int ut, int id)> slots)> collections = new List<(int, int[], List<(int, int)>)>();
-		public static readonly Dictionary<int, (int type, int[] reward, int goal, string qc)> quests = new Dictionary<int, (int, int[], int, string)>();
+		public static readonly Dictionary<int, (int type, int[] reward, int goal)> quests = new Dictionary<int, (int, int[], int)>();
 		public static readonly Dictionary<int, (int map, int coin)> leagues = new Dictionary<int, (int, int)>();
 		public static readonly List<(int id, int[] reward, int rank)> raceRewards = new List<(int, int[], int)>();
 		public static readonly Dictionary<int, Crazy> crazies = new Dictionary<int, Crazy>();
@@ -88,8 +88,8 @@ namespace GameServer
 					if (I(r[i]) != 0) slots.Add((I(r[i]), I(r[i + 1])));
 				collections.Add((I(r[0]), new[] { I(r[1]), I(r[2]), I(r[3]) }, slots));
 			}
-			foreach (var r in Rows(db, "SELECT id,quest_type,reward_type,reward_param,reward_amount,goal,qc_aos FROM Quests"))
-				quests[I(r[0])] = (I(r[1]), new[] { I(r[2]), I(r[3]), I(r[4]) }, I(r[5]), r[6].ToString());
+			foreach (var r in Rows(db, "SELECT id,quest_type,reward_type,reward_param,reward_amount,goal FROM Quests"))
+				quests[I(r[0])] = (I(r[1]), new[] { I(r[2]), I(r[3]), I(r[4]) }, I(r[5]));
 			foreach (var r in Rows(db, "SELECT id,map,coin FROM RaceLeagues"))
 				leagues[I(r[0])] = (I(r[1]), I(r[2]));
 			foreach (var r in Rows(db, "SELECT id,reward_type,reward_param,reward_amount,rank FROM RaceRewards ORDER BY rank"))

@@ -8,8 +8,8 @@ namespace UnityEngine
 
 	public class AndroidJavaObject : IDisposable
 	{
-		// A few device facts the scripts read through Java (locale, time zone).
-		static readonly Dictionary<string, string> facts = new Dictionary<string, string> { ["getCountry"] = "US", ["getLanguage"] = "en", ["getID"] = "UTC" };
+		// A few device facts the scripts read through Java (locale, time zone); the country from env STANDIN_COUNTRY (default US).
+		static readonly Dictionary<string, string> facts = new Dictionary<string, string> { ["getCountry"] = Environment.GetEnvironmentVariable("STANDIN_COUNTRY") is string c && c != "" ? c : "US", ["getLanguage"] = "en", ["getID"] = "UTC" };
 		public readonly string javaClass;
 		public AndroidJavaObject(string _className, params object[] _args) { javaClass = _className; }
 
