@@ -117,7 +117,7 @@ public class LobbyStageMgr : LobbySceneMgrBase
 		}
 		else
 		{
-			PanelKeyBase _popupBattery = PopupControl.OpenPopup(TYPE_POPUP.batteryNormal, gameObject) as PanelKeyBase;
+			PanelBatteryNormal _popupBattery = PopupControl.OpenPopup(TYPE_POPUP.batteryNormal, gameObject) as PanelBatteryNormal;
 			_popupBattery.Init(() => {
 				PanelGameReadyControl.OpenAdv();
 			});

@@ -38,10 +38,25 @@ namespace Tests
 		/// </summary>
 		public static void SetServerUser(int _uid, string _field, object _value)
 		{
+			object user = ServerUser(_uid);
+			user.GetType().GetField(_field).SetValue(user, _value);
+		}
+
+		/// <summary>
+		/// Adds to a collection of a player the server stand-in holds (e.g. a card to "cars").
+		/// </summary>
+		public static void AddToServerUser(int _uid, string _field, object _value)
+		{
+			object user = ServerUser(_uid);
+			object list = user.GetType().GetField(_field).GetValue(user);
+			list.GetType().GetMethod("Add").Invoke(list, new[] { _value });
+		}
+
+		private static object ServerUser(int _uid)
+		{
 			Type api = typeof(GameServer.Server).Assembly.GetType("GameServer.Api");
 			System.Collections.IDictionary users = (System.Collections.IDictionary)api.GetField("users", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-			object user = users[_uid];
-			user.GetType().GetField(_field).SetValue(user, _value);
+			return users[_uid];
 		}
 
 		private class Stopper : IDisposable

@@ -41,5 +41,23 @@ namespace Tests
 				Assert.Contains("Panel05B_PopExitApp", screens[5]);
 			}
 		}
+
+		[Fact]
+		public void EquippingAnotherCubieInTheInventoryIsSentAndKept()
+		{
+			using (GameRun.Server())
+			{
+				string data = GameRun.NewDataFolder();
+				GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
+				// Home open, and a second cubie of the same collection as the one picked in the intro (16).
+				GameRun.SetServerUser(10001, "finalCleared", 20);
+				GameRun.AddToServerUser(10001, "cars", 21);
+				string equip = GameRun.Play(data, ENTER.Concat(new[] { "tap BtnCharacter", "wait 3", "screen", "tap 00/Cell1", "wait 1", "tap btnSelect", "wait 1", "tap btnClose", "wait 3" }).ToArray());
+				Assert.Contains("lblName: label \"@CAR_NAME_16\"", equip);
+
+				string next = GameRun.Play(data, ENTER.Concat(new[] { "tap BtnCharacter", "wait 3", "screen" }).ToArray());
+				Assert.Contains("lblName: label \"@CAR_NAME_21\"", next);
+			}
+		}
 	}
 }

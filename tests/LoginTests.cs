@@ -58,5 +58,25 @@ namespace Tests
 				Assert.Contains("-- scene UI_004_Lobby", output);
 			}
 		}
+
+		[Fact]
+		public void DeletingTheAccountInKoreaGoesBackToTheTitleAndTheNextLoginShowsThePendingDeletion()
+		{
+			// The game's country comes from the device stand-in; the child processes inherit the setting.
+			using (GameRun.Server("STANDIN_COUNTRY=KR"))
+			{
+				string data = GameRun.NewDataFolder();
+				string[] agree = { "tap btnAgreement", "tap btnPrivacy", "tap BtnAgree", "wait 8" };
+				GameRun.Play(data, StartTests.INTRO.Concat(new[] { "tap 00", "wait 5" }).Concat(agree).Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
+				string delete = GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "tap Setting", "wait 2", "tap TabAccount", "wait 1",
+					"tap btnDeletingAccount", "wait 2", "screen", "tap BtnYes", "wait 5" }).ToArray());
+				Assert.Contains("PanelUnregist(Clone)", delete);
+				Assert.EndsWith("-- scene UI_003_Title", delete.Trim());
+
+				string next = GameRun.Play(data, new[] { "wait 6" }.Concat(agree).Concat(new[] { "tap BtnStart", "wait 10", "screen" }).ToArray());
+				Assert.Contains("PanelLoginUnregist(Clone)", next);
+				Assert.DoesNotContain("-- scene UI_004_Lobby", next);
+			}
+		}
 	}
 }
