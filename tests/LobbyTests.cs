@@ -59,5 +59,22 @@ namespace Tests
 				Assert.Contains("lblName: label \"@CAR_NAME_21\"", next);
 			}
 		}
+
+		[Fact]
+		public void TheBatteryWidgetOpensTheKeyPopupOfItsArea()
+		{
+			using (GameRun.Server())
+			{
+				string data = GameRun.NewDataFolder();
+				GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
+				GameRun.SetServerUser(10001, "finalCleared", 30);
+				string output = GameRun.Play(data, ENTER.Concat(new[] { "tap BtnCrazy", "wait 2", "tap Btn", "wait 2", "screen", "tap btnClose", "wait 2",
+					"tap BtnRace", "wait 2", "tap Btn", "wait 2", "screen" }).ToArray());
+				string[] screens = output.Split("== screen");
+				Assert.Contains("PanelBatteryCrazy(Clone)", screens[1]);
+				Assert.Contains("PanelBatteryRace(Clone)", screens[2]);
+				Assert.DoesNotContain("PanelBatteryCrazy(Clone)", screens[2]);
+			}
+		}
 	}
 }
