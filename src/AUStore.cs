@@ -67,7 +67,7 @@ public class AUStore : IStore {
     /// </summary>
     /// <param name="_gameProdId">Game Id of the product to purchase, common to all platforms (smallCoinsPack, SmallCoinsPack, r1, ...).</param>
     /// <param name="_onComplete">The callback, always propagates false.</param>
-    public void Purchase(string _gameProdId, Action<bool> _onComplete) {
+    public void Purchase(string _gameProdId, Action<bool> _onComplete, string _prodName = null) {
         // The id is never checked, so any id, even null or empty, gets false.
         _onComplete.Invoke(false);
     }

@@ -58,6 +58,14 @@ public abstract class PageViewBase : MonoBehaviour
 		SetPage(0);
 	}
 
+	/// <summary>
+	/// Refills the shown page, e.g. after the data was sorted.
+	/// </summary>
+	protected void UpdateCurPage()
+	{
+		SetPage(curPage);
+	}
+
 	int GetPageCount()
 	{
 		return Mathf.Max(1, (itemDataList.Count + itemCountPerPage - 1) / itemCountPerPage);

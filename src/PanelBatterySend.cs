@@ -272,7 +272,7 @@ public class PanelBatterySend : BasePanel
                     _find.UpdateProductState();
                 }
 
-                PopupControl.ShowSocialNotification(SocialNotificationTypes.BATTERY_SEND_SUCCESS, _results[0]["name"].ToString());
+                PopupControl.ShowSocialNotification(SocialNotificationTypes.BATTERY_SEND_SUCCESS, new[] { _results[0]["name"].ToString() });
             }
         }
 
@@ -321,7 +321,7 @@ public class PanelBatterySend : BasePanel
                     _find.UpdateProductState();
                 }
 
-                PopupControl.ShowSocialNotification(SocialNotificationTypes.INVITE_USER_SUCCESS, _results[0]["name"].ToString());
+                PopupControl.ShowSocialNotification(SocialNotificationTypes.INVITE_USER_SUCCESS, new[] { _results[0]["name"].ToString() });
             }
         }
     }
