@@ -81,7 +81,7 @@ namespace GameServer
 		/// Runs one API call (the key in upper case) and gives the reply: the handler's fields, the server time and,
 		/// for a signed-in player, the account block. An unknown session gets "kick" (restart).
 		/// </summary>
-		// A stopped server forgets its players, as a new one starts with none.
+		// A server starts with no players.
 		public static void Reset()
 		{
 			lock (sync)
