@@ -227,6 +227,12 @@ namespace GameServer
 		/// </summary>
 		static void ApplyStatusSetting(User _u, long _now)
 		{
+			// the stage setting clears every stage up to its number with three stars, once per value
+			if (Settings.accountStage.TryGetValue(_u.uid, out string stage) && int.TryParse(stage, out int last) && statusApplied.Add(_u.uid + "#" + last))
+			{
+				for (int id = 1; id <= Math.Min(last, GameData.stages.Count); id++) if (!_u.stages.ContainsKey(id)) _u.stages[id] = new[] { 3, 1, 0 };
+				_u.finalCleared = Math.Max(_u.finalCleared, Math.Min(last, GameData.stages.Count));
+			}
 			if (!Settings.accountStatus.TryGetValue(_u.uid, out string status) || !statusApplied.Add(_u.uid + "=" + status)) return;
 			_u.status = status;
 			if (status == "U") _u.delAt = _now + 7 * 86400;
