@@ -65,6 +65,11 @@ namespace GameServer
 
 		static Api()
 		{
+			AddBots();
+		}
+
+		static void AddBots()
+		{
 			// players the server brings: race rivals and ranking neighbours (ghosts without a recording)
 			string[] names = { "Bolt", "Dash", "Zip", "Rex" };
 			int[] carPids = { 6, 16, 21, 31 };
@@ -88,6 +93,7 @@ namespace GameServer
 			{
 				users.Clear(); platformUsers.Clear(); tokens.Clear(); statusApplied.Clear();
 				nextUid = 10001; nextId = 1;
+				AddBots();
 			}
 		}
 
