@@ -226,20 +226,69 @@ namespace GameServer
 		#endregion
 
 		#region Store and friends
+		// the payload names the player and the product; the server keeps the ones it gave out until their purchase is granted
 		static void StorePayload(Ctx _c)
 		{
 			Prod p = cubeProducts.Concat(eventProducts).FirstOrDefault(e => e.id == _c.F("pcode") && e.mt == 4);
-			if (p == null) { Fail(_c); return; }
-			_c.r["payload"] = _c.user.uid + ":" + Guid.NewGuid().ToString("N");
+			if (p == null || p.slot == 2 && _c.user.shopToday.Contains(p.id)) { Fail(_c); return; }
+			string payload = _c.user.uid + ":" + p.id + ":" + Guid.NewGuid().ToString("N");
+			_c.user.payloads.Add(payload);
+			_c.r["payload"] = payload;
 			_c.r["productId"] = p.sid;
 		}
 
-		// the stand-in takes no payment, so no receipt is genuine: nothing is granted or consumed
+		/// <summary>
+		/// STORE_VERIFY: "receipts" alternates the purchase JSON and its web-safe signature (|@|). A purchase the store
+		/// signed, with a payload given to this player, is granted once; "result" lists the SKUs the client may consume
+		/// (granted now or before). A receipt with a payload not given out sets "paylodFailed"; after a purchase
+		/// (not pending) nothing to grant is refused.
+		/// </summary>
 		static void StoreVerify(Ctx _c)
 		{
-			_c.r["result"] = new List<object>();
-			_c.r["paylodFailed"] = 1;
-			if (_c.I("pending") != 1) Fail(_c);
+			User u = _c.user;
+			string[] parts = _c.F("receipts").Split("|@|");
+			var consume = new List<object>();
+			bool payloadFailed = false;
+			for (int i = 0; i + 1 < parts.Length; i += 2)
+			{
+				if (!StoreSigned(parts[i], parts[i + 1]) || !(ParseJson(parts[i]) is JsonElement json)) continue;
+				string order = Str(json, "orderId"), sku = Str(json, "productId"), payload = Str(json, "developerPayload");
+				if (u.orders.Contains(order)) { consume.Add(sku); continue; }
+				string[] pl = payload.Split(':');
+				Prod p = pl.Length == 3 ? cubeProducts.Concat(eventProducts).FirstOrDefault(e => e.id == pl[1] && e.sid == sku) : null;
+				if (p == null || !u.payloads.Remove(payload)) { payloadFailed = true; continue; }
+				u.orders.Add(order);
+				if (p.packages == null) u.cube += p.amount;
+				else
+				{
+					foreach (int[] r in p.packages) Grant(u, r);
+					u.shopToday.Add(p.id);
+				}
+				consume.Add(sku);
+			}
+			_c.r["result"] = consume;
+			_c.r["paylodFailed"] = payloadFailed ? 1 : 0;
+			if (consume.Count == 0 && _c.I("pending") != 1) Fail(_c);
+		}
+
+		// the key the billing stand-in signs purchases with (the store's key pair stands in as one shared key)
+		const string STORE_KEY = "standin-billing";
+
+		static bool StoreSigned(string _json, string _signature)
+		{
+			using (var hmac = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(STORE_KEY)))
+				return Convert.ToBase64String(hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(_json))) == _signature.Replace('-', '+').Replace('_', '/');
+		}
+
+		static object ParseJson(string _text)
+		{
+			try { return JsonSerializer.Deserialize<JsonElement>(_text); }
+			catch (JsonException) { return null; }
+		}
+
+		static string Str(JsonElement _json, string _key)
+		{
+			return _json.ValueKind == JsonValueKind.Object && _json.TryGetProperty(_key, out var v) ? v.ToString() : string.Empty;
 		}
 
 		static void FriendList(Ctx _c) { Friends(_c); }

@@ -100,6 +100,8 @@ namespace GameServer
 		public HashSet<int> friends = new HashSet<int>();
 		public Dictionary<int, long> keySentAt = new Dictionary<int, long>();
 		public HashSet<string> coupons = new HashSet<string>();
+		// store payloads given out and not yet used; store orders granted
+		public HashSet<string> payloads = new HashSet<string>(), orders = new HashSet<string>();
 
 		// the game in progress (the *_INIT reply's tx) and what its result screens may grant
 		public string tx;
