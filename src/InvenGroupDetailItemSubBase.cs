@@ -29,7 +29,6 @@ public class InvenGroupDetailItemSubBase : MonoBehaviour
 		notHaveMark.SetActive(!_inven.has);
 		playingMark.SetActive(_inven.IsPlaying());
 		SetNewMark();
-		SetFocus();
 	}
 
 	public void SetFocus()

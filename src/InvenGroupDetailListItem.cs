@@ -21,6 +21,8 @@ public class InvenGroupDetailListItem : ScrollViewItemBase
 				subItems[i].Set(realData.subDataList[i]);
 			}
 		}
+		// the focus is told once the whole row is set (a focused NEW unit updates every cell's mark)
+		SetFocus();
 	}
 
 	public void SetFocus()
@@ -33,6 +35,9 @@ public class InvenGroupDetailListItem : ScrollViewItemBase
 
 	public void SetNewMark()
 	{
+		// a row not filled yet has no marks to update
+		if (null == realData)
+			return;
 		for (int i = 0; i < realData.subDataList.Count && i < subItems.Count; i++)
 		{
 			subItems[i].SetNewMark();

@@ -441,6 +441,12 @@ public class PanelResultCardpackCar: BasePanel
 								rewardInfoList[i].Init( reward );
 							}
 
+							// the first card is the pull's result: the one Select equips and Share names
+							info = new DCar( infos[0].ext, true );
+							lblName.text = info.name;
+							isNew = IsNewCard( 0 );
+							NGUITools.SetActive( btnShare.gameObject, isNew );
+
 							for( int i=0; i<infos.Count; ++i )
 							{
 							    var reward = infos[i];

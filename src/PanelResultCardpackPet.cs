@@ -128,6 +128,12 @@ public class PanelResultCardpackPet : BasePanel
 				rewardInfoList[i].Init(info);
 			}
 
+			// the first card is the pull's result: the one Select equips and Share names
+			this.info = new DPet(infos[0].ext, true);
+			lblName.text = this.info.name;
+			isNew = IsNewCard(0);
+			NGUITools.SetActive(btnShare.gameObject, isNew);
+
 			for (int i = 0; i < infos.Count; i++)
 			{
 				DReward _info = infos[i];
