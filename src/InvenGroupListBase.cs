@@ -23,6 +23,7 @@ public class InvenGroupListBase : MonoBehaviour
 		{
 			dataList.Add(CreateData(_gids[i]));
 			InvenGroupListItem _item = NGUITools.AddChild(grid.gameObject, itemPrefab.gameObject).GetComponent<InvenGroupListItem>();
+			_item.name = "Group" + _gids[i];
 			NGUITools.SetActive(_item.gameObject, true);
 			itemList.Add(_item);
 		}

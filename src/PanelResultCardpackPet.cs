@@ -159,7 +159,7 @@ public class PanelResultCardpackPet : BasePanel
 	{
 		EventDelegate.Set(btnRetry.onClick, OnClick_Retry);
 		NGUITools.SetActive(btnRetry.gameObject, false);
-		EventDelegate.Set(btnClose.onClick, base.Close);
+		EventDelegate.Set(btnClose.onClick, Close);
 		NGUITools.SetActive(btnClose.gameObject, false);
 		EventDelegate.Set(btnGatcha.onClick, OnClick_Gatcha);
 		NGUITools.SetActive(btnCheck01.gameObject, false);

@@ -172,17 +172,24 @@ namespace GameServer
 			_c.r["reward"] = new List<object> { Grant(u, spin[rid]) };
 		}
 
-		// car or pet groups whose cards are all owned and whose reward is not taken
+		// car or pet groups with enough units owned (the collection's cond) whose reward unit is not owned yet
 		static List<int> CompleteGroups(User _u, bool _car)
 		{
 			var owned = _car ? _u.cars : _u.pets;
+			var conds = _car ? GameData.carConds : GameData.petConds;
 			return (_car ? GameData.cars : GameData.pets).Values.GroupBy(e => e.group)
-				.Where(g => g.All(e => owned.Contains(e.pid)) && !_u.collectionsGot.Contains((_car ? 1000 : 2000) + g.Key)).Select(g => g.Key).ToList();
+				.Where(g => conds.ContainsKey(g.Key) && g.Count(e => owned.Contains(e.pid)) >= conds[g.Key] && g.Any(e => e.isReward && !owned.Contains(e.pid))).Select(g => g.Key).ToList();
+		}
+
+		// the reward unit of a car or pet group
+		static int RewardUnit(bool _car, int _gid)
+		{
+			return (_car ? GameData.cars : GameData.pets).Values.First(e => e.group == _gid && e.isReward).pid;
 		}
 
 		/// <summary>
 		/// COLLECTION_GET: "gid" alone takes a collection's reward (Collections rows, all slots owned);
-		/// with "cpe" (1 car, 2 pet) the reward of a completed card group (10 cubes).
+		/// with "cpe" (1 car, 2 pet) the reward unit of a card group owned up to its cond.
 		/// </summary>
 		static void CollectionGet(Ctx _c)
 		{
@@ -191,8 +198,7 @@ namespace GameServer
 			if (cpe > 0)
 			{
 				if (!CompleteGroups(u, cpe == 1).Contains(gid)) { Fail(_c); return; }
-				u.collectionsGot.Add(cpe * 1000 + gid);
-				Grant(u, new[] { 2, 0, 10 });
+				Card(u, cpe == 1, RewardUnit(cpe == 1, gid), cpe == 1 ? 41 : 42);
 				return;
 			}
 			var rows = GameData.collections.Where(e => e.gid == gid).ToList();

@@ -25,6 +25,8 @@ namespace GameServer
 		public static readonly Dictionary<int, Stage> stages = new Dictionary<int, Stage>();
 		public static readonly Dictionary<int, (int map, int[] reward)> chapters = new Dictionary<int, (int, int[])>();
 		public static readonly Dictionary<int, Card> cars = new Dictionary<int, Card>(), pets = new Dictionary<int, Card>();
+		// CarCollections / PetCollections: group → the count of owned units that earns the group's reward unit
+		public static readonly Dictionary<int, int> carConds = new Dictionary<int, int>(), petConds = new Dictionary<int, int>();
 		// Collections rows: gid → reward and slots (unit type 1 car, 2 pet; pid).
 		public static readonly List<(int gid, int[] reward, List<(int ut, int id)> slots)> collections = new List<(int, int[], List<(int, int)>)>();
 		public static readonly Dictionary<int, (int type, int[] reward, int goal)> quests = new Dictionary<int, (int, int[], int)>();
@@ -81,6 +83,10 @@ namespace GameServer
 				cars[I(r[0])] = new Card { pid = I(r[0]), mid = I(r[1]), grade = I(r[2]), group = I(r[3]), isReward = I(r[4]) == 1 };
 			foreach (var r in Rows(db, "SELECT pid,mid,grade,group_id,is_reward FROM Pets"))
 				pets[I(r[0])] = new Card { pid = I(r[0]), mid = I(r[1]), grade = I(r[2]), group = I(r[3]), isReward = I(r[4]) == 1 };
+			foreach (var r in Rows(db, "SELECT group_id,cond FROM CarCollections"))
+				carConds[I(r[0])] = I(r[1]);
+			foreach (var r in Rows(db, "SELECT group_id,cond FROM PetCollections"))
+				petConds[I(r[0])] = I(r[1]);
 			foreach (var r in Rows(db, "SELECT gid,rt,rp,ra,ut1,id1,ut2,id2,ut3,id3,ut4,id4,ut5,id5 FROM Collections ORDER BY gid"))
 			{
 				var slots = new List<(int, int)>();

@@ -6,25 +6,24 @@ CREATE TABLE Cars (pid INTEGER PRIMARY KEY, mid INTEGER, order_key INTEGER, grou
 INSERT INTO Cars VALUES
 (1,1,1,1,2,0,'@CAR_NAME_1','@CAR_DESC_1','@CAR_SHORT_1','@CAR_GET_1','skill_01'),
 (6,6,2,1,3,0,'@CAR_NAME_6','@CAR_DESC_6','@CAR_SHORT_6','@CAR_GET_6','skill_06'),
-(2,2,3,1,1,0,'@CAR_NAME_2','@CAR_DESC_2','@CAR_SHORT_2','@CAR_GET_2','skill_02'),
+(2,2,3,1,1,1,'@CAR_NAME_2','@CAR_DESC_2','@CAR_SHORT_2','@CAR_GET_2','skill_02'),
 (16,16,4,2,2,0,'@CAR_NAME_16','@CAR_DESC_16','@CAR_SHORT_16','@CAR_GET_16','skill_16'),
 (21,21,5,2,3,0,'@CAR_NAME_21','@CAR_DESC_21','@CAR_SHORT_21','@CAR_GET_21','skill_21'),
 (31,31,6,2,1,0,'@CAR_NAME_31','@CAR_DESC_31','@CAR_SHORT_31','@CAR_GET_31','skill_31'),
-(50,50,7,3,1,1,'@CAR_NAME_50','@CAR_DESC_50','@CAR_SHORT_50','@CAR_GET_50','skill_50');
+(50,50,7,2,1,1,'@CAR_NAME_50','@CAR_DESC_50','@CAR_SHORT_50','@CAR_GET_50','skill_50');
 
 CREATE TABLE Pets (pid INTEGER PRIMARY KEY, mid INTEGER, order_key INTEGER, group_id INTEGER, grade INTEGER, is_reward INTEGER, name TEXT, desc_long TEXT, desc_short TEXT, desc_get TEXT);
 INSERT INTO Pets VALUES
 (1,1,1,1,2,0,'@PET_NAME_1','@PET_DESC_1','@PET_SHORT_1','@PET_GET_1'),
 (2,2,2,1,3,0,'@PET_NAME_2','@PET_DESC_2','@PET_SHORT_2','@PET_GET_2'),
 (3,3,3,2,1,0,'@PET_NAME_3','@PET_DESC_3','@PET_SHORT_3','@PET_GET_3'),
-(4,4,4,2,2,0,'@PET_NAME_4','@PET_DESC_4','@PET_SHORT_4','@PET_GET_4'),
-(10,10,5,3,1,1,'@PET_NAME_10','@PET_DESC_10','@PET_SHORT_10','@PET_GET_10');
+(4,4,4,2,2,1,'@PET_NAME_4','@PET_DESC_4','@PET_SHORT_4','@PET_GET_4'),
+(10,10,5,1,1,1,'@PET_NAME_10','@PET_DESC_10','@PET_SHORT_10','@PET_GET_10');
 
 CREATE TABLE CarCollections (group_id INTEGER PRIMARY KEY, units TEXT, cond INTEGER, name TEXT, desc TEXT);
 INSERT INTO CarCollections VALUES
-(1,'1,6,2',3,'@CAR_COL_NAME_1','@CAR_COL_DESC_1'),
-(2,'16,21,31',3,'@CAR_COL_NAME_2','@CAR_COL_DESC_2'),
-(3,'50',1,'@CAR_COL_NAME_3','@CAR_COL_DESC_3');
+(1,'1,6,2',2,'@CAR_COL_NAME_1','@CAR_COL_DESC_1'),
+(2,'16,21,31,50',3,'@CAR_COL_NAME_2','@CAR_COL_DESC_2');
 CREATE TABLE CarCollectionSkills (group_id INTEGER, level INTEGER, icon1 TEXT, desc1 TEXT, show1 INTEGER, icon2 TEXT, desc2 TEXT, show2 INTEGER);
 INSERT INTO CarCollectionSkills VALUES
 (1,1,'car_skill_1','@CAR_SKILL_1_1',1,'car_bonus_1','@CAR_BONUS_1_1',0),
@@ -33,22 +32,21 @@ INSERT INTO CarCollectionSkills VALUES
 (2,1,'car_skill_2','@CAR_SKILL_2_1',1,'car_bonus_2','@CAR_BONUS_2_1',0),
 (2,2,'car_skill_2','@CAR_SKILL_2_2',1,'car_bonus_2','@CAR_BONUS_2_2',1),
 (2,3,'car_skill_2','@CAR_SKILL_2_3',1,'car_bonus_2','@CAR_BONUS_2_3',1),
-(3,1,'car_skill_3','@CAR_SKILL_3_1',1,'car_bonus_3','@CAR_BONUS_3_1',0);
+(2,4,'car_skill_2','@CAR_SKILL_2_4',1,'car_bonus_2','@CAR_BONUS_2_4',1);
 CREATE TABLE CarCards (pid INTEGER PRIMARY KEY);
 INSERT INTO CarCards VALUES (1),(6),(2),(16),(21),(31),(50);
 
 CREATE TABLE PetCollections (group_id INTEGER PRIMARY KEY, units TEXT, cond INTEGER, name TEXT, desc TEXT);
 INSERT INTO PetCollections VALUES
-(1,'1,2',2,'@PET_COL_NAME_1','@PET_COL_DESC_1'),
-(2,'3,4',2,'@PET_COL_NAME_2','@PET_COL_DESC_2'),
-(3,'10',1,'@PET_COL_NAME_3','@PET_COL_DESC_3');
+(1,'1,2,10',2,'@PET_COL_NAME_1','@PET_COL_DESC_1'),
+(2,'3,4',1,'@PET_COL_NAME_2','@PET_COL_DESC_2');
 CREATE TABLE PetCollectionSkills (group_id INTEGER, level INTEGER, icon1 TEXT, desc1 TEXT, show1 INTEGER, icon2 TEXT, desc2 TEXT, show2 INTEGER);
 INSERT INTO PetCollectionSkills VALUES
 (1,1,'pet_skill_1','@PET_SKILL_1_1',1,'pet_bonus_1','@PET_BONUS_1_1',0),
 (1,2,'pet_skill_1','@PET_SKILL_1_2',1,'pet_bonus_1','@PET_BONUS_1_2',1),
 (2,1,'pet_skill_2','@PET_SKILL_2_1',1,'pet_bonus_2','@PET_BONUS_2_1',0),
 (2,2,'pet_skill_2','@PET_SKILL_2_2',1,'pet_bonus_2','@PET_BONUS_2_2',1),
-(3,1,'pet_skill_3','@PET_SKILL_3_1',1,'pet_bonus_3','@PET_BONUS_3_1',0);
+(1,3,'pet_skill_1','@PET_SKILL_1_3',1,'pet_bonus_1','@PET_BONUS_1_3',1);
 CREATE TABLE PetCards (pid INTEGER PRIMARY KEY);
 INSERT INTO PetCards VALUES (1),(2),(3),(4),(10);
 
