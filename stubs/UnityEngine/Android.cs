@@ -1,4 +1,5 @@
 // Stands in for the Android Java bridge (AndroidJavaClass/Object/Runnable): no Java here; calls answer neutral values.
+// An intent keeps what is put on it; startActivity records it (Debug log and AndroidJavaObject.startedActivities).
 using System;
 using System.Collections.Generic;
 
@@ -10,8 +11,16 @@ namespace UnityEngine
 	{
 		// A few device facts the scripts read through Java (locale, time zone); the country from env STANDIN_COUNTRY (default US).
 		static readonly Dictionary<string, string> facts = new Dictionary<string, string> { ["getCountry"] = Environment.GetEnvironmentVariable("STANDIN_COUNTRY") is string c && c != "" ? c : "US", ["getLanguage"] = "en", ["getID"] = "UTC" };
+		// the Intent constants the scripts read
+		static readonly Dictionary<string, string> constants = new Dictionary<string, string> { ["ACTION_SEND"] = "android.intent.action.SEND", ["EXTRA_TEXT"] = "android.intent.extra.TEXT", ["EXTRA_STREAM"] = "android.intent.extra.STREAM" };
+		public static readonly List<string> startedActivities = new List<string>();
 		public readonly string javaClass;
-		public AndroidJavaObject(string _className, params object[] _args) { javaClass = _className; }
+		readonly object[] args;
+		readonly List<string> calls = new List<string>();
+		public AndroidJavaObject(string _className, params object[] _args) { javaClass = _className; args = _args; }
+
+		// an intent as "<calls>"; a file as its path
+		public override string ToString() { return args.Length > 0 ? string.Join(",", args) : string.Join(" ", calls); }
 
 		// Object results are blank Java objects so call chains go on; no other app is installed.
 		static T Answer<T>(string _method)
@@ -23,12 +32,22 @@ namespace UnityEngine
 		public void Call(string _method, params object[] _args)
 		{
 			foreach (var a in _args) if (a is AndroidJavaRunnable r) r();
+			if (_method == "startActivity")
+			{
+				startedActivities.Add(_args[0].ToString());
+				Debug.Log("[Android] startActivity " + _args[0]);
+			}
 		}
-		public T Call<T>(string _method, params object[] _args) => Answer<T>(_method);
+		public T Call<T>(string _method, params object[] _args)
+		{
+			calls.Add(_method + "(" + string.Join(", ", _args) + ")");
+			if (_method == "exists" && javaClass == "java.io.File") return (T)(object)System.IO.File.Exists((string)args[0]);
+			return Answer<T>(_method);
+		}
 		public void CallStatic(string _method, params object[] _args) { }
-		public T CallStatic<T>(string _method, params object[] _args) => Answer<T>(_method);
+		public T CallStatic<T>(string _method, params object[] _args) => _method == "fromFile" ? (T)(object)new AndroidJavaObject("android.net.Uri", "file://" + _args[0]) : Answer<T>(_method);
 		public T Get<T>(string _field) => Answer<T>(_field);
-		public T GetStatic<T>(string _field) => Answer<T>(_field);
+		public T GetStatic<T>(string _field) => typeof(T) == typeof(string) && constants.TryGetValue(_field, out var c) ? (T)(object)c : Answer<T>(_field);
 		public void Set<T>(string _field, T _value) { }
 		public void SetStatic<T>(string _field, T _value) { }
 		public void Dispose() { }
