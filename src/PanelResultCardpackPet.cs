@@ -128,6 +128,12 @@ public class PanelResultCardpackPet : BasePanel
 				rewardInfoList[i].Init(info);
 			}
 
+			// the first card is the pull's result: the one Select equips and Share names
+			this.info = new DPet(infos[0].ext, true);
+			lblName.text = this.info.name;
+			isNew = IsNewCard(0);
+			NGUITools.SetActive(btnShare.gameObject, isNew);
+
 			for (int i = 0; i < infos.Count; i++)
 			{
 				DReward _info = infos[i];
@@ -153,7 +159,7 @@ public class PanelResultCardpackPet : BasePanel
 	{
 		EventDelegate.Set(btnRetry.onClick, OnClick_Retry);
 		NGUITools.SetActive(btnRetry.gameObject, false);
-		EventDelegate.Set(btnClose.onClick, base.Close);
+		EventDelegate.Set(btnClose.onClick, Close);
 		NGUITools.SetActive(btnClose.gameObject, false);
 		EventDelegate.Set(btnGatcha.onClick, OnClick_Gatcha);
 		NGUITools.SetActive(btnCheck01.gameObject, false);
