@@ -257,6 +257,8 @@ namespace GameServer
 		{
 			var list = new List<object>();
 			var platforms = Platforms(_c);
+			// a platform no account holds yet joins the account that logs in with it (linking)
+			var free = platforms.Where(e => !platformUsers.ContainsKey(e)).ToList();
 			foreach (int uid in platforms.Where(platformUsers.ContainsKey).Select(e => platformUsers[e]).Distinct().ToList())
 			{
 				User u = users[uid];
@@ -267,7 +269,8 @@ namespace GameServer
 					"del_t", u.status == "U" ? Math.Max(0, u.delAt - _c.now) : 0, "ban_t", u.status == "B" || u.status == "P" || u.status == "E" ? Math.Max(1, u.banUntil - _c.now) : 0,
 					"pt", pf.Split(':')[0], "pid", pf.Split(':')[1], "nick", u.name, "face", Server.BaseUrl + "img/face" + u.uid + ".png",
 					"stage", u.finalCleared, "coin", u.coin, "cube", u.cube,
-					"pf", u.platforms.Select(e => (object)J("pt", e.Split(':')[0], "pid", e.Split(':')[1], "active", 1)).ToList()));
+					"pf", u.platforms.Select(e => (object)J("pt", e.Split(':')[0], "pid", e.Split(':')[1], "active", 1))
+						.Concat(free.Select(e => (object)J("pt", e.Split(':')[0], "pid", e.Split(':')[1], "active", 0))).ToList()));
 			}
 			_c.r["accounts"] = list;
 		}
