@@ -58,8 +58,10 @@ public class KeyAskList : ScrollViewBase
 		SingletonMB<SocialPlatformManager>.instance.SendMessage_RequestBattery(_targets.ToArray(), (_success) => {
 			if (!_success)
 				return;
+			PopupControl.ToggleMiniLoadingPopup(false);
 			toggleSelectAll.value = false;
 			OnChange_SelectAll();
+			(PopupControl.OpenPopup(TYPE_POPUP.keyRequestConfirm, gameObject) as PanelKeyRequestConfirm).Init();
 		});
 	}
 }

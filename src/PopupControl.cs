@@ -704,6 +704,7 @@ public class PopupControl
 		go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y, -20000.0f);
 		
 		CommonNotificationSocial notification = go.GetComponent<CommonNotificationSocial>();
+		notification.Initialize();
 		notification.Init(_msgId, _params, _waitDuration);
 		
 		return notification;

@@ -349,7 +349,7 @@ namespace GameServer
 
 		static void Nick(Ctx _c)
 		{
-			string nick = Uri.UnescapeDataString(_c.F("nick")).Trim();
+			string nick = System.Net.WebUtility.UrlDecode(_c.F("nick")).Trim();
 			bool ok = nick.Length > 0 && nick.Length <= 12 && !new[] { "admin", "cubie", "gm" }.Any(w => nick.ToLowerInvariant().Contains(w));
 			if (ok) _c.user.name = nick;
 			_c.r["nc"] = ok ? 1 : 0;

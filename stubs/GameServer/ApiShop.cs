@@ -265,7 +265,7 @@ namespace GameServer
 		{
 			var list = new List<object>();
 			foreach (string pid in _c.F("friend").Split(',', StringSplitOptions.RemoveEmptyEntries))
-				if (_c.user.invited.Add(pid)) list.Add(J("pid", pid, "name", string.Empty, "invited", 1));
+				if (_c.user.invited.Add(pid)) list.Add(J("pid", pid, "invited", 1));
 			_c.r["result"] = list;
 		}
 		#endregion
