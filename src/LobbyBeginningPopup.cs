@@ -64,9 +64,9 @@ public class LobbyBeginningPopup : MonoBehaviour
     #region Attend
     void OpenAttend()
     {
-        PanelAttend panelAttend = PopupControl.OpenPopup(TYPE_POPUP.attend, uiRoot) as PanelAttend;
+        PanelEvent panelAttend = PopupControl.OpenPopup(TYPE_POPUP.events, uiRoot) as PanelEvent;
         panelAttend.OnClosePanel = OpenAttend_End;
-        panelAttend.Init(G.ATTEND);
+        panelAttend.Init(true);
     }
 
     void OpenAttend_End()
@@ -130,7 +130,7 @@ public class LobbyBeginningPopup : MonoBehaviour
         }
         leagueRestarted = true;
         PanelLeagueRestartInfo panel = PopupControl.OpenPopup(TYPE_POPUP.leagueRestart, gameObject) as PanelLeagueRestartInfo;
-        panel.Init(G.leagueReward, G.prevLeagueInfo, OnClick_PlayRace, OpenLeagueRestart_End);
+        panel.Init(OnClick_PlayRace, OpenLeagueRestart_End);
         G.leagueRestart = false;
     }
 

@@ -69,7 +69,9 @@ public class PanelLoginBlocked : BasePanel
 
 	private void ProcRestore()
 	{
-		LoginManager.Restore(this.account.uid, ProcRestore_Complete);
+		DRequestParam dRequestParam = new DRequestParam();
+		dRequestParam.Add("aid", this.account.uid);
+		RequestUtil.Api("USER_UNREG_CANCEL", dRequestParam.ToForm(), (_json) => ProcRestore_Complete(true), (_type) => ProcRestore_Complete(false));
 	}
 
 	private void ProcRestore_Complete(bool _success)

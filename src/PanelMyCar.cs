@@ -180,8 +180,8 @@ public class PanelMyCar : BasePanel
         if (_gatchaType == GatchaType.Pet)
         {
             DestroyWithoutTween();
-            PanelMyPet panel = PopupControl.OpenPopup(TYPE_POPUP.petShop ,this.gameObject) as PanelMyPet;
-            panel.Init(_gatchaItemID);
+            PanelInvenBase panel = PopupControl.OpenPopup(TYPE_POPUP.invenPet ,this.gameObject) as PanelInvenBase;
+            panel.Init(new DPet(_gatchaItemID, true).group, _gatchaItemID);
         }
         else
         {

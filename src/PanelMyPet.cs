@@ -229,8 +229,8 @@ public class PanelMyPet : BasePanel
 		{
 			if (_gatchaType == GatchaType.Cubie) {
 				this.DestroyWithoutTween();
-				var panelCar = PopupControl.OpenPopup(TYPE_POPUP.carShop, this.gameObject) as PanelMyCar;
-				panelCar.Init(_gatchaItemID);
+				var panelCar = PopupControl.OpenPopup(TYPE_POPUP.invenCubie, this.gameObject) as PanelInvenBase;
+				panelCar.Init(new DCar(_gatchaItemID, true).group, _gatchaItemID);
 				return;
 			}
 
