@@ -160,6 +160,13 @@ namespace Host
 						field.Submit();
 					}
 					break;
+				case "slide":
+					int at = arg.LastIndexOf(' ');
+					if ((target = this.Find(arg.Substring(0, at))) != null)
+					{
+						target.GetComponent<UIProgressBar>().value = float.Parse(arg.Substring(at + 1), System.Globalization.CultureInfo.InvariantCulture);
+					}
+					break;
 				case "key":
 					EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
 					break;

@@ -31,7 +31,7 @@ public class GameSetting : MonoBehaviour {
     private UIButton btnFps;
 
     /// <summary>
-    /// Set only by OnChangeGameQualityBar and read only in OnDestroy.
+    /// Starts at the stored quality, is set by OnChangeGameQualityBar and read only in OnDestroy.
     /// </summary>
     private float gameQuality;
 
@@ -70,6 +70,7 @@ public class GameSetting : MonoBehaviour {
     }
 
     private void InitGameQuality() {
+        gameQuality = UserStorage.Setting.gameQuality;
         gameQualityBar.Init();
     }
 
