@@ -175,6 +175,11 @@ namespace Host
 					this.Frames(1);
 					EngineHost.SetMouse(false, new Vector3(Screen.width / 2, Screen.height / 2, 0f));
 					break;
+				case "background":
+					EngineHost.ApplicationPause(true);
+					EngineHost.Background(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+					EngineHost.ApplicationPause(false);
+					break;
 				case "wait":
 					float seconds = float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
 					this.Frames(Mathf.Max(1, Mathf.CeilToInt(seconds / EngineHost.frameStep)));

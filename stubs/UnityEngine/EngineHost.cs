@@ -50,6 +50,8 @@ namespace UnityEngine
 			Engine.Broadcast("OnApplicationPause", _paused);
 			Engine.Broadcast("OnApplicationFocus", !_paused);
 		}
+		// The app away for that long: no frames run, only the real-time clock moves on.
+		public static void Background(float _seconds) { Time.real += _seconds; }
 		public static void ApplicationQuit() => Engine.Broadcast("OnApplicationQuit", null);
 	}
 
