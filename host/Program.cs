@@ -160,6 +160,13 @@ namespace Host
 						field.Submit();
 					}
 					break;
+				case "slide":
+					int at = arg.LastIndexOf(' ');
+					if ((target = this.Find(arg.Substring(0, at))) != null)
+					{
+						target.GetComponent<UIProgressBar>().value = float.Parse(arg.Substring(at + 1), System.Globalization.CultureInfo.InvariantCulture);
+					}
+					break;
 				case "key":
 					EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
 					break;
@@ -167,6 +174,11 @@ namespace Host
 					EngineHost.SetMouse(true, new Vector3(Screen.width / 2, Screen.height / 2, 0f));
 					this.Frames(1);
 					EngineHost.SetMouse(false, new Vector3(Screen.width / 2, Screen.height / 2, 0f));
+					break;
+				case "background":
+					EngineHost.ApplicationPause(true);
+					EngineHost.Background(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+					EngineHost.ApplicationPause(false);
 					break;
 				case "wait":
 					float seconds = float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
