@@ -130,7 +130,7 @@ INSERT INTO EventTypes VALUES
 
 -- ut 1: unlocked by total stars (up). map: the crazy map, stages: stages of the route, track: the game track, reward: the route reward (server only).
 CREATE TABLE CrazyChapters (id INTEGER PRIMARY KEY, name TEXT, ut INTEGER, up INTEGER, map INTEGER, stages INTEGER, track INTEGER, reward TEXT);
-INSERT INTO CrazyChapters VALUES (1,'@CRAZY_NAME_1',1,0,11,5,201,'2,0,10'),(2,'@CRAZY_NAME_2',1,45,12,5,201,'62,0,1'),(3,'@CRAZY_NAME_3',1,75,13,5,201,'61,0,1');
+INSERT INTO CrazyChapters VALUES (1,'@CRAZY_NAME_1',1,0,11,5,201,'2,0,10'),(2,'@CRAZY_NAME_2',1,45,12,5,201,'42,10,1'),(3,'@CRAZY_NAME_3',1,75,13,5,201,'41,50,1');
 
 -- desc: the chapter's bundle number. map: the chapter map, reward: the chapter clear reward (server only).
 CREATE TABLE Chapters (id INTEGER PRIMARY KEY, name TEXT, desc TEXT, map INTEGER, reward TEXT);
