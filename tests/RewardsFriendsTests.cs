@@ -31,12 +31,16 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Bob's and then Alice's new accounts, each signed in with Facebook on the login panel; returns Alice's data folder.
+		/// Bob's and then Alice's new accounts, each signed in with Facebook on the login panel; returns Alice's data folder
+		/// (and Bob's).
 		/// </summary>
-		private static string TwoFacebookFriends()
+		private static string TwoFacebookFriends() { return TwoFacebookFriends(out string _); }
+
+		private static string TwoFacebookFriends(out string _bob)
 		{
 			string[] facebookStart = LoginTests.TO_LOGIN.Concat(new[] { "tap BtnFacebook", "wait 2", "tap BtnStart", "wait 6" }).ToArray();
-			PlayAs("fb200", GameRun.NewDataFolder(), facebookStart);
+			_bob = GameRun.NewDataFolder();
+			PlayAs("fb200", _bob, facebookStart);
 			string alice = GameRun.NewDataFolder();
 			PlayAs("fb100", alice, facebookStart);
 			return alice;
@@ -153,13 +157,16 @@ namespace Tests
 		{
 			using (GameRun.Server(FACEBOOK.Concat(new[] { "GAME_SERVER_ACCOUNT_STAGE=10002=20" }).ToArray()))
 			{
-				string alice = TwoFacebookFriends();
+				string alice = TwoFacebookFriends(out string bob);
 				string output = PlayAs("fb100", alice, LobbyTests.ENTER.Concat(new[] { "tap Friends", "wait 4", "tap BtnKey", "wait 1", "tap BtnSend", "wait 1", "screen" }).ToArray());
 				string screen = output.Split("== screen")[1];
 				Assert.Contains("LblMessage: label \"Sent a key to Bob\"", screen);
 				// Bob can take no other key for an hour
 				Assert.Contains("Blocked: sprite BtnSendKeyOff", screen);
 				Assert.DoesNotContain("BtnKey:", screen);
+
+				string mail = PlayAs("fb200", bob, LobbyTests.ENTER.Concat(new[] { "tap BtnMail", "wait 3", "screen" }).ToArray());
+				Assert.Contains("LblSender: label \"Alice\"", mail.Split("== screen")[1]);
 			}
 		}
 
