@@ -12,7 +12,20 @@ public class RequestAdventureClear
 	public static void Request()
 	{
 		response = null;
-		RequestUtil.Api("GAME_STAGE_CLEAR", GetResultParam().ToForm(), (Dictionary<string, object> _json) => { G.isNewAdvStageOpen = G.LOBBY_ADV.stage.isFirst; response = _json; }, OnError);
+		RequestUtil.Api("GAME_STAGE_CLEAR", GetResultParam().ToForm(), (Dictionary<string, object> _json) => { SetOpenFlags(); response = _json; }, OnError);
+	}
+
+	/// <summary>
+	/// A first clear opens the next stage; a chapter's last stage opens the next chapter, or is the last one there is.
+	/// </summary>
+	static void SetOpenFlags()
+	{
+		int stageID = G.LOBBY_ADV.stage.id;
+		int chapterID = CubieUtil.GetChapterID(stageID);
+		bool chapterEnd = stageID == CubieUtil.GetFinalStageID(chapterID);
+		G.isNewAdvStageOpen = G.LOBBY_ADV.stage.isFirst;
+		G.isNewAdvChapterOpen = G.isNewAdvStageOpen && chapterEnd && chapterID < G.LOBBY_ADV.chapterLimit;
+		G.isFinalStageCleardFirst = G.isNewAdvStageOpen && chapterEnd && chapterID == G.LOBBY_ADV.chapterLimit;
 	}
 
 	/// <summary>
