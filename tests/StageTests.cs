@@ -122,5 +122,29 @@ namespace Tests
 				Assert.Contains("Text: label \"@CHAPTER_NAME_1\"", screens[5]);
 			}
 		}
+
+		[Fact]
+		public void BossDefeatedClearsTheChapter_ItsRewardShows_TheLobbyOpensTheNextChapter()
+		{
+			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=19"))
+			{
+				string data = NewAccount();
+				string output = GameRun.Play(data, Script(
+					new[] { "tap BtnStart", "wait 8" },
+					DRIVE.Concat(DRIVE).ToArray(),
+					new[] { "wait 8", "tap BtnSkip", "wait 3", "screen", "wait 2", "tap PanelAdvChapterClearReward(Clone)/Window/Btn", "wait 2", "tap BtnClose", "wait 1", "screen", "wait 8" },
+					READY,
+					new[] { "screen" }));
+				string[] screens = output.Split("== screen");
+				// the attack signs' missiles took the boss's 10 hp: stage 20, the last of chapter 2, is cleared
+				Assert.Contains("(UI_005_GameStage10)", screens[1]);
+				Assert.Contains("LblTitle: label \"@UI_STAGE_CLEAR\"", screens[1]);
+				Assert.Contains("PanelAdvChapterClearReward(Clone)", screens[1]);
+				// back in the lobby the stage world shows chapter 3 unlocked, then the cubie stands on its first stage
+				Assert.Contains("PanelStageWorld(Clone)", screens[2]);
+				Assert.Contains("LblChapterName: label \"@CHAPTER_NAME_3\"", screens[2]);
+				Assert.Contains("LblStageNum: label \"@UI_0019 21\"", screens[3]);
+			}
+		}
 	}
 }
