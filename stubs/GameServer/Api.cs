@@ -181,17 +181,18 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A car or pet card (pid 0: a random one of the gatcha): new → owned, duplicate → bube by grade.
+		/// A car or pet card (pid 0: a random one of the gatcha, one the player lacks while there is one): new → owned, duplicate → bube by grade.
 		/// </summary>
 		static Dictionary<string, object> Card(User _u, bool _car, int _pid, int _rt)
 		{
 			var table = _car ? GameData.cars : GameData.pets;
+			var owned = _car ? _u.cars : _u.pets;
 			if (_pid == 0)
 			{
 				var pool = table.Values.Where(e => !e.isReward).ToList();
+				if (pool.Any(e => !owned.Contains(e.pid))) pool.RemoveAll(e => owned.Contains(e.pid));
 				_pid = pool[rnd.Next(pool.Count)].pid;
 			}
-			var owned = _car ? _u.cars : _u.pets;
 			int bube = 0;
 			if (owned.Contains(_pid))
 				_u.bube += bube = table[_pid].grade * 5;
