@@ -63,7 +63,7 @@ public abstract class InputManager : MonoBehaviour {
 
 
 		List<GameObject> controlList = new List<GameObject>();
-		UIButton[] uiButtons = _e.trans.GetComponentsInChildren<UIButton>();
+		UIButton[] uiButtons = _e.trans.GetComponentsInChildren<UIButton>( true );
 		foreach ( UIButton button in uiButtons ) {
 			controlList.Add( button.gameObject );
 		}

@@ -25,7 +25,11 @@ namespace UnityEngine
 			foreach (var a in _args) if (a is AndroidJavaRunnable r) r();
 		}
 		public T Call<T>(string _method, params object[] _args) => Answer<T>(_method);
-		public void CallStatic(string _method, params object[] _args) { }
+		// A static Java call with no result (e.g. a notification set or cancelled) is recorded in the log.
+		public void CallStatic(string _method, params object[] _args)
+		{
+			Debug.Log("AndroidJavaClass " + javaClass + "." + _method + "(" + string.Join(", ", _args) + ")");
+		}
 		public T CallStatic<T>(string _method, params object[] _args) => Answer<T>(_method);
 		public T Get<T>(string _field) => Answer<T>(_field);
 		public T GetStatic<T>(string _field) => Answer<T>(_field);

@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.Input, KeyCode and Touch: keys, mouse and one touch, fed by the host.
+// Stands in for UnityEngine.Input, KeyCode and Touch: keys, mouse and one touch, fed by the host; a game controller
+// when env STANDIN_CONTROLLER=1, with the Horizontal axis on the arrow keys.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -37,8 +38,9 @@ namespace UnityEngine
 		internal static Vector3 nextPos;
 		static bool mouse, mouseDown, mouseUp;
 		static Vector3 pos, lastPos;
+		static float horizontal;
 
-		internal static void Reset() { pressed.Clear(); down.Clear(); up.Clear(); nextDown = mouse = mouseDown = mouseUp = false; nextPos = pos = lastPos = Vector3.zero; }
+		internal static void Reset() { pressed.Clear(); down.Clear(); up.Clear(); nextDown = mouse = mouseDown = mouseUp = false; nextPos = pos = lastPos = Vector3.zero; horizontal = 0f; }
 
 		// Start of a frame: keys pressed since the last frame go down now and up the frame after.
 		internal static void NextFrame()
@@ -51,6 +53,10 @@ namespace UnityEngine
 			mouse = nextDown;
 			lastPos = pos;
 			pos = nextPos;
+			// An arrow key pushes the axis to the end at once; released, it is back at rest four frames later.
+			if (down.Contains(KeyCode.RightArrow)) horizontal = 1f;
+			else if (down.Contains(KeyCode.LeftArrow)) horizontal = -1f;
+			else horizontal = Mathf.MoveTowards(horizontal, 0f, 0.25f);
 		}
 
 		public static bool GetKey(KeyCode _key) => down.Contains(_key) || _key == KeyCode.Mouse0 && mouse;
@@ -70,7 +76,7 @@ namespace UnityEngine
 			phase = mouseDown ? TouchPhase.Began : mouseUp ? TouchPhase.Ended : pos != lastPos ? TouchPhase.Moved : TouchPhase.Stationary
 		};
 
-		public static float GetAxis(string _axis) => 0f;
-		public static string[] GetJoystickNames() => new string[0];
+		public static float GetAxis(string _axis) => _axis == "Horizontal" ? horizontal : 0f;
+		public static string[] GetJoystickNames() => System.Environment.GetEnvironmentVariable("STANDIN_CONTROLLER") == "1" ? new[] { "Gamepad" } : new string[0];
 	}
 }
