@@ -43,6 +43,15 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// A field of a player the server stand-in holds, as its replies left it (e.g. "pingAt", "mails").
+		/// </summary>
+		public static object GetServerUser(int _uid, string _field)
+		{
+			object user = ServerUser(_uid);
+			return user.GetType().GetField(_field).GetValue(user);
+		}
+
+		/// <summary>
 		/// Adds to a collection of a player the server stand-in holds (e.g. a card to "cars").
 		/// </summary>
 		public static void AddToServerUser(int _uid, string _field, object _value)

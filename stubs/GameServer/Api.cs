@@ -45,7 +45,7 @@ namespace GameServer
 		private static readonly Dictionary<string, Action<Ctx>> calls = new Dictionary<string, Action<Ctx>> {
 			{ "BUNDLE", Bundle }, { "CHECK", Check }, { "INIT", Init }, { "USER_UNREG", Unregister }, { "USER_UNREG_CANCEL", CancelStatus },
 			{ "USER_SLEEP_CANCEL", CancelStatus }, { "USER_ALARM", c => c.user.push = c.I("push") }, { "USER_NICK", Nick }, { "USER_CPE", Equip },
-			{ "ABUSING_LOG", c => { } }, { "PING", c => { } }, { "COUPON", Coupon }, { "DEBUG_STAGE_OPEN", OpenAll },
+			{ "ABUSING_LOG", c => { } }, { "PING", c => { if (c.user != null) c.user.pingAt = c.now; } }, { "COUPON", Coupon }, { "DEBUG_STAGE_OPEN", OpenAll },
 			{ "LOBBY_CHAPTER", LobbyChapter }, { "LOBBY_CRAZY", LobbyCrazy }, { "BATTREY_CHECK", c => { } }, { "EVENT", c => c.r["events"] = new List<object> { EventJson(c.user, false) } },
 			{ "MAIL", MailList }, { "MAIL_READ", MailRead }, { "POT_GET", PotGet }, { "X_PROMOTION", c => c.user.promoClicked.Add(c.F("appid")) },
 			{ "GAME_STAGE_READY", StageReady }, { "GAME_STAGE_INIT", StageInit }, { "GAME_TUTORIAL_INIT", TutorialInit }, { "GAME_STAGE_CLEAR", StageClear },

@@ -59,7 +59,7 @@ namespace GameServer
 	{
 		public int uid;
 		public string name, status = "N";
-		public long created, lastLogin, delAt, banUntil;
+		public long created, lastLogin, delAt, banUntil, pingAt;
 		public int sms, push, pub;
 		// linked platforms as "pt:pid" (5 guest, 7 Google Play, 4 Facebook)
 		public List<string> platforms = new List<string>();
