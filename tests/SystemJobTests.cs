@@ -16,12 +16,14 @@ namespace Tests
 		private static readonly string[] TO_LOBBY = { "wait 6", "tap BtnStart", "wait 12" };
 
 		[Fact]
-		public void ALongBackgroundGoesBackToTheTitleWithItsNotice_AShortOneStays()
+		public void ALongBackgroundGoesBackToTheTitleWithItsNotice_AShortOneStays_InARaceThePauseOpens()
 		{
 			using (GameRun.Server())
 			{
 				string data = GameRun.NewDataFolder();
-				GameRun.Play(data, NEW_ACCOUNT);
+				// the new account's tutorial race, between two tutorial messages
+				string race = GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 14", "tap BtnOk", "wait 0.3", "background 30", "wait 3", "screen" }).ToArray());
+				Assert.Contains("PanelGamePauseStage(Clone)", race);
 				string output = GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "background 30", "wait 3", "screen", "background 700", "wait 1.5", "screen" }).ToArray());
 				string[] screens = output.Split("== screen");
 				Assert.StartsWith(" (UI_004_Lobby)", screens[1]);

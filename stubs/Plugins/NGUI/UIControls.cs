@@ -20,6 +20,22 @@ public class UIButton : MonoBehaviour
 	}
 }
 
+// A prefab's press and release hooks: runs onPress or onRelease on the press message.
+public class UIEventTrigger : MonoBehaviour
+{
+	public static UIEventTrigger current;
+
+	public List<EventDelegate> onPress = new List<EventDelegate>();
+	public List<EventDelegate> onRelease = new List<EventDelegate>();
+
+	void OnPress(bool _pressed)
+	{
+		current = this;
+		try { EventDelegate.Execute(_pressed ? onPress : onRelease); }
+		finally { current = null; }
+	}
+}
+
 public class UIToggle : MonoBehaviour
 {
 	// Initial state, read at Start.

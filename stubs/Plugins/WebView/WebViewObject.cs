@@ -25,6 +25,7 @@ public class WebViewObject : MonoBehaviour
 		history.RemoveRange(current + 1, history.Count - current - 1);
 		history.Add(_url);
 		current++;
+		Debug.Log("WebViewObject.LoadURL: " + _url);
 		Load();
 	}
 
