@@ -9,7 +9,7 @@ public class PanelBatteryNeed : BasePanel
     public void OnClickBuy()
     {
         // The shop is opened before this panel is destroyed and is owned by the same owner.
-        PopupControl.OpenPopup(TYPE_POPUP.batteryNormal, owner);
+        (PopupControl.OpenPopup(TYPE_POPUP.batteryNormal, owner) as PanelBatteryNormal).Init();
         DestroyWithoutTween();
     }
 

@@ -35,12 +35,12 @@ public class PanelRewardQuest : BasePanel {
 		if( info.type == TYPE_REWARD.car || info.type == TYPE_REWARD.carGatcha ) {
 			panel = PopupControl.OpenPopup( TYPE_POPUP.carCardpackResult, gameObject );
 			panel.OnClosePanel = ProcGetGatcha_Close;
-			(panel as PanelResultCardpackCar).Init( info.ext["result"] as System.Collections.Generic.List<object> );
+			(panel as PanelResultCardpackCar).Init( new System.Collections.Generic.List<object> { info.ext } );
 			
 		} else if( info.type == TYPE_REWARD.pet || info.type == TYPE_REWARD.petGatcha ) {
 			panel = PopupControl.OpenPopup( TYPE_POPUP.petCardpackResult, gameObject );
 			panel.OnClosePanel = ProcGetGatcha_Close;
-			(panel as PanelResultCardpackPet).Init( info.ext["result"] as System.Collections.Generic.List<object> );
+			(panel as PanelResultCardpackPet).Init( new System.Collections.Generic.List<object> { info.ext } );
 		} else {
 			// Any other reward type needs no result popup, so the panel closes at once.
 			ProcGetGatcha_Close();
