@@ -19,7 +19,7 @@ namespace Tests
 				string first = GameRun.Play(data, StartTests.INTRO.Concat(new[] { "screen", "tap 00", "wait 5", "screen" }).ToArray());
 				string[] screens = first.Split("== screen");
 				Assert.Contains("PanelLanguageSelection", screens[1]);
-				Assert.Contains("Text: label \"@LN_en\"", screens[1]);
+				Assert.Contains("Text: label \"English\"", screens[1]);
 				Assert.Contains("Panel04_Login_AOS", screens[2]);
 				Assert.Contains("BtnStart: sprite BtnStart [button]", screens[2]);
 				string db = Path.Combine(data, "unit5");
