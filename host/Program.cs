@@ -162,7 +162,7 @@ namespace Host
 					break;
 				case "slide":
 					int at = arg.LastIndexOf(' ');
-					if ((target = this.Find(arg.Substring(0, at))) != null)
+					if (at > 0 && (target = this.Find(arg.Substring(0, at))) != null)
 					{
 						target.GetComponent<UIProgressBar>().value = float.Parse(arg.Substring(at + 1), System.Globalization.CultureInfo.InvariantCulture);
 					}
