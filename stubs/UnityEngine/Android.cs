@@ -44,7 +44,11 @@ namespace UnityEngine
 			if (_method == "exists" && javaClass == "java.io.File") return (T)(object)System.IO.File.Exists((string)args[0]);
 			return Answer<T>(_method);
 		}
-		public void CallStatic(string _method, params object[] _args) { }
+		// A static Java call with no result (e.g. a notification set or cancelled) is recorded in the log.
+		public void CallStatic(string _method, params object[] _args)
+		{
+			Debug.Log("AndroidJavaClass " + javaClass + "." + _method + "(" + string.Join(", ", _args) + ")");
+		}
 		public T CallStatic<T>(string _method, params object[] _args) => _method == "fromFile" ? (T)(object)new AndroidJavaObject("android.net.Uri", "file://" + _args[0]) : Answer<T>(_method);
 		public T Get<T>(string _field) => Answer<T>(_field);
 		public T GetStatic<T>(string _field) => typeof(T) == typeof(string) && constants.TryGetValue(_field, out var c) ? (T)(object)c : Answer<T>(_field);
