@@ -679,6 +679,7 @@ public class PopupControl
 		
 		lastGameNotification = go.GetComponent<CommonNotificationGame>();
 		lastGameNotification.OnClosePanel = ShowGameNotification_Close;
+		lastGameNotification.Initialize();
 		lastGameNotification.Init(_msg, _waitDuration);
 		
 		return lastGameNotification;

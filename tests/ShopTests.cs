@@ -1,0 +1,96 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// Shops, currency and billing from the lobby: the coin, cube and event shops, top-ups, batteries, the lucky wheel,
+	/// the store's pending purchases and the ad stand-in.
+	/// </summary>
+	public class ShopTests
+	{
+		/// <summary>
+		/// A server with one account (10001) that has been through the tutorial; the data folder of its device.
+		/// </summary>
+		private static string NewAccount()
+		{
+			string data = GameRun.NewDataFolder();
+			GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
+			return data;
+		}
+
+		private static string[] Lobby(params string[] _commands)
+		{
+			return LobbyTests.ENTER.Concat(_commands).ToArray();
+		}
+
+		[Fact]
+		public void CoinShopBuysCoinsWithCubes_UntilTooFewCubesOpensNeedCube()
+		{
+			using (GameRun.Server())
+			{
+				string data = NewAccount();
+				GameRun.SetServerUser(10001, "cube", 100);
+				// the last row: 7,000 coins for 50 cubes, twice (3,300 coins after the first day's stamp); the third time no cubes are left
+				string output = GameRun.Play(data, Lobby("tap Coin/BtnPlus", "wait 2", "screen", "tap BtnBuy", "wait 1", "screen", "tap BtnBuy", "wait 1", "screen",
+					"wait 2", "tap BtnBuy", "wait 1", "tap BtnBuy", "wait 3", "tap BtnBuy", "wait 1", "screen", "tap BtnClose", "wait 1", "tap BtnClose", "wait 1", "screen"));
+				string[] screens = output.Split("== screen");
+				Assert.Contains("LblCount: label \"7,000\"", screens[1]);
+				Assert.Contains("Panel12A_BuyConfirm(Clone)", screens[2]);
+				Assert.Contains("Panel12B_BuyComplete(Clone)", screens[3]);
+				Assert.Contains("PanelNeedCubic(Clone)", screens[4]);
+				Assert.DoesNotContain("Panel12A_BuyConfirm(Clone)", screens[4]);
+				Assert.Contains("Lbl: label \"17,300\"", screens[5]);
+				Assert.Contains("Lbl: label \"0\"", screens[5]);
+			}
+		}
+
+		/// <summary>
+		/// Settings > Account: signs out of Google Play, which leaves a guest.
+		/// </summary>
+		private static readonly string[] SIGN_OUT = { "tap Setting", "wait 2", "tap TabAccount", "wait 1", "tap Logout_Gpg", "wait 2", "tap BtnClose", "wait 2" };
+
+		[Fact]
+		public void CubeShopWarnsAGuest_ThePaymentIsRefusedAsUnpaid_TheAdRowPaysACube()
+		{
+			using (GameRun.Server())
+			{
+				string data = NewAccount();
+				string output = GameRun.Play(data, Lobby(SIGN_OUT.Concat(new[] { "tap Cube/BtnPlus", "wait 2", "tap BtnBuy", "wait 1", "screen", "tap BtnPay", "wait 0.5", "screen",
+					"wait 7", "screen", "tap BtnOk", "wait 1", "tap BtnAd", "wait 0.5", "screen", "wait 2", "tap BtnClose", "wait 1", "screen" }).ToArray()));
+				string[] screens = output.Split("== screen");
+				Assert.Contains("PanelWarnGuestPay(Clone)", screens[1]);
+				Assert.Contains("Panel00_CommonLoadingStore(Clone)", screens[2]);
+				Assert.Contains("PanelPurchaseError(Clone)", screens[3]);
+				Assert.Contains("Panel12B_BuyComplete(Clone)", screens[4]);
+				// the only ad ticket is used: the row is locked with the 4-hour countdown
+				Assert.Matches("Block: sprite BgLocked\n +Lbl: label \"0[34]:[0-5][0-9]:[0-5][0-9]\"", screens[4]);
+				Assert.Contains("Lbl: label \"31\"", screens[5]);
+			}
+		}
+
+		[Fact]
+		public void PaidStoreCreditsTheCubesOnVerify_APendingPurchaseIsRestoredAtLogin()
+		{
+			using (GameRun.Server())
+			{
+				string data = NewAccount();
+				File.WriteAllText(Path.Combine(data, "billing.json"), "{\"paid\": true}");
+				string paid = GameRun.Play(data, Lobby("tap Cube/BtnPlus", "wait 2", "tap BtnBuy", "wait 1.5", "screen", "tap BtnClose", "wait 1", "screen"));
+				string[] screens = paid.Split("== screen");
+				Assert.Contains("Panel12B_BuyComplete(Clone)", screens[1]);
+				Assert.Contains("Lbl: label \"160\"", screens[2]);
+
+				// a purchase the store holds and the server has not granted (its payload given out before the game stopped)
+				GameRun.AddToServerUser(10001, "payloads", "10001:cube_2:n1");
+				File.WriteAllText(Path.Combine(data, "billing.json"), "{\"paid\": true, \"purchases\": [{\"productId\": \"com.pelvedex.cubie.cube60\", \"developerPayload\": \"10001:cube_2:n1\", \"orderId\": \"GPA.1\"}]}");
+				string restored = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 0.5", "screen", "wait 13", "tap BtnClose", "wait 2", "screen");
+				screens = restored.Split("== screen");
+				Assert.Contains("@AD_0269", screens[1]);
+				Assert.Contains("Lbl: label \"220\"", screens[2]);
+				Assert.DoesNotContain("GPA.1", File.ReadAllText(Path.Combine(data, "billing.json")));
+			}
+		}
+	}
+}
