@@ -19,9 +19,9 @@ public class EventShopPurchaseWay : MonoBehaviour
 			return;
 
 		// cash products show the store's local price when the store knows it
-		if (TYPE_MONEY.cash == _data.moneyType && null != StoreManager.price && StoreManager.price.Has(_data.id))
+		if (TYPE_MONEY.cash == _data.moneyType && null != StoreManager.price && StoreManager.price.Has(_data.sid))
 		{
-			lblPrice.text = StoreManager.price[_data.id];
+			lblPrice.text = StoreManager.price[_data.sid];
 		}
 		else
 		{

@@ -19,10 +19,10 @@ namespace GameServer
 			new Prod("coin_3", 2, 50, 7000, string.Empty, "3", "@SHOP_COIN_3") };
 		static readonly List<Prod> gatchaProducts = new List<Prod> {
 			new Prod("gatcha_car", 2, 10, 3, string.Empty, "1", "@SHOP_GATCHA_CAR"), new Prod("gatcha_pet", 1, 1000, 3, string.Empty, "2", "@SHOP_GATCHA_PET") };
-		// slot 1: random boxes (bube, or an ad every 4 hours); slot 2: packages, once a day
+		// slot 1: random boxes (bube, or an ad every 4 hours); slot 2: packages (a car and a pet for coins; cubes and a ticket for cash), once a day
 		static readonly List<Prod> eventProducts = new List<Prod> {
 			new Prod("ev_box", 3, 10, 1, string.Empty, string.Empty, "@EV_BOX", 1), new Prod("ev_box_ad", 5, 0, 1, string.Empty, string.Empty, "@EV_BOX_AD", 1),
-			new Prod("ev_pack_coin", 1, 3000, 1, string.Empty, string.Empty, "@EV_PACK_1", 2, new[] { new[] { 21, 0, 2 }, new[] { 22, 0, 2 } }),
+			new Prod("ev_pack_coin", 1, 3000, 1, string.Empty, string.Empty, "@EV_PACK_1", 2, new[] { new[] { 41, 31, 1 }, new[] { 42, 3, 1 } }),
 			new Prod("ev_pack_cash", 4, 0, 1, "com.pelvedex.cubie.pack1", string.Empty, "@EV_PACK_2", 2, new[] { new[] { 2, 0, 50 }, new[] { 63, 0, 1 } }) };
 		static readonly int[][] boxRewards = { new[] { 1, 0, 1000 }, new[] { 2, 0, 5 }, new[] { 23, 0, 1 }, new[] { 63, 0, 1 }, new[] { 64, 0, 1 } };
 		// the lucky wheel's 8 slots and their weights
@@ -55,12 +55,14 @@ namespace GameServer
 			User u = _c.user;
 			u.Tick(_c.now);
 			long adWait = Math.Max(0, u.adBoxAt + 14400 - _c.now);
-			_c.r["remain"] = (_c.now / 86400 + 1) * 86400 - _c.now;
+			long reset = (_c.now / 86400 + 1) * 86400 - _c.now;
+			_c.r["remain"] = reset;
 			_c.r["items"] = eventProducts.Select(p => {
 				var d = J("id", p.id, "mt", p.mt, "sid", p.sid, "slot", p.slot, "name", p.name, "price", p.price, "img", Server.BaseUrl + "img/" + p.id + ".png",
 					"packages", (p.packages ?? new[] { BoxContent(u) }).Select(e => (object)R(e)).ToList(),
 					"lock", p.mt == 5 ? (adWait > 0 ? 1 : 0) : u.shopToday.Contains(p.id) ? 1 : 0);
-				if (p.slot == 1) d["remain"] = "0|" + adWait;
+				// random boxes: seconds to the next free one (the shop's reset) and to the next ad
+				if (p.slot == 1) d["remain"] = reset + "|" + adWait;
 				return (object)d;
 			}).ToList();
 		}
