@@ -92,5 +92,44 @@ namespace Tests
 				Assert.DoesNotContain("GPA.1", File.ReadAllText(Path.Combine(data, "billing.json")));
 			}
 		}
+
+		[Fact]
+		public void EventShopSellsABoxForBlackCubes_AndAPackageAfterTheOwnedCardWarning()
+		{
+			using (GameRun.Server())
+			{
+				string data = NewAccount();
+				GameRun.SetServerUser(10001, "bube", 20);
+				GameRun.AddToServerUser(10001, "cars", 31);
+				// rows: 00 box for 10 black cubes, 01 box for an ad, 02 package (car 31, pet 3) for 3,000 coins, 03 cash package
+				string output = GameRun.Play(data, Lobby("tap Common/TopRight/BtnShop", "wait 2", "screen", "tap 00/BtnBuy", "wait 1", "screen", "tap BtnOk", "wait 1",
+					"tap 02/BtnBuy", "wait 1", "screen", "tap BtnOk", "wait 1", "screen", "tap BtnBuy", "wait 2.5", "screen", "tap BtnClose", "wait 1", "screen"));
+				string[] screens = output.Split("== screen");
+				Assert.Contains("LblName: label \"@EV_PACK_1\"", screens[1]);
+				Assert.Contains("PanelRandomBoxPurchaseResult(Clone)", screens[2]);
+				Assert.Contains("LblDesc: label \"Buy @CAR_NAME_31?\"", screens[3]);
+				Assert.Contains("PanelPackagePurchaseConfirm(Clone)", screens[4]);
+				Assert.Contains("PanelBuyCompleteEventShop(Clone)", screens[5]);
+				Assert.Contains("lblTitle: label \"@PET_NAME_3\"", screens[5]);
+				// refreshed: the box and the package are sold for today
+				Assert.Equal(3, screens[6].Split("Block: sprite BgLocked").Length);
+			}
+		}
+
+		[Fact]
+		public void APackageWhoseCardsAreAllOwnedCannotBeBought()
+		{
+			using (GameRun.Server())
+			{
+				string data = NewAccount();
+				GameRun.AddToServerUser(10001, "cars", 31);
+				GameRun.AddToServerUser(10001, "pets", 3);
+				string output = GameRun.Play(data, Lobby("tap Common/TopRight/BtnShop", "wait 2", "tap 02/BtnBuy", "wait 1", "screen", "tap BtnOk", "wait 1", "screen"));
+				string[] screens = output.Split("== screen");
+				Assert.Contains("LblDesc: label \"@AD_0262\"", screens[1]);
+				Assert.DoesNotContain("PanelPackagePurchaseConfirm(Clone)", screens[2]);
+				Assert.Contains("PanelEventShop(Clone)", screens[2]);
+			}
+		}
 	}
 }
