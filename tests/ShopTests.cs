@@ -131,5 +131,43 @@ namespace Tests
 				Assert.Contains("PanelEventShop(Clone)", screens[2]);
 			}
 		}
+
+		[Fact]
+		public void NeedCoinConvertsExactlyTheMissingCoinsFromCubes_ThenThePackageIsBought()
+		{
+			using (GameRun.Server())
+			{
+				string data = NewAccount();
+				GameRun.SetServerUser(10001, "coin", 1000);
+				// the coin package costs 3,000 (1,300 owned with the first day's stamp): 1,700 missing, 17 cubes at 100 coins a cube
+				string output = GameRun.Play(data, Lobby("tap Common/TopRight/BtnShop", "wait 2", "tap 02/BtnBuy", "wait 1", "tap BtnBuy", "wait 1", "screen",
+					"tap BtnBuy", "wait 1", "screen", "tap BtnBuy", "wait 2.5", "screen"));
+				string[] screens = output.Split("== screen");
+				Assert.Contains("PanelNeedCoin(Clone)", screens[1]);
+				Assert.Contains("LblCoinToBuy: label \"1,700\"", screens[1]);
+				Assert.Contains("LblCubePrice: label \"17\"", screens[1]);
+				Assert.DoesNotContain("PanelNeedCoin(Clone)", screens[2]);
+				Assert.Contains("PanelPackagePurchaseConfirm(Clone)", screens[2]);
+				Assert.Contains("PanelBuyCompleteEventShop(Clone)", screens[3]);
+			}
+		}
+
+		[Fact]
+		public void TooFewCubesToConvertOpenNeedCubeThenTheCubeShop_TooFewBlackCubesOpenNeedBlackCube()
+		{
+			using (GameRun.Server())
+			{
+				string data = NewAccount();
+				GameRun.SetServerUser(10001, "coin", 1000);
+				GameRun.SetServerUser(10001, "cube", 10);
+				// 04: boosters for 30 black cubes (none owned)
+				string output = GameRun.Play(data, Lobby("tap Common/TopRight/BtnShop", "wait 2", "tap 04/BtnBuy", "wait 1", "tap BtnBuy", "wait 1", "screen",
+					"tap BtnClose", "wait 1", "tap BtnClose", "wait 1", "tap 02/BtnBuy", "wait 1", "tap BtnBuy", "wait 1", "tap BtnBuy", "wait 1", "screen", "tap BtnBuy", "wait 2", "screen"));
+				string[] screens = output.Split("== screen");
+				Assert.Contains("PanelNeedBlackGem(Clone)", screens[1]);
+				Assert.Contains("PanelNeedCubic(Clone)", screens[2]);
+				Assert.Contains("PanelShopCube(Clone)", screens[3]);
+			}
+		}
 	}
 }

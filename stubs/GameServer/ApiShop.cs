@@ -19,11 +19,12 @@ namespace GameServer
 			new Prod("coin_3", 2, 50, 7000, string.Empty, "3", "@SHOP_COIN_3") };
 		static readonly List<Prod> gatchaProducts = new List<Prod> {
 			new Prod("gatcha_car", 2, 10, 3, string.Empty, "1", "@SHOP_GATCHA_CAR"), new Prod("gatcha_pet", 1, 1000, 3, string.Empty, "2", "@SHOP_GATCHA_PET") };
-		// slot 1: random boxes (bube, or an ad every 4 hours); slot 2: packages (a car and a pet for coins; cubes and a ticket for cash), once a day
+		// slot 1: random boxes (bube, or an ad every 4 hours); slot 2: packages (a car and a pet for coins; cubes and a ticket for cash; boosters for black cubes), once a day
 		static readonly List<Prod> eventProducts = new List<Prod> {
 			new Prod("ev_box", 3, 10, 1, string.Empty, string.Empty, "@EV_BOX", 1), new Prod("ev_box_ad", 5, 0, 1, string.Empty, string.Empty, "@EV_BOX_AD", 1),
 			new Prod("ev_pack_coin", 1, 3000, 1, string.Empty, string.Empty, "@EV_PACK_1", 2, new[] { new[] { 41, 31, 1 }, new[] { 42, 3, 1 } }),
-			new Prod("ev_pack_cash", 4, 0, 1, "com.pelvedex.cubie.pack1", string.Empty, "@EV_PACK_2", 2, new[] { new[] { 2, 0, 50 }, new[] { 63, 0, 1 } }) };
+			new Prod("ev_pack_cash", 4, 0, 1, "com.pelvedex.cubie.pack1", string.Empty, "@EV_PACK_2", 2, new[] { new[] { 2, 0, 50 }, new[] { 63, 0, 1 } }),
+			new Prod("ev_pack_bube", 3, 30, 1, string.Empty, string.Empty, "@EV_PACK_3", 2, new[] { new[] { 22, 0, 3 }, new[] { 23, 0, 3 } }) };
 		static readonly int[][] boxRewards = { new[] { 1, 0, 1000 }, new[] { 2, 0, 5 }, new[] { 23, 0, 1 }, new[] { 63, 0, 1 }, new[] { 64, 0, 1 } };
 		// the lucky wheel's 8 slots and their weights
 		static readonly int[][] spin = { new[] { 1, 0, 100 }, new[] { 2, 0, 1 }, new[] { 1, 0, 300 }, new[] { 21, 0, 1 }, new[] { 1, 0, 500 }, new[] { 4, 0, 1 }, new[] { 22, 0, 1 }, new[] { 2, 0, 3 } };
