@@ -1,5 +1,7 @@
+using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 namespace Tests
@@ -18,6 +20,17 @@ namespace Tests
 			string data = GameRun.NewDataFolder();
 			GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
 			return data;
+		}
+
+		/// <summary>
+		/// Sets a player's key count of a kind (regen 4 normal, 5 crazy, 6 race), as play would use them up.
+		/// </summary>
+		private static void SetKeys(int _uid, int _type, int _count)
+		{
+			System.Type api = typeof(GameServer.Server).Assembly.GetType("GameServer.Api");
+			object user = ((IDictionary)api.GetField("users", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[_uid];
+			object key = ((IDictionary)user.GetType().GetField("regen").GetValue(user))[_type];
+			key.GetType().GetField("cnt").SetValue(key, _count);
 		}
 
 		private static string[] Lobby(params string[] _commands)
@@ -167,6 +180,31 @@ namespace Tests
 				Assert.Contains("PanelNeedBlackGem(Clone)", screens[1]);
 				Assert.Contains("PanelNeedCubic(Clone)", screens[2]);
 				Assert.Contains("PanelShopCube(Clone)", screens[3]);
+			}
+		}
+
+		[Fact]
+		public void BatteryNormalWithNoKeysBuysAFullBattery_OrOneKeyForAnAd()
+		{
+			using (GameRun.Server())
+			{
+				string data = NewAccount();
+				SetKeys(10001, 4, 0);
+				// the Stage area's battery widget; the full battery costs 5 cubes (key1)
+				string bought = GameRun.Play(data, Lobby("tap BtnStage", "wait 2", "tap Btn", "wait 2", "screen", "tap BtnBuy", "wait 1", "screen", "tap BtnBuy", "wait 2", "screen"));
+				string[] screens = bought.Split("== screen");
+				Assert.Contains("LblPrice: label \"5\"", screens[1]);
+				Assert.Contains("BtnAd: sprite BtnAd [button]", screens[1]);
+				Assert.Contains("Panel12A_BuyConfirm(Clone)", screens[2]);
+				Assert.Contains("PanelKeyPurchaseConfirm(Clone)", screens[3]);
+				Assert.Contains("keyCount: label \"5\"", screens[3]);
+				Assert.Contains("Lbl: label \"5/5\"", screens[3]);
+				Assert.Contains("Lbl: label \"25\"", screens[3]);
+
+				SetKeys(10001, 4, 0);
+				string watched = GameRun.Play(data, Lobby("tap BtnStage", "wait 2", "tap Btn", "wait 2", "tap BtnAd", "wait 2", "screen"));
+				Assert.Contains("keyCount: label \"1\"", watched);
+				Assert.Contains("Lbl: label \"1/5\"", watched);
 			}
 		}
 	}
