@@ -23,14 +23,16 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Sets a player's key count of a kind (regen 4 normal, 5 crazy, 6 race), as play would use them up.
+		/// Sets a player's regen counter (keys 4 normal, 5 crazy, 6 race; spins 11 free, 12 ad) as time and play would:
+		/// its count and, if under its max, the seconds to the next one (0: a full interval).
 		/// </summary>
-		private static void SetKeys(int _uid, int _type, int _count)
+		private static void SetRegen(int _uid, int _type, int _count, int _nextIn = 0)
 		{
 			System.Type api = typeof(GameServer.Server).Assembly.GetType("GameServer.Api");
 			object user = ((IDictionary)api.GetField("users", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[_uid];
-			object key = ((IDictionary)user.GetType().GetField("regen").GetValue(user))[_type];
-			key.GetType().GetField("cnt").SetValue(key, _count);
+			object regen = ((IDictionary)user.GetType().GetField("regen").GetValue(user))[_type];
+			regen.GetType().GetField("cnt").SetValue(regen, _count);
+			regen.GetType().GetField("next").SetValue(regen, _nextIn == 0 ? 0L : System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + _nextIn);
 		}
 
 		private static string[] Lobby(params string[] _commands)
@@ -189,7 +191,7 @@ namespace Tests
 			using (GameRun.Server())
 			{
 				string data = NewAccount();
-				SetKeys(10001, 4, 0);
+				SetRegen(10001, 4, 0);
 				// the Stage area's battery widget; the full battery costs 5 cubes (key1)
 				string bought = GameRun.Play(data, Lobby("tap BtnStage", "wait 2", "tap Btn", "wait 2", "screen", "tap BtnBuy", "wait 1", "screen", "tap BtnBuy", "wait 2", "screen"));
 				string[] screens = bought.Split("== screen");
@@ -201,10 +203,53 @@ namespace Tests
 				Assert.Contains("Lbl: label \"5/5\"", screens[3]);
 				Assert.Contains("Lbl: label \"25\"", screens[3]);
 
-				SetKeys(10001, 4, 0);
+				SetRegen(10001, 4, 0);
 				string watched = GameRun.Play(data, Lobby("tap BtnStage", "wait 2", "tap Btn", "wait 2", "tap BtnAd", "wait 2", "screen"));
 				Assert.Contains("keyCount: label \"1\"", watched);
 				Assert.Contains("Lbl: label \"1/5\"", watched);
+			}
+		}
+
+		[Fact]
+		public void TheDailySpinPropSpinsTheWheelFree_ThenForAnAd()
+		{
+			using (GameRun.Server())
+			{
+				string data = NewAccount();
+				GameRun.SetServerUser(10001, "finalCleared", 20);
+				string output = GameRun.Play(data, Lobby("tap BtnDailyReward", "wait 2", "screen", "tap BtnSpin", "wait 3", "screen", "wait 7", "screen",
+					"tap BtnOk", "wait 1", "tap BtnSpinAd", "wait 10", "screen"));
+				string[] screens = output.Split("== screen");
+				Assert.Contains("BtnSpin: sprite BtnSpin [button]", screens[1]);
+				Assert.Equal(9, screens[1].Split("Amount: label").Length);
+				// the wheel turns behind a block screen, then the reward it stopped on
+				Assert.Contains("blockScreen_normal: panel", screens[2]);
+				Assert.DoesNotContain("PanelSpinRewardConfirm(Clone)", screens[2]);
+				Assert.Contains("PanelSpinRewardConfirm(Clone)", screens[3]);
+				Assert.Matches("lblTitle: label \"@RT_NAME_[0-9]+\"", screens[3]);
+				Assert.Matches("BtnSpinAd: sprite BtnSpinAd \\[button\\]\n +Lbl: label \"3\"", screens[3]);
+				Assert.Contains("PanelSpinRewardConfirm(Clone)", screens[4]);
+				Assert.Matches("BtnSpinAd: sprite BtnSpinAd \\[button\\]\n +Lbl: label \"2\"", screens[4]);
+			}
+		}
+
+		[Fact]
+		public void WithNoSpinLeftTheWheelShowsTheWait_ItsEndRefreshesTheFreeSpin()
+		{
+			using (GameRun.Server())
+			{
+				string data = NewAccount();
+				GameRun.SetServerUser(10001, "finalCleared", 20);
+				// the free spin comes back in 3 s of the server's (real) time; the game runs faster, so its countdown ends
+				// first and BATTREY_CHECK asks again until it is there
+				SetRegen(10001, 11, 0, 3);
+				SetRegen(10001, 12, 0);
+				string output = GameRun.Play(data, Lobby("tap BtnDailyReward", "wait 1", "screen", "wait 3000", "screen"));
+				string[] screens = output.Split("== screen");
+				Assert.Contains("AdWait: sprite SpinWait", screens[1]);
+				Assert.Matches("Lbl: label \"00:0[0-3]\"", screens[1]);
+				Assert.DoesNotContain("BtnSpin: sprite", screens[1]);
+				Assert.Contains("BtnSpin: sprite BtnSpin [button]", screens[2]);
 			}
 		}
 	}
