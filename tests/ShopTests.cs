@@ -73,7 +73,7 @@ namespace Tests
 			{
 				string data = NewAccount();
 				string output = GameRun.Play(data, Lobby(SIGN_OUT.Concat(new[] { "tap Cube/BtnPlus", "wait 2", "tap BtnBuy", "wait 1", "screen", "tap BtnPay", "wait 0.5", "screen",
-					"wait 7", "screen", "tap BtnOk", "wait 1", "tap BtnAd", "wait 0.5", "screen", "wait 2", "tap BtnClose", "wait 1", "screen" }).ToArray()));
+					"wait 7", "screen", "tap BtnOk", "wait 1", "tap BtnAd", "wait 3.5", "screen", "wait 2", "tap BtnClose", "wait 1", "screen" }).ToArray()));
 				string[] screens = output.Split("== screen");
 				Assert.Contains("PanelWarnGuestPay(Clone)", screens[1]);
 				Assert.Contains("Panel00_CommonLoadingStore(Clone)", screens[2]);
@@ -204,7 +204,7 @@ namespace Tests
 				Assert.Contains("Lbl: label \"25\"", screens[3]);
 
 				SetRegen(10001, 4, 0);
-				string watched = GameRun.Play(data, Lobby("tap BtnStage", "wait 2", "tap Btn", "wait 2", "tap BtnAd", "wait 2", "screen"));
+				string watched = GameRun.Play(data, Lobby("tap BtnStage", "wait 2", "tap Btn", "wait 2", "tap BtnAd", "wait 5", "screen"));
 				Assert.Contains("keyCount: label \"1\"", watched);
 				Assert.Contains("Lbl: label \"1/5\"", watched);
 			}
@@ -218,7 +218,7 @@ namespace Tests
 				string data = NewAccount();
 				GameRun.SetServerUser(10001, "finalCleared", 20);
 				string output = GameRun.Play(data, Lobby("tap BtnDailyReward", "wait 2", "screen", "tap BtnSpin", "wait 3", "screen", "wait 7", "screen",
-					"tap BtnOk", "wait 1", "tap BtnSpinAd", "wait 10", "screen"));
+					"tap BtnOk", "wait 1", "tap BtnSpinAd", "wait 13", "screen"));
 				string[] screens = output.Split("== screen");
 				Assert.Contains("BtnSpin: sprite BtnSpin [button]", screens[1]);
 				Assert.Equal(9, screens[1].Split("Amount: label").Length);

@@ -1,5 +1,8 @@
-// Stand-in for the Fyber ads SDK (FyberPlugin): every rewarded video request gets an ad, and every ad plays to its end (watched).
+// Stand-in for the Fyber ads SDK (FyberPlugin): a rewarded video request is answered after a second, and a video plays for
+// three seconds (game time). Env STANDIN_ADS sets how the ad network answers: "fill" (default: an ad, watched to its
+// end), "nofill" (no ad available), "cancel" (the viewer closes the video early), "error" (the video fails to play).
 using System;
+using System.Collections;
 using UnityEngine;
 
 namespace FyberPlugin
@@ -17,14 +20,49 @@ namespace FyberPlugin
 
 	public class Ad
 	{
+		const float VIDEO_SECONDS = 3f;
+
 		public AdFormat AdFormat { get; internal set; }
 
-		// Plays the video: started, then finished as watched to the end
+		// Plays the video: started now, finished (watched, closed early or failed) when it ends
 		public void Start()
 		{
-			Debug.Log("[Fyber] ad watched: " + AdFormat);
+			new Task(Play());
+		}
+
+		IEnumerator Play()
+		{
 			FyberCallback.Started(this);
-			FyberCallback.Finished(new AdResult { Status = AdStatus.OK, Message = "CLOSE_FINISHED" });
+			Debug.Log("[Fyber] video playing, audio volume " + AudioListener.volume);
+			yield return new WaitForSeconds(Network.Answer == "cancel" ? VIDEO_SECONDS / 2 : VIDEO_SECONDS);
+			switch (Network.Answer)
+			{
+			case "cancel":
+				Debug.Log("[Fyber] video closed early");
+				FyberCallback.Finished(new AdResult { Status = AdStatus.OK, Message = "CLOSE_ABORTED" });
+				break;
+			case "error":
+				Debug.Log("[Fyber] video failed");
+				FyberCallback.Finished(new AdResult { Status = AdStatus.Error, Message = "ERROR" });
+				break;
+			default:
+				Debug.Log("[Fyber] video watched: " + AdFormat);
+				FyberCallback.Finished(new AdResult { Status = AdStatus.OK, Message = "CLOSE_FINISHED" });
+				break;
+			}
+		}
+	}
+
+	// The ad network's answer, from the STANDIN_ADS setting
+	static class Network
+	{
+		public static string Answer
+		{
+			get
+			{
+				string v = Environment.GetEnvironmentVariable("STANDIN_ADS");
+				return string.IsNullOrEmpty(v) ? "fill" : v;
+			}
 		}
 	}
 
@@ -39,6 +77,7 @@ namespace FyberPlugin
 		public static event Action<AdResult> AdFinished;
 
 		internal static void Available(Ad _ad) => AdAvailable?.Invoke(_ad);
+		internal static void NotAvailable(AdFormat _format) => AdNotAvailable?.Invoke(_format);
 		internal static void Cached(bool _has) => VideoCached?.Invoke(_has);
 		internal static void Started(Ad _ad) => AdStarted?.Invoke(_ad);
 		internal static void Finished(AdResult _result) => AdFinished?.Invoke(_result);
@@ -71,7 +110,19 @@ namespace FyberPlugin
 		public static RewardedVideoRequester Create() => new RewardedVideoRequester();
 		public RewardedVideoRequester NotifyUserOnCompletion(bool _notify) => this;
 
-		public void Request() => FyberCallback.Available(new Ad { AdFormat = AdFormat.REWARDED_VIDEO });
+		public void Request() => new Task(Answer());
+
+		static IEnumerator Answer()
+		{
+			yield return new WaitForSeconds(1f);
+			if (Network.Answer == "nofill")
+			{
+				Debug.Log("[Fyber] no fill");
+				FyberCallback.NotAvailable(AdFormat.REWARDED_VIDEO);
+			}
+			else
+				FyberCallback.Available(new Ad { AdFormat = AdFormat.REWARDED_VIDEO });
+		}
 	}
 
 	public static class CacheManager
@@ -81,8 +132,8 @@ namespace FyberPlugin
 
 		public static void StartPrecaching()
 		{
-			cached = true;
-			FyberCallback.Cached(true);
+			cached = Network.Answer != "nofill";
+			FyberCallback.Cached(cached);
 		}
 	}
 
