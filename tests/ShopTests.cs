@@ -252,5 +252,26 @@ namespace Tests
 				Assert.Contains("BtnSpin: sprite BtnSpin [button]", screens[2]);
 			}
 		}
+
+		[Fact]
+		public void AnAdNetworkWithNoFillDisablesTheAdButtons_AFailedVideoShowsAdError()
+		{
+			using (GameRun.Server("STANDIN_ADS=nofill"))
+			{
+				string data = NewAccount();
+				string nofill = GameRun.Play(data, Lobby("tap Cube/BtnPlus", "wait 2", "screen", "tap BtnClose", "wait 1", "tap Common/TopRight/BtnShop", "wait 2", "screen"));
+				string[] screens = nofill.Split("== screen");
+				Assert.Contains("Block: sprite BgLocked", screens[1]);
+				Assert.DoesNotContain("BtnAd:", screens[1]);
+				// the event shop's ad box (row 01)
+				Assert.Matches("Block: sprite BgLocked\n +BtnBuy: sprite BtnBuy \\[button disabled\\]\n +Icon: sprite IcoAd", screens[2]);
+
+				System.Environment.SetEnvironmentVariable("STANDIN_ADS", "error");
+				string error = GameRun.Play(data, Lobby("tap Cube/BtnPlus", "wait 2", "tap BtnAd", "wait 4", "screen"));
+				Assert.Contains("PanelAdError(Clone)", error);
+				Assert.DoesNotContain("Panel12B_BuyComplete(Clone)", error);
+				Assert.Contains("[Fyber] video playing, audio volume 0", File.ReadAllText(Path.Combine(data, "host.log")));
+			}
+		}
 	}
 }
