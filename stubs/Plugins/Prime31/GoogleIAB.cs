@@ -1,5 +1,5 @@
 // Stand-in for Prime31's Google in-app billing plugin: billing is supported but unpaid — a purchase is declined by the
-// store (after a second of the store screen), so nothing is bought. The store's side lives in the device data folder,
+// store (after a second of the store screen, while the game is paused), so nothing is bought. The store's side lives in the device data folder,
 // in "billing.json" ({"paid": false, "purchases": [{"productId", "developerPayload", "orderId"}]}): the purchases the
 // device owns and has not consumed (the pending ones). Only test code writes that file, to set the store to paid or to
 // put a pending purchase there. Purchases are signed with HMAC-SHA256 under SIGN_KEY, which the server stand-in checks.
@@ -91,7 +91,10 @@ namespace Prime31
 
 		static IEnumerator StoreScreen(string _sku, string _developerPayload)
 		{
+			// the store's screen covers the game, which pauses until it closes
+			EngineHost.ApplicationPause(true);
 			yield return new WaitForSeconds(1f);
+			EngineHost.ApplicationPause(false);
 			State state = Load();
 			if (!state.paid || !catalog.ContainsKey(_sku))
 			{
