@@ -86,7 +86,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PaidStoreCreditsTheCubesOnVerify_APendingPurchaseIsRestoredAtLogin()
+		public void PaidStoreCreditsTheCubesOnVerify_APendingPurchaseIsRestoredAtLogin_AnUnknownPayloadIsNot()
 		{
 			using (GameRun.Server())
 			{
@@ -105,6 +105,13 @@ namespace Tests
 				Assert.Contains("@AD_0269", screens[1]);
 				Assert.Contains("Lbl: label \"220\"", screens[2]);
 				Assert.DoesNotContain("GPA.1", File.ReadAllText(Path.Combine(data, "billing.json")));
+
+				// a purchase whose payload the server never gave out is not granted
+				File.WriteAllText(Path.Combine(data, "billing.json"), "{\"paid\": true, \"purchases\": [{\"productId\": \"com.pelvedex.cubie.cube60\", \"developerPayload\": \"10001:cube_2:n2\", \"orderId\": \"GPA.2\"}]}");
+				string refused = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 0.5", "screen", "wait 13", "tap BtnClose", "wait 2", "screen");
+				screens = refused.Split("== screen");
+				Assert.Contains("@AD_0296", screens[1]);
+				Assert.Contains("Lbl: label \"220\"", screens[2]);
 			}
 		}
 
