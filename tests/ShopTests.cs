@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
@@ -85,33 +86,42 @@ namespace Tests
 			}
 		}
 
+		/// <summary>
+		/// Stands for a payment the store took but the game never heard of: the owned purchase, signed as the store signs
+		/// it, put in the billing stand-in's store file. Only this test code makes a paid purchase.
+		/// </summary>
+		static void StoreTookPayment(string _data, string _sku, string _payload, string _order)
+		{
+			string json = "{\"orderId\":\"" + _order + "\",\"productId\":\"" + _sku + "\",\"purchaseState\":0,\"developerPayload\":\"" + _payload + "\"}";
+			string signature;
+			using (var hmac = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes("standin-billing")))
+				signature = Convert.ToBase64String(hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(json)));
+			File.WriteAllText(Path.Combine(_data, "billing.json"), System.Text.Json.JsonSerializer.Serialize(new { purchases = new[] {
+				new { productId = _sku, developerPayload = _payload, orderId = _order, originalJson = json, signature } } }));
+		}
+
 		[Fact]
-		public void PaidStoreCreditsTheCubesOnVerify_APendingPurchaseIsRestoredAtLogin_AnUnknownPayloadIsNot()
+		public void APaidPendingPurchaseIsVerifiedAndCreditedAtLogin_AnUnknownPayloadIsNot()
 		{
 			using (GameRun.Server())
 			{
 				string data = NewAccount();
-				File.WriteAllText(Path.Combine(data, "billing.json"), "{\"paid\": true}");
-				string paid = GameRun.Play(data, Lobby("tap Cube/BtnPlus", "wait 2", "tap BtnBuy", "wait 1.5", "screen", "tap BtnClose", "wait 1", "screen"));
-				string[] screens = paid.Split("== screen");
-				Assert.Contains("Panel12B_BuyComplete(Clone)", screens[1]);
-				Assert.Contains("Lbl: label \"160\"", screens[2]);
-
-				// a purchase the store holds and the server has not granted (its payload given out before the game stopped)
-				GameRun.AddToServerUser(10001, "payloads", "10001:cube_2:n1");
-				File.WriteAllText(Path.Combine(data, "billing.json"), "{\"paid\": true, \"purchases\": [{\"productId\": \"com.pelvedex.cubie.cube60\", \"developerPayload\": \"10001:cube_2:n1\", \"orderId\": \"GPA.1\"}]}");
+				// the payment for 130 cubes (the newest BtnBuy) is declined here, after the server gave out its payload
+				GameRun.Play(data, Lobby("tap Cube/BtnPlus", "wait 2", "tap BtnBuy", "wait 7"));
+				string payload = ((System.Collections.Generic.HashSet<string>)GameRun.GetServerUser(10001, "payloads")).Single();
+				StoreTookPayment(data, "com.pelvedex.cubie.cube130", payload, "GPA.1");
 				string restored = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 0.5", "screen", "wait 13", "tap BtnClose", "wait 2", "screen");
-				screens = restored.Split("== screen");
+				string[] screens = restored.Split("== screen");
 				Assert.Contains("@AD_0269", screens[1]);
-				Assert.Contains("Lbl: label \"220\"", screens[2]);
+				Assert.Contains("Lbl: label \"160\"", screens[2]);
 				Assert.DoesNotContain("GPA.1", File.ReadAllText(Path.Combine(data, "billing.json")));
 
 				// a purchase whose payload the server never gave out is not granted
-				File.WriteAllText(Path.Combine(data, "billing.json"), "{\"paid\": true, \"purchases\": [{\"productId\": \"com.pelvedex.cubie.cube60\", \"developerPayload\": \"10001:cube_2:n2\", \"orderId\": \"GPA.2\"}]}");
+				StoreTookPayment(data, "com.pelvedex.cubie.cube60", "10001:cube_2:n2", "GPA.2");
 				string refused = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 0.5", "screen", "wait 13", "tap BtnClose", "wait 2", "screen");
 				screens = refused.Split("== screen");
 				Assert.Contains("@AD_0296", screens[1]);
-				Assert.Contains("Lbl: label \"220\"", screens[2]);
+				Assert.Contains("Lbl: label \"160\"", screens[2]);
 			}
 		}
 

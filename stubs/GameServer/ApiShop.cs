@@ -280,7 +280,8 @@ namespace GameServer
 			if (consume.Count == 0 && _c.I("pending") != 1) Fail(_c);
 		}
 
-		// the key the billing stand-in signs purchases with (the store's key pair stands in as one shared key)
+		// the key the store signs purchases with (its key pair stands in as one shared key; the billing stand-in takes no payment,
+		// so only test code signs a purchase)
 		const string STORE_KEY = "standin-billing";
 
 		static bool StoreSigned(string _json, string _signature)

@@ -1,15 +1,13 @@
 // Stand-in for Prime31's Google in-app billing plugin: billing is supported but unpaid — a purchase is declined by the
-// store (after a second of the store screen, while the game is paused), so nothing is bought. The store's side lives in the device data folder,
-// in "billing.json" ({"paid": false, "purchases": [{"productId", "developerPayload", "orderId"}]}): the purchases the
-// device owns and has not consumed (the pending ones). Only test code writes that file, to set the store to paid or to
-// put a pending purchase there. Purchases are signed with HMAC-SHA256 under SIGN_KEY, which the server stand-in checks.
+// store (after a second of the store screen), so nothing is bought here. The store's side lives in the device data
+// folder, in "billing.json" ({"purchases": [{"productId", "developerPayload", "orderId", "originalJson", "signature"}]}):
+// the purchases the device owns and has not consumed (the pending ones), as the store signed them. This stand-in never
+// adds one; only test code writes that file, to stand for a payment the store took.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using UnityEngine;
 
 namespace Prime31
@@ -55,7 +53,6 @@ namespace Prime31
 
 	public static class GoogleIAB
 	{
-		public const string SIGN_KEY = "standin-billing";
 		// Google's "error" response: the store declined the payment
 		const int RESULT_ERROR = 6;
 		// the game's products as the store lists them: SKU → price in micros (USD)
@@ -75,7 +72,7 @@ namespace Prime31
 
 		public static void queryInventory(string[] _skus)
 		{
-			var owned = Load().purchases.Select(Sign).ToList();
+			var owned = Load();
 			var skus = (_skus ?? new string[0]).Where(catalog.ContainsKey).Select(e => new GoogleSkuInfo {
 				productId = e, price = "$" + (catalog[e] / 1000000.0).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture),
 				priceAmountMicros = catalog[e], priceCurrencyCode = "USD" }).ToList();
@@ -83,7 +80,7 @@ namespace Prime31
 			GoogleIABManager.QueryInventorySucceeded(owned, skus);
 		}
 
-		// the store screen is up for a second, then the payment is declined (unpaid) or the purchase is owned (paid)
+		// the store screen is up for a second, then the payment is declined (unpaid)
 		public static void purchaseProduct(string _sku, string _developerPayload)
 		{
 			new Task(StoreScreen(_sku, _developerPayload));
@@ -95,33 +92,23 @@ namespace Prime31
 			EngineHost.ApplicationPause(true);
 			yield return new WaitForSeconds(1f);
 			EngineHost.ApplicationPause(false);
-			State state = Load();
-			if (!state.paid || !catalog.ContainsKey(_sku))
-			{
-				Log("purchaseProduct " + _sku + ": declined (no payments here)");
-				GoogleIABManager.PurchaseFailed("Unable to buy item (response: 6:Error)", RESULT_ERROR);
-				yield break;
-			}
-			var p = new GooglePurchase { productId = _sku, developerPayload = _developerPayload, orderId = "GPA.standin-" + Guid.NewGuid().ToString("N").Substring(0, 12) };
-			state.purchases.Add(p);
-			Save(state);
-			Log("purchaseProduct " + _sku + ": paid, order " + p.orderId);
-			GoogleIABManager.PurchaseSucceeded(Sign(p));
+			Log("purchaseProduct " + _sku + ": declined (no payments here)");
+			GoogleIABManager.PurchaseFailed("Unable to buy item (response: 6:Error)", RESULT_ERROR);
 		}
 
 		public static void consumeProduct(string _sku)
 		{
-			State state = Load();
-			GooglePurchase p = state.purchases.Find(e => e.productId == _sku);
+			List<GooglePurchase> owned = Load();
+			GooglePurchase p = owned.Find(e => e.productId == _sku);
 			if (p == null)
 			{
 				GoogleIABManager.ConsumeFailed("Item not owned: " + _sku);
 				return;
 			}
-			state.purchases.Remove(p);
-			Save(state);
+			owned.Remove(p);
+			Save(owned);
 			Log("consumeProduct " + _sku);
-			GoogleIABManager.ConsumeSucceeded(Sign(p));
+			GoogleIABManager.ConsumeSucceeded(p);
 		}
 
 		public static void consumeProducts(string[] _skus)
@@ -130,47 +117,29 @@ namespace Prime31
 		}
 
 		#region The store's state (billing.json in the data folder)
-		class State
-		{
-			public bool paid;
-			public List<GooglePurchase> purchases = new List<GooglePurchase>();
-		}
-
 		static string FilePath => Path.Combine(Application.persistentDataPath, "billing.json");
 
-		static State Load()
+		static readonly string[] FIELDS = { "productId", "developerPayload", "orderId", "originalJson", "signature" };
+
+		static List<GooglePurchase> Load()
 		{
-			var state = new State();
-			if (!File.Exists(FilePath)) return state;
-			var json = MiniJSON.Json.Deserialize(File.ReadAllText(FilePath)) as Dictionary<string, object>;
-			if (json == null) return state;
-			state.paid = json.TryGetValue("paid", out object paid) && paid is bool b && b;
-			if (json.TryGetValue("purchases", out object list) && list is List<object> items)
+			var owned = new List<GooglePurchase>();
+			var json = File.Exists(FilePath) ? MiniJSON.Json.Deserialize(File.ReadAllText(FilePath)) as Dictionary<string, object> : null;
+			if (json != null && json.TryGetValue("purchases", out object list) && list is List<object> items)
 				foreach (Dictionary<string, object> e in items.OfType<Dictionary<string, object>>())
-					state.purchases.Add(new GooglePurchase { productId = Str(e, "productId"), developerPayload = Str(e, "developerPayload"), orderId = Str(e, "orderId") });
-			return state;
+					owned.Add(new GooglePurchase { productId = Str(e, "productId"), developerPayload = Str(e, "developerPayload"), orderId = Str(e, "orderId"),
+						originalJson = Str(e, "originalJson"), signature = Str(e, "signature") });
+			return owned;
 		}
 
-		static void Save(State _state)
+		static void Save(List<GooglePurchase> _owned)
 		{
-			var json = new Dictionary<string, object> { { "paid", _state.paid }, { "purchases", _state.purchases.Select(e => (object)new Dictionary<string, object> {
-				{ "productId", e.productId }, { "developerPayload", e.developerPayload }, { "orderId", e.orderId } }).ToList() } };
-			File.WriteAllText(FilePath, MiniJSON.Json.Serialize(json));
+			var list = _owned.Select(e => (object)FIELDS.ToDictionary(f => f, f => (object)typeof(GooglePurchase).GetField(f).GetValue(e))).ToList();
+			File.WriteAllText(FilePath, MiniJSON.Json.Serialize(new Dictionary<string, object> { { "purchases", list } }));
 		}
 
 		static string Str(Dictionary<string, object> _d, string _key) => _d.TryGetValue(_key, out object v) && v != null ? v.ToString() : string.Empty;
 		#endregion
-
-		// the purchase as Google reports it: its JSON and the store's signature of that JSON
-		static GooglePurchase Sign(GooglePurchase _p)
-		{
-			_p.originalJson = MiniJSON.Json.Serialize(new Dictionary<string, object> {
-				{ "orderId", _p.orderId }, { "productId", _p.productId },
-				{ "purchaseState", 0 }, { "developerPayload", _p.developerPayload }, { "purchaseToken", "token." + _p.orderId } });
-			using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(SIGN_KEY)))
-				_p.signature = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(_p.originalJson)));
-			return _p;
-		}
 
 		static void Log(string _msg)
 		{
