@@ -74,6 +74,8 @@ public abstract class PanelGameUiBase : BasePanel
 		if (ctlGame.mode == TYPE_GAME_MODE.crazy) type = TYPE_POPUP.gamePauseCrazy;
 		else if (ctlGame.mode == TYPE_GAME_MODE.race || ctlGame.mode == TYPE_GAME_MODE.raceReplay) type = TYPE_POPUP.gamePauseRace;
 		pausePanel = PopupControl.OpenPopup(type, GameObject.Find("_GamePlayUI"), gameObject);
+		if (pausePanel is PanelGamePauseRace)
+			(pausePanel as PanelGamePauseRace).Init(ctlGame.mode == TYPE_GAME_MODE.raceReplay);
 		pausePanel.OnClosePanel = OnClosePausePanel;
 	}
 

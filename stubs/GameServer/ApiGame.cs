@@ -484,7 +484,8 @@ namespace GameServer
 			else if (rank == 1) u.racScore += 10;
 
 			var file = _c.form.Files.GetFile("ghost");
-			var rec = new Record { id = nextId++, map = u.playStage, rank = rank, league = u.playLeague, time = _c.Float("time"), carMid = u.carMid, petMid = u.petMid, rivals = u.playRivals };
+			// a record's id is the time it was raced (the client shows "recorded" as a time too), one a second per player
+			var rec = new Record { id = Math.Max((int)_c.now, u.records.Count > 0 ? u.records[0].id + 1 : 0), map = u.playStage, rank = rank, league = u.playLeague, time = _c.Float("time"), carMid = u.carMid, petMid = u.petMid, rivals = u.playRivals };
 			if (file != null)
 			{
 				rec.filename = file.FileName;
