@@ -75,6 +75,7 @@ public class LobbyScene : SceneBase
 
 		// ロビーのシーンで発生するイベントの受付開始
 		AddListeners();
+		leagueRestartOpener.Init();
 
 		// 家にいる時にからだをリセットする
 		GetComponent<LobbySceneChangeCharacterAct>().Init();

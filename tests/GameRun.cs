@@ -52,7 +52,10 @@ namespace Tests
 			list.GetType().GetMethod("Add").Invoke(list, new[] { _value });
 		}
 
-		private static object ServerUser(int _uid)
+		/// <summary>
+		/// A player the server stand-in holds, for what the setters above can't reach (e.g. a key counter).
+		/// </summary>
+		public static object ServerUser(int _uid)
 		{
 			Type api = typeof(GameServer.Server).Assembly.GetType("GameServer.Api");
 			System.Collections.IDictionary users = (System.Collections.IDictionary)api.GetField("users", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
