@@ -28,7 +28,20 @@ namespace Tests
 		/// </summary>
 		static readonly string[] DRIVE = Enumerable.Repeat(new[] { "touch", "wait 0.1" }, 100).SelectMany(e => e).ToArray();
 
-		static string NewAccount(string _stage = "15")
+		/// <summary>
+		/// The pause's Exit (confirmed) ends the race as the last one; the result's acts run, then its close returns to the lobby.
+		/// </summary>
+		static readonly string[] EXIT =
+		{
+			"tap BtnPause", "wait 1", "screen", "tap BtnExit", "wait 1", "tap BtnYes", "wait 8", "screen", "wait 8", "tap BtnClose", "wait 12",
+		};
+
+		/// <summary>
+		/// A later lobby entry of the same day: the notices and the web notice are closed.
+		/// </summary>
+		static readonly string[] AGAIN = { "wait 6", "tap BtnStart", "wait 15", "tap BtnClose", "wait 2", "tap BtnClose", "wait 2", "tap btnClose", "wait 3" };
+
+		static string NewAccount()
 		{
 			string data = GameRun.NewDataFolder();
 			GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
@@ -42,7 +55,7 @@ namespace Tests
 			{
 				string data = NewAccount();
 				string output = GameRun.Play(data, ENTER.Concat(START).Concat(DRIVE).Concat(new[] { "wait 12", "screen", "tap BtnClose", "wait 12", "screen" }).ToArray());
-				System.IO.File.WriteAllText("/tmp/i10/t1.txt", output); string[] screens = output.Split("== screen");
+				string[] screens = output.Split("== screen");
 				Assert.Contains("PanelGameReadyRace5B: panel", screens[1]);
 				Assert.Contains("lblTitle: label \"@LEAGUE_1\"", screens[1]);
 				Assert.Contains("Lbl: label \"5/5\"", screens[1]);
@@ -55,6 +68,65 @@ namespace Tests
 				Assert.Contains("-- scene UI_004_Lobby", screens[3]);
 				Assert.Contains("SprRace: sprite NavRaceOn", screens[4]);
 				Assert.Contains("Lbl: label \"4/5\"", screens[4]);
+			}
+		}
+
+		[Fact]
+		public void PauseExitIsTheLastRank_TheRecordReplaysAndReturnsToTheRankPopup_RankTabs()
+		{
+			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=15"))
+			{
+				string data = NewAccount();
+				string output = GameRun.Play(data, ENTER.Concat(START).Concat(EXIT).Concat(new[]
+				{
+					"tap BtnPvpRank", "wait 3", "screen", "tap TabReward", "wait 2", "screen", "tap TabRecord", "wait 2", "screen",
+					"tap BtnReplay", "wait 10", "tap Screen", "wait 5", "screen", "wait 40", "screen",
+				}).ToArray());
+				string[] screens = output.Split("== screen");
+				Assert.Contains("PanelGamePauseRace(Clone)", screens[3]);
+				Assert.Contains("PanelGameFailRace5: panel", screens[4]);
+				Assert.Contains("LblRank: label \"5\"", screens[4]);
+				// the league tab first (the player among the server's racers), then the rewards of the data file, then the records
+				Assert.Contains("TabLeagueOn: sprite TabLeagueOn", screens[5]);
+				Assert.Contains("LblName: label \"Bolt\"", screens[5]);
+				Assert.Contains("MyRank: sprite SprMyRank", screens[5]);
+				Assert.Contains("LblRank: label \"@RACE_REWARD_1\"", screens[6]);
+				Assert.Contains("LblRank: label \"@AD_0326\"", screens[7]);
+				Assert.Contains("BtnChallenge: sprite BtnChallenge [button]", screens[7]);
+				Assert.Contains("-- scene UI_005_GamePvpReplay", output);
+				Assert.Contains("PanelGameUiRaceReplay(Clone)", screens[8]);
+				Assert.Contains("LblSpeed: label \"X 1.0\"", screens[8]);
+				Assert.Contains("-- scene UI_004_Lobby", screens[8]);
+				Assert.Contains("PanelRaceRank(Clone)", screens[9]);
+			}
+		}
+
+		[Fact]
+		public void NoRaceKeyOpensTheKeyPopup_LeagueNoticesShowOnceAWeek()
+		{
+			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=15"))
+			{
+				string data = NewAccount();
+				// one race key left: the race takes it
+				object keys = ((System.Collections.IDictionary)GameRun.ServerUser(10001).GetType().GetField("regen").GetValue(GameRun.ServerUser(10001)))[6];
+				keys.GetType().GetField("cnt").SetValue(keys, 1);
+				string race = GameRun.Play(data, ENTER.Concat(START).Concat(EXIT).Concat(new[] { "tap BtnPvp5", "wait 2", "screen" }).ToArray());
+				Assert.Contains("PanelBatteryRace(Clone)", race.Split("== screen").Last());
+
+				// a new week: last week's league ends with 30 points, 4th of the server's racers
+				GameRun.SetServerUser(10001, "racScore", 30);
+				GameRun.SetServerUser(10001, "week", (int)GameRun.ServerUser(10001).GetType().GetField("week").GetValue(GameRun.ServerUser(10001)) - 1);
+				string week = GameRun.Play(data, AGAIN.Concat(new[] { "screen", "tap BtnClose", "wait 3", "screen", "tap BtnClose", "wait 3", "screen" }).ToArray());
+				string[] screens = week.Split("== screen");
+				Assert.Contains("PanelLeagueRestartInfo(Clone)", screens[1]);
+				Assert.Contains("LblDesc: label \"@UI_LEAGUE_RESTART_REWARD\"", screens[1]);
+				Assert.Contains("PanelLeagueResultInfo(Clone)", screens[2]);
+				Assert.Contains("LblPoint: label \"30\"", screens[2]);
+				Assert.Contains("LblRank: label \"4\"", screens[2]);
+				Assert.DoesNotContain("PanelLeague", screens[3]);
+
+				string again = GameRun.Play(data, AGAIN.Concat(new[] { "screen" }).ToArray());
+				Assert.DoesNotContain("PanelLeague", again);
 			}
 		}
 	}

@@ -410,7 +410,8 @@ namespace GameServer
 				}
 			}
 			_c.r["hasEvent"] = u.attendStep < attend.Length || first ? 1 : 0;
-			if (league != null) _c.r["rewardLeague"] = J("new", 1, "reward", league);
+			// a new league; last week's result only with a reward ("score|rank|0" is none)
+			if (league != null) _c.r["rewardLeague"] = league.EndsWith("|0") ? J("new", 1) : J("new", 1, "reward", league);
 
 			// promotion rewards: an app clicked (or installed, "apps") is rewarded once
 			var cpr = new List<object>();
