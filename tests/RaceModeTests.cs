@@ -41,6 +41,21 @@ namespace Tests
 		/// </summary>
 		static readonly string[] AGAIN = { "wait 6", "tap BtnStart", "wait 15", "tap BtnClose", "wait 2", "tap BtnClose", "wait 2", "tap btnClose", "wait 3" };
 
+		/// <summary>
+		/// Plays as a sign-in user of Google Play and Facebook (the stand-ins' local test user) with a Facebook friend.
+		/// </summary>
+		static string PlayAs(string _user, string _friend, string _data, params string[] _commands)
+		{
+			Environment.SetEnvironmentVariable("STANDIN_SOCIAL_USER", _user);
+			Environment.SetEnvironmentVariable("STANDIN_FACEBOOK_FRIENDS", _friend);
+			try { return GameRun.Play(_data, _commands); }
+			finally
+			{
+				Environment.SetEnvironmentVariable("STANDIN_SOCIAL_USER", null);
+				Environment.SetEnvironmentVariable("STANDIN_FACEBOOK_FRIENDS", null);
+			}
+		}
+
 		static string NewAccount()
 		{
 			string data = GameRun.NewDataFolder();
@@ -127,6 +142,41 @@ namespace Tests
 
 				string again = GameRun.Play(data, AGAIN.Concat(new[] { "screen" }).ToArray());
 				Assert.DoesNotContain("PanelLeague", again);
+			}
+		}
+
+		[Fact]
+		public void OneOnOneWinAgainstAFacebookFriendOffersTheRaceMessage_TheFriendGetsARevenge()
+		{
+			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=15,10002=15"))
+			{
+				// two Facebook friends, each signed in with Facebook on the login panel: Bob (10001), then Alice (10002)
+				string[] facebookStart = LoginTests.TO_LOGIN.Concat(new[] { "tap BtnFacebook", "wait 2", "tap BtnStart", "wait 6" }).ToArray();
+				string bob = GameRun.NewDataFolder(), alice = GameRun.NewDataFolder();
+				PlayAs("fb200", "fb100:Alice", bob, facebookStart);
+				PlayAs("fb100", "fb200:Bob", alice, facebookStart);
+				string challenge = PlayAs("fb100", "fb200:Bob", alice, ENTER.Concat(new[] { "tap BtnPvp2", "wait 3", "screen", "tap BtnChallenge", "wait 3", "screen", "tap btnStart", "wait 10", "screen", "tap Screen", "wait 3" })
+					.Concat(DRIVE).Concat(new[] { "wait 12", "screen", "tap BtnOk", "wait 2", "screen", "tap BtnClose", "wait 12" }).ToArray());
+				string[] screens = challenge.Split("== screen");
+				Assert.Contains("LblName: label \"fb200\"", screens[1]);
+				Assert.Contains("PanelGameReadyRace2B: panel", screens[2]);
+				Assert.Contains("PanelGameLoadingRace2(Clone)", screens[3]);
+				Assert.Contains("MsgChallenge: label", screens[3]);
+				Assert.Contains("PanelGameClearRace2: panel", screens[4]);
+				Assert.Contains("LblDelta: label \"+10\"", screens[4]);
+				// the win offers the race message; OK sends it through Facebook and closes the offer
+				Assert.Contains("PanelSendRace2Msg(Clone)", screens[4]);
+				Assert.DoesNotContain("PanelSendRace2Msg(Clone)", screens[5]);
+
+				// Bob gets Alice's race as a message: his revenge races her ghost
+				string revenge = PlayAs("fb200", "fb100:Alice", bob, ENTER.Concat(new[] { "tap BtnPvp2", "wait 3", "screen", "tap BtnRevenge", "wait 3", "tap btnStart", "wait 10", "screen", "tap Screen", "wait 3" })
+					.Concat(DRIVE).Concat(new[] { "wait 12", "screen" }).ToArray());
+				screens = revenge.Split("== screen");
+				Assert.Contains("LblName: label \"fb100\"", screens[1]);
+				Assert.Contains("LblTurn: label \"Turn 2\"", screens[1]);
+				Assert.Contains("LblName: label \"fb100\"", screens[2]);
+				Assert.DoesNotContain("MsgChallenge: label", screens[2]);
+				Assert.Contains("PanelGameClearRace2: panel", screens[3]);
 			}
 		}
 	}

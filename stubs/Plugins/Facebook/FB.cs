@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): sign-in as the local test user, a local Graph answer for /me, app requests and feed posts answered as sent.
+// Stand-in for the Facebook SDK (Facebook.Unity): sign-in as the local test user, a local Graph answer for /me (friends from settings), app requests and feed posts answered as sent.
 using System;
 using System.Collections.Generic;
 using MiniJSON;
@@ -76,8 +76,8 @@ namespace Facebook.Unity
 						foreach (var p in permissions) data.Add(new Dictionary<string, object> { { "permission", p }, { "status", "granted" } });
 						me[f] = new Dictionary<string, object> { { "data", data } };
 						break;
-					case "friends":
-					case "invitable_friends": me[f] = new Dictionary<string, object> { { "data", new List<object>() } }; break;
+					case "friends": me[f] = new Dictionary<string, object> { { "data", Friends("STANDIN_FACEBOOK_FRIENDS") } }; break;
+					case "invitable_friends": me[f] = new Dictionary<string, object> { { "data", Friends("STANDIN_FACEBOOK_INVITABLE") } }; break;
 				}
 			}
 			_callback?.Invoke(new Result(me));
@@ -99,6 +99,18 @@ namespace Facebook.Unity
 		{
 			object r = new Result(new Dictionary<string, object> { { "error", _error } }, _error);
 			_callback?.Invoke((T)r);
+		}
+
+		// The local test user's friends from a setting, "id:name,id:name" (friends who play; invitable friends)
+		static List<object> Friends(string _setting)
+		{
+			var list = new List<object>();
+			foreach (var pair in (Environment.GetEnvironmentVariable(_setting) ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				var kv = pair.Split(':', 2);
+				list.Add(new Dictionary<string, object> { { "id", kv[0] }, { "name", kv.Length > 1 ? kv[1] : kv[0] } });
+			}
+			return list;
 		}
 
 		// Field names at the top level of a Graph field list (the part before '.' or '(')
