@@ -6,12 +6,12 @@ namespace Tests
 {
 	/// <summary>
 	/// The lobby's Race area (open from cleared stage 15): the five-player league race, the pause exit, the race records
-	/// and their replay, the rank popup, the race key, the league notices.
+	/// and their replay, the rank popup, the race key, the league notices, the one-on-one race and its race message.
 	/// </summary>
 	public class RaceModeTests
 	{
 		/// <summary>
-		/// The first lobby entry of an account that has cleared stage 15: the first-entry popups, then the Race area's tutorial.
+		/// The first lobby entry of an account that has cleared stage 15: the first-entry popups, the Race area's tutorial, the Race area.
 		/// </summary>
 		static readonly string[] ENTER = LobbyTests.ENTER.Concat(new[] { "tap BtnNext", "wait 2", "tap BtnRace", "wait 2" }).ToArray();
 
