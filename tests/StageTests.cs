@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -45,7 +46,8 @@ namespace Tests
 				string output = GameRun.Play(data, Script(
 					new[] { "tap Item1", "tap Item3/Lock", "tap Item2/BtnInfo", "wait 2", "screen", "tap BtnClose", "wait 2", "tap BtnStart", "wait 6" },
 					DRIVE,
-					new[] { "wait 8", "tap BtnSkip", "wait 3", "screen", "tap BtnClose", "wait 10", "screen", "tap BtnOk", "wait 6" },
+					new[] { "wait 8", "tap BtnSkip", "wait 3", "screen", "tap BtnShare", "wait 1", "tap PanelSnapShotView(Clone)/BtnShare", "wait 1", "tap PanelSnapShotView(Clone)/BtnClose", "wait 1",
+						"tap BtnClose", "wait 10", "screen", "tap BtnOk", "wait 6" },
 					READY,
 					new[] { "screen" }));
 				string[] screens = output.Split("== screen");
@@ -57,6 +59,10 @@ namespace Tests
 				Assert.Contains("-- scene UI_005_GameStage", output);
 				Assert.Contains("LblTitle: label \"@UI_STAGE_CLEAR\"", screens[2]);
 				Assert.Contains("lblCount: label \"×9\"", screens[2]);
+				// Share: the snapshot popup's share writes the image and sends the intent
+				Assert.Contains("BtnShare: sprite BtnShare [button]", screens[2]);
+				Assert.True(File.Exists(Path.Combine(data, "ShareImage.png")));
+				Assert.Contains("[Android] startActivity setAction(android.intent.action.SEND)", File.ReadAllText(Path.Combine(data, "host.log")));
 				// in the lobby: the 9 coins picked up and the stage's reward box of 230, on the 3,000 the booster left
 				Assert.Contains("lblItemAmount: label \"+230\"", screens[3]);
 				Assert.Contains("Lbl: label \"3,239\"", screens[3]);
