@@ -55,6 +55,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ClearingStage25OpensTheCrazyArea_TheClearPanelShowsTheCrazyChapterItOpened()
+		{
+			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=24"))
+			{
+				string data = NewAccount();
+				string output = GameRun.Play(data, LobbyTests.ENTER.Concat(StageTests.READY).Concat(new[] { "tap BtnStart", "wait 6" }).Concat(StageTests.DRIVE)
+					.Concat(new[] { "wait 8", "tap BtnSkip", "wait 1", "tap BtnSkip", "wait 8", "screen" }).ToArray());
+				// stage 25 cleared on 72 stars: the Crazy area opens chapters 1 and 2 (45 stars), the panel shows the last
+				string clear = output.Split("== screen")[1];
+				Assert.Contains("lblOpenCondition: label \"@AD_0160\"", clear);
+				Assert.Contains("cubeTexture: texture IMG_CrazyWorld_2", clear);
+			}
+		}
+
+		[Fact]
 		public void AFailOffersTheContinueForCubes_TheComingSoonChapterIsOnlyCentred_NoCrazyKeyOpensTheKeyPopup()
 		{
 			using (GameRun.Server(STAGE_25))

@@ -13,12 +13,12 @@ namespace Tests
 		/// <summary>
 		/// The Adventure area, then a tap on the cubie on the stage map: the ready panel of the stage it stands on.
 		/// </summary>
-		static readonly string[] READY = { "tap BtnStage", "wait 3", "tap StageMap/P_Car_16_panel", "wait 3" };
+		public static readonly string[] READY = { "tap BtnStage", "wait 3", "tap StageMap/P_Car_16_panel", "wait 3" };
 
 		/// <summary>
 		/// A touch every few frames: each turn sign is touched as soon as the car reaches it.
 		/// </summary>
-		static readonly string[] DRIVE = Enumerable.Repeat(new[] { "touch", "wait 0.1" }, 60).SelectMany(e => e).ToArray();
+		public static readonly string[] DRIVE = Enumerable.Repeat(new[] { "touch", "wait 0.1" }, 60).SelectMany(e => e).ToArray();
 
 		/// <summary>
 		/// No touch: the car misses the first turns and falls until no energy is left, then the revive popup opens.

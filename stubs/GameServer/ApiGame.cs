@@ -201,7 +201,8 @@ namespace GameServer
 			var s = GameData.stages[u.playStage];
 			int score = Math.Max(0, _c.I("score"));
 			int star = _c.form.ContainsKey("star") ? Math.Clamp(_c.I("star"), 0, 3) : s.stars.Count(e => score >= e);
-			int crazyBefore = GameData.crazies.Values.Count(e => e.up <= u.totalStar);
+			// crazy chapters open by stars once the Crazy area is (stage 25 cleared), so its opening stage opens the first ones
+			int crazyBefore = u.finalCleared < 25 ? 0 : GameData.crazies.Values.Count(e => e.up <= u.totalStar);
 			bool first = !u.stages.TryGetValue(s.id, out int[] rec);
 			if (first) u.stages[s.id] = rec = new int[3];
 			bool missionFirst = rec[1] == 0 && MissionClear(_c, s.mission);
@@ -221,7 +222,7 @@ namespace GameServer
 			_c.r["rewardGame"] = game;
 			_c.r["rewardLobby"] = lobby;
 			_c.r["rewardMission"] = missionFirst ? new List<object> { Grant(u, s.mission.Skip(2).ToArray()) } : new List<object>();
-			var opened = GameData.crazies.Values.OrderBy(e => e.id).Where(e => e.up <= u.totalStar).ToList();
+			var opened = GameData.crazies.Values.OrderBy(e => e.id).Where(e => u.finalCleared >= 25 && e.up <= u.totalStar).ToList();
 			_c.r["crazy"] = opened.Count > crazyBefore ? opened.Last().id : 0;
 			_c.r["stage"] = StageJson(u, s);
 			StageRank(_c, s.id);
