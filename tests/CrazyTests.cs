@@ -20,13 +20,6 @@ namespace Tests
 		// the cubie on the crazy map (the intro's pick) opens the ready panel
 		const string CUBIE = "tap CrazyMap/P_Car_16_panel";
 
-		static string NewAccount()
-		{
-			string data = GameRun.NewDataFolder();
-			GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
-			return data;
-		}
-
 		static IEnumerable<string> Touches(int _count)
 		{
 			return Enumerable.Repeat("touch", _count);
@@ -37,7 +30,7 @@ namespace Tests
 		{
 			using (GameRun.Server(STAGE_25))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, TO_CRAZY.Concat(new[] { "screen", CUBIE, "wait 3", "screen", "tap BtnStart", "wait 2.5", "screen", "wait 3" })
 					.Concat(Touches(150)).Concat(new[] { "wait 5", "tap BtnSkip", "wait 3", "screen", "tap BtnNextStage", "wait 12", "screen" }).ToArray());
 				string[] screens = output.Split("== screen");
@@ -59,7 +52,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=24"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, LobbyTests.ENTER.Concat(StageTests.READY).Concat(new[] { "tap BtnStart", "wait 6" }).Concat(StageTests.DRIVE)
 					.Concat(new[] { "wait 8", "tap BtnSkip", "wait 1", "tap BtnSkip", "wait 8", "screen" }).ToArray());
 				// stage 25 cleared on 72 stars: the Crazy area opens chapters 1 and 2 (45 stars), the panel shows the last
@@ -74,7 +67,7 @@ namespace Tests
 		{
 			using (GameRun.Server(STAGE_25))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				// the route stands at its second stage, so a fail can be continued
 				GameRun.SetServerUser(10001, "crazyStep", 1);
 				string output = GameRun.Play(data, TO_CRAZY.Concat(new[] { "tap BtnCrazyWorld", "wait 3", "tap Wrap/03", "wait 1", "tap Wrap/03", "wait 3", "screen",

@@ -13,6 +13,16 @@ namespace Tests
 		/// </summary>
 		public static readonly string[] TO_LOGIN = StartTests.INTRO.Concat(new[] { "tap 00", "wait 5" }).ToArray();
 
+		/// <summary>
+		/// A new guest account (uid 10001 on a fresh server) that has played the tutorial race: its data folder.
+		/// </summary>
+		public static string NewAccount()
+		{
+			string data = GameRun.NewDataFolder();
+			GameRun.Play(data, TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
+			return data;
+		}
+
 		[Fact]
 		public void GuestLogin_NewAccountGoesToTheCutscene_ExistingOneToTheLobby()
 		{

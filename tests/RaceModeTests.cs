@@ -56,19 +56,12 @@ namespace Tests
 			}
 		}
 
-		static string NewAccount()
-		{
-			string data = GameRun.NewDataFolder();
-			GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
-			return data;
-		}
-
 		[Fact]
 		public void FivePlayerRaceIsDrivenToTheGoalAndTheResultShowsTheRankThenTheLobby()
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=15"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, ENTER.Concat(START).Concat(DRIVE).Concat(new[] { "wait 12", "screen", "tap BtnClose", "wait 12", "screen" }).ToArray());
 				string[] screens = output.Split("== screen");
 				Assert.Contains("PanelGameReadyRace5B: panel", screens[1]);
@@ -91,7 +84,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=15"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, ENTER.Concat(START).Concat(EXIT).Concat(new[]
 				{
 					"tap BtnPvpRank", "wait 3", "screen", "tap TabReward", "wait 2", "screen", "tap TabRecord", "wait 2", "screen",
@@ -121,7 +114,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=15"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				// one race key left: the race takes it
 				object keys = ((System.Collections.IDictionary)GameRun.ServerUser(10001).GetType().GetField("regen").GetValue(GameRun.ServerUser(10001)))[6];
 				keys.GetType().GetField("cnt").SetValue(keys, 1);

@@ -46,19 +46,12 @@ namespace Tests
 			return alice;
 		}
 
-		private static string NewAccount()
-		{
-			string data = GameRun.NewDataFolder();
-			GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
-			return data;
-		}
-
 		[Fact]
 		public void TheEventButtonShowsTheEarnedStamps_AndIsHiddenWithoutAnEvent()
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=20"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "tap BtnEvent", "wait 3", "screen" }).ToArray());
 				string board = output.Split("== screen")[1];
 				Assert.Contains("PanelEvents(Clone)", board);
@@ -78,7 +71,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=20"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				// 100 coins picked up: quest 2 (reward 5 cubes) is cleared
 				GameRun.SetServerUser(10001, "questScore", new Dictionary<int, int> { { 2, 100 } });
 				string output = GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "screen", "tap BtnAchievement", "wait 3", "screen",
@@ -99,7 +92,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=20"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "tap BtnMail", "wait 3", "screen", "tap BtnConfirm", "wait 3", "screen",
 					"tap BtnOk", "wait 2", "tap BtnClose", "wait 2", "tap BtnMail", "wait 3", "screen" }).ToArray());
 				string[] screens = output.Split("== screen");
@@ -117,7 +110,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=10"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string first = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 15", "tap BtnOk", "wait 1", "tap BtnClose", "wait 3", "screen",
 					"tap BtnDownload", "wait 3", "tap BtnClose", "wait 2", "screen", "tap BtnCheck", "tap BtnClose", "wait 2", "tap BtnClose", "wait 2", "screen");
 				string[] screens = first.Split("== screen");
@@ -202,7 +195,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=20"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "tap BtnHome", "wait 3", "screen", "tap BtnNickname", "wait 2",
 					"type InputNick  Cubic   Racer ", "tap BtnSubmit", "wait 3", "screen" }).ToArray());
 				string[] screens = output.Split("== screen");
@@ -219,7 +212,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=20"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "tap BtnHome", "wait 3", "tap BtnNickname", "wait 2",
 					"type InputNick Racer", "tap BtnSubmit", "wait 3", "screen", "type InputNick The GM Racer", "tap BtnSubmit", "wait 3", "screen" }).ToArray());
 				string[] screens = output.Split("== screen");
@@ -255,7 +248,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=20"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string unlink = GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "tap Setting", "wait 2", "tap TabAccount", "wait 1", "tap Logout_Gpg", "wait 4", "screen",
 					"tap btnConfirm", "wait 8", "screen" }).ToArray());
 				string[] screens = unlink.Split("== screen");

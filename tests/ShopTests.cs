@@ -14,16 +14,6 @@ namespace Tests
 	public class ShopTests
 	{
 		/// <summary>
-		/// A server with one account (10001) that has been through the tutorial; the data folder of its device.
-		/// </summary>
-		private static string NewAccount()
-		{
-			string data = GameRun.NewDataFolder();
-			GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
-			return data;
-		}
-
-		/// <summary>
 		/// Sets a player's regen counter (keys 4 normal, 5 crazy, 6 race; spins 11 free, 12 ad) as time and play would:
 		/// its count and, if under its max, the seconds to the next one (0: a full interval).
 		/// </summary>
@@ -46,7 +36,7 @@ namespace Tests
 		{
 			using (GameRun.Server())
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				GameRun.SetServerUser(10001, "cube", 100);
 				// the last row: 7,000 coins for 50 cubes, twice (3,300 coins after the first day's stamp); the third time no cubes are left
 				string output = GameRun.Play(data, Lobby("tap Coin/BtnPlus", "wait 2", "screen", "tap BtnBuy", "wait 1", "screen", "tap BtnBuy", "wait 1", "screen",
@@ -72,7 +62,7 @@ namespace Tests
 		{
 			using (GameRun.Server())
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, Lobby(SIGN_OUT.Concat(new[] { "tap Cube/BtnPlus", "wait 2", "tap BtnBuy", "wait 1", "screen", "tap BtnPay", "wait 0.5", "screen",
 					"wait 7", "screen", "tap BtnOk", "wait 1", "tap BtnAd", "wait 3.5", "screen", "wait 2", "tap BtnClose", "wait 1", "screen" }).ToArray()));
 				string[] screens = output.Split("== screen");
@@ -105,7 +95,7 @@ namespace Tests
 		{
 			using (GameRun.Server())
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				// the payment for 130 cubes (the newest BtnBuy) is declined here, after the server gave out its payload
 				GameRun.Play(data, Lobby("tap Cube/BtnPlus", "wait 2", "tap BtnBuy", "wait 7"));
 				string payload = ((System.Collections.Generic.HashSet<string>)GameRun.GetServerUser(10001, "payloads")).Single();
@@ -130,7 +120,7 @@ namespace Tests
 		{
 			using (GameRun.Server())
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				GameRun.SetServerUser(10001, "bube", 20);
 				GameRun.AddToServerUser(10001, "cars", 31);
 				// rows: 00 box for 10 black cubes, 01 box for an ad, 02 package (car 31, pet 3) for 3,000 coins, 03 cash package
@@ -153,7 +143,7 @@ namespace Tests
 		{
 			using (GameRun.Server())
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				GameRun.AddToServerUser(10001, "cars", 31);
 				GameRun.AddToServerUser(10001, "pets", 3);
 				string output = GameRun.Play(data, Lobby("tap Common/TopRight/BtnShop", "wait 2", "tap 02/BtnBuy", "wait 1", "screen", "tap BtnOk", "wait 1", "screen"));
@@ -169,7 +159,7 @@ namespace Tests
 		{
 			using (GameRun.Server())
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				GameRun.SetServerUser(10001, "coin", 1000);
 				// the coin package costs 3,000 (1,300 owned with the first day's stamp): 1,700 missing, 17 cubes at 100 coins a cube
 				string output = GameRun.Play(data, Lobby("tap Common/TopRight/BtnShop", "wait 2", "tap 02/BtnBuy", "wait 1", "tap BtnBuy", "wait 1", "screen",
@@ -189,7 +179,7 @@ namespace Tests
 		{
 			using (GameRun.Server())
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				GameRun.SetServerUser(10001, "coin", 1000);
 				GameRun.SetServerUser(10001, "cube", 10);
 				// 04: boosters for 30 black cubes (none owned)
@@ -207,7 +197,7 @@ namespace Tests
 		{
 			using (GameRun.Server())
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				SetRegen(10001, 4, 0);
 				// the Stage area's battery widget; the full battery costs 5 cubes (key1)
 				string bought = GameRun.Play(data, Lobby("tap BtnStage", "wait 2", "tap Btn", "wait 2", "screen", "tap BtnBuy", "wait 1", "screen", "tap BtnBuy", "wait 2", "screen"));
@@ -232,7 +222,7 @@ namespace Tests
 		{
 			using (GameRun.Server())
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				GameRun.SetServerUser(10001, "finalCleared", 20);
 				string output = GameRun.Play(data, Lobby("tap BtnDailyReward", "wait 2", "screen", "tap BtnSpin", "wait 3", "screen", "wait 7", "screen",
 					"tap BtnOk", "wait 1", "tap BtnSpinAd", "wait 13", "screen"));
@@ -255,7 +245,7 @@ namespace Tests
 		{
 			using (GameRun.Server())
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				GameRun.SetServerUser(10001, "finalCleared", 20);
 				// the free spin comes back in 3 s of the server's (real) time; the game runs faster, so its countdown ends
 				// first and BATTREY_CHECK asks again until it is there
@@ -275,7 +265,7 @@ namespace Tests
 		{
 			using (GameRun.Server("STANDIN_ADS=nofill"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string nofill = GameRun.Play(data, Lobby("tap Cube/BtnPlus", "wait 2", "screen", "tap BtnClose", "wait 1", "tap Common/TopRight/BtnShop", "wait 2", "screen"));
 				string[] screens = nofill.Split("== screen");
 				Assert.Contains("Block: sprite BgLocked", screens[1]);

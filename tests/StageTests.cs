@@ -30,19 +30,12 @@ namespace Tests
 			return LobbyTests.ENTER.Concat(READY).Concat(_parts.SelectMany(e => e)).ToArray();
 		}
 
-		static string NewAccount()
-		{
-			string data = GameRun.NewDataFolder();
-			GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "tap BtnStart", "wait 6" }).ToArray());
-			return data;
-		}
-
 		[Fact]
 		public void StageIsPickedOnTheMap_BoosterBought_RacedToTheGoal_ClearAddsCoinsAndOpensTheNextStage()
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=12"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, Script(
 					new[] { "tap Item1", "tap Item3/Lock", "tap Item2/BtnInfo", "wait 2", "screen", "tap BtnClose", "wait 2", "tap BtnStart", "wait 6" },
 					DRIVE,
@@ -76,7 +69,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=12"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, Script(
 					new[] { "tap BtnStart", "wait 6" },
 					FALL_TO_REVIVE,
@@ -108,7 +101,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=19"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, Script(
 					new[] { "screen", "tap BtnStart", "wait 8", "screen", "key Escape", "wait 1", "tap BtnExit", "wait 1", "tap BtnYes", "wait 4", "tap BtnSkip", "wait 3", "tap BtnClose", "wait 10",
 						"tap BtnStageWorld", "wait 3", "screen", "tap 02", "wait 2", "tap 02", "wait 2", "screen", "tap 00", "wait 2", "tap 00", "wait 5", "screen" }));
@@ -134,7 +127,7 @@ namespace Tests
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=19"))
 			{
-				string data = NewAccount();
+				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, Script(
 					new[] { "tap BtnStart", "wait 8" },
 					DRIVE.Concat(DRIVE).ToArray(),
