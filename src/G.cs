@@ -10,7 +10,8 @@ public static class G
 {
 	#region Events
 	/// <summary>
-	/// Made by SceneBase.InitScene and disposed when the scene goes.
+	/// Made by G.Init in each scene's Awake (by SceneBase.InitScene in a scene without it), so the scene's
+	/// objects can listen from their Start; disposed when the scene goes.
 	/// </summary>
 	public static EventDispatcher ED;
 
@@ -98,6 +99,7 @@ public static class G
 	/// </summary>
 	public static void Init()
 	{
+		ED = new EventDispatcher();
 		if (FRIENDS == null) FRIENDS = new DFriend();
 		if (MONEY == null) MONEY = new DMoney();
 		if (BATTERY == null) BATTERY = new DBattery();

@@ -172,9 +172,9 @@ public class SceneBase : MonoBehaviour
 	{
 		SpeedHackDetector.StartDetection(new Action<TYPE_SPEED_HACK>(this.OnSpeedHackDetected));
 		ObjectPool.AllClear();
-		// G.ED is created here and disposed in OnDestroy; it must exist before the scene-change
-		// event is dispatched below.
-		G.ED = new EventDispatcher();
+		// G.ED is made by G.Init in the scene's Awake, else here; it must exist before the
+		// scene-change event is dispatched below.
+		if (G.ED == null) G.ED = new EventDispatcher();
 		SingletonMB<SoundManager>.instance.Init(this.sceneType);
 		SingletonMB<MaterialColorManager>.instance.Init();
 		SingletonMB<ResolutionControl>.instance.Init();

@@ -65,18 +65,23 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AControllerMovesTheMarkAndPressesTheLoginButton()
+		public void AControllerMovesTheMarkAndPressesTheLoginButton_InTheRaceTheTutorialsOk()
 		{
 			using (GameRun.Server("STANDIN_CONTROLLER=1"))
 			{
 				string data = GameRun.NewDataFolder();
 				// the login panel's first buttons belong to its hidden variants: pressed there, nothing happens
 				string output = GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "key JoystickButton14", "wait 3", "screen",
-					"key RightArrow", "wait 1", "key RightArrow", "wait 1", "key RightArrow", "wait 1", "key JoystickButton14", "wait 3" }).ToArray());
+					"key RightArrow", "wait 1", "key RightArrow", "wait 1", "key RightArrow", "wait 1", "key JoystickButton14", "wait 12",
+					"screen", "key JoystickButton14", "wait 1", "screen" }).ToArray());
 				string[] screens = output.Split("== screen");
 				Assert.Contains("Sprite: sprite SelectMark", screens[1]);
 				Assert.DoesNotContain("-- scene UI_002_Cutscene", screens[0]);
 				Assert.Contains("-- scene UI_002_Cutscene", screens[1]);
+				// the tutorial race's first message: the mark on its OK, pressed it closes
+				Assert.Contains("PanelTutoIngame_0001(Clone)", screens[2]);
+				Assert.Contains("Sprite: sprite SelectMark", screens[2]);
+				Assert.DoesNotContain("PanelTutoIngame_0001(Clone)", screens[3]);
 			}
 		}
 
