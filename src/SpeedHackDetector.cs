@@ -208,8 +208,8 @@ public class SpeedHackDetector : SingletonMB<SpeedHackDetector>
 
 			if( Mathf.Abs(serverTimeGap - clientTimeGap) > TIME_THRESHOLD )
 			{
-				if( this.tickErrorCount > this.tickErrorLimit )
-				{
+				++this.timeErrorCount;
+
 					if( this.timeErrorCount > this.timeErrorLimit )
 					{
 						if( this.onDetected != null )
@@ -223,7 +223,6 @@ public class SpeedHackDetector : SingletonMB<SpeedHackDetector>
 					{
 						this.timeCooldownCount = 0;
 					}
-				}
 			}
 			else if( this.timeErrorCount > 0
 					&& this.timeCooldownLimit > 0 )

@@ -61,6 +61,20 @@ namespace Tests
 				Assert.Equal(0L, GameRun.GetServerUser(10001, "pingAt"));
 				GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "wait 310" }).ToArray());
 				Assert.NotEqual(0L, GameRun.GetServerUser(10001, "pingAt"));
+				// the server's clock kept with the device's: no speed hack reported
+				Assert.Empty((System.Collections.Generic.List<int>)GameRun.GetServerUser(10001, "abusingLogs"));
+			}
+		}
+
+		[Fact]
+		public void AServerClockAheadOfTheDeviceIsReportedAsATimeSpeedHack()
+		{
+			using (GameRun.Server("GAME_SERVER_CLOCK_AHEAD=10"))
+			{
+				string data = GameRun.NewDataFolder();
+				GameRun.Play(data, NEW_ACCOUNT);
+				// the fifth answer in a row whose clock gained more than 2 s on the device's reports the time type
+				Assert.Contains(2, (System.Collections.Generic.List<int>)GameRun.GetServerUser(10001, "abusingLogs"));
 			}
 		}
 

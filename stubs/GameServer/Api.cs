@@ -45,7 +45,7 @@ namespace GameServer
 		private static readonly Dictionary<string, Action<Ctx>> calls = new Dictionary<string, Action<Ctx>> {
 			{ "BUNDLE", Bundle }, { "CHECK", Check }, { "INIT", Init }, { "USER_UNREG", Unregister }, { "USER_UNREG_CANCEL", CancelStatus },
 			{ "USER_SLEEP_CANCEL", CancelStatus }, { "USER_ALARM", c => c.user.push = c.I("push") }, { "USER_NICK", Nick }, { "USER_CPE", Equip },
-			{ "ABUSING_LOG", c => { } }, { "PING", c => { if (c.user != null) c.user.pingAt = c.now; } }, { "COUPON", Coupon }, { "DEBUG_STAGE_OPEN", OpenAll },
+			{ "ABUSING_LOG", AbusingLog }, { "PING", c => { if (c.user != null) c.user.pingAt = c.now; } }, { "COUPON", Coupon }, { "DEBUG_STAGE_OPEN", OpenAll },
 			{ "LOBBY_CHAPTER", LobbyChapter }, { "LOBBY_CRAZY", LobbyCrazy }, { "BATTREY_CHECK", c => { } }, { "EVENT", c => c.r["events"] = new List<object> { EventJson(c.user, false) } },
 			{ "MAIL", MailList }, { "MAIL_READ", MailRead }, { "POT_GET", PotGet }, { "X_PROMOTION", c => c.user.promoClicked.Add(c.F("appid")) },
 			{ "GAME_STAGE_READY", StageReady }, { "GAME_STAGE_INIT", StageInit }, { "GAME_TUTORIAL_INIT", TutorialInit }, { "GAME_STAGE_CLEAR", StageClear },
@@ -92,7 +92,7 @@ namespace GameServer
 			lock (sync)
 			{
 				users.Clear(); platformUsers.Clear(); tokens.Clear(); statusApplied.Clear();
-				nextUid = 10001; nextId = 1;
+				nextUid = 10001; nextId = 1; ahead = 0;
 				AddBots();
 			}
 		}
@@ -101,6 +101,7 @@ namespace GameServer
 		{
 			lock (sync)
 			{
+				ahead += Settings.clockAhead;
 				var c = new Ctx { form = _form, now = Now() };
 				if (tokens.TryGetValue(c.F("token"), out int uid)) c.user = users[uid];
 				if (!calls.TryGetValue(_key, out var handler))
@@ -139,7 +140,9 @@ namespace GameServer
 		static Dictionary<string, object> R(int[] _r) { return J("rt", _r[0], "rp", _r[1], "ra", _r[2]); }
 		static Dictionary<string, object> R(int _rt, int _rp, int _ra) { return R(new[] { _rt, _rp, _ra }); }
 
-		public static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+		// seconds the server's clock is ahead of real time (GAME_SERVER_CLOCK_AHEAD)
+		private static long ahead;
+		public static long Now() { return DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ahead; }
 		// league weeks start on Monday 00:00 UTC
 		public static int Week(long _now) { return (int)((_now + 3 * 86400) / 604800); }
 		static long WeekEnd(long _now) { return (Week(_now) + 1) * 604800L - 3 * 86400; }
@@ -232,6 +235,13 @@ namespace GameServer
 		/// <summary>
 		/// The status setting applies once per value: a cancel afterwards sticks.
 		/// </summary>
+		// a speed hack the client reported: kept on the player and logged
+		static void AbusingLog(Ctx _c)
+		{
+			_c.user?.abusingLogs.Add(_c.I("type"));
+			Console.Error.WriteLine("[GameServer] ABUSING_LOG type " + _c.I("type") + " from " + (_c.user?.uid ?? 0));
+		}
+
 		static void ApplyStatusSetting(User _u, long _now)
 		{
 			// the stage setting clears every stage up to its number with three stars, once per value

@@ -61,6 +61,8 @@ namespace GameServer
 		public string name, status = "N";
 		public long created, lastLogin, delAt, banUntil, pingAt;
 		public int sms, push, pub;
+		// the types of the speed hacks the client reported (ABUSING_LOG)
+		public List<int> abusingLogs = new List<int>();
 		// linked platforms as "pt:pid" (5 guest, 7 Google Play, 4 Facebook)
 		public List<string> platforms = new List<string>();
 
