@@ -73,7 +73,7 @@ namespace Tests
 			{
 				string data = GameRun.NewDataFolder();
 				GameRun.Play(data, NEW_ACCOUNT);
-				// the fifth answer in a row whose clock gained more than 2 s on the device's reports the time type
+				// the fourth answer in a row whose clock gained more than 2 s on the device's reports the time type
 				Assert.Contains(2, (System.Collections.Generic.List<int>)GameRun.GetServerUser(10001, "abusingLogs"));
 			}
 		}
