@@ -61,22 +61,41 @@ namespace Tests
 				Assert.Equal(0L, GameRun.GetServerUser(10001, "pingAt"));
 				GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "wait 310" }).ToArray());
 				Assert.NotEqual(0L, GameRun.GetServerUser(10001, "pingAt"));
+				// the server's clock kept with the device's: no speed hack reported
+				Assert.Empty((System.Collections.Generic.List<int>)GameRun.GetServerUser(10001, "abusingLogs"));
 			}
 		}
 
 		[Fact]
-		public void AControllerMovesTheMarkAndPressesTheLoginButton()
+		public void AServerClockAheadOfTheDeviceIsReportedAsATimeSpeedHack()
+		{
+			using (GameRun.Server("GAME_SERVER_CLOCK_AHEAD=10"))
+			{
+				string data = GameRun.NewDataFolder();
+				GameRun.Play(data, NEW_ACCOUNT);
+				// the fourth answer in a row whose clock gained more than 2 s on the device's reports the time type
+				Assert.Contains(2, (System.Collections.Generic.List<int>)GameRun.GetServerUser(10001, "abusingLogs"));
+			}
+		}
+
+		[Fact]
+		public void AControllerMovesTheMarkAndPressesTheLoginButton_InTheRaceTheTutorialsOk()
 		{
 			using (GameRun.Server("STANDIN_CONTROLLER=1"))
 			{
 				string data = GameRun.NewDataFolder();
 				// the login panel's first buttons belong to its hidden variants: pressed there, nothing happens
 				string output = GameRun.Play(data, LoginTests.TO_LOGIN.Concat(new[] { "key JoystickButton14", "wait 3", "screen",
-					"key RightArrow", "wait 1", "key RightArrow", "wait 1", "key RightArrow", "wait 1", "key JoystickButton14", "wait 3" }).ToArray());
+					"key RightArrow", "wait 1", "key RightArrow", "wait 1", "key RightArrow", "wait 1", "key JoystickButton14", "wait 12",
+					"screen", "key JoystickButton14", "wait 1", "screen" }).ToArray());
 				string[] screens = output.Split("== screen");
 				Assert.Contains("Sprite: sprite SelectMark", screens[1]);
 				Assert.DoesNotContain("-- scene UI_002_Cutscene", screens[0]);
 				Assert.Contains("-- scene UI_002_Cutscene", screens[1]);
+				// the tutorial race's first message: the mark on its OK, pressed it closes
+				Assert.Contains("PanelTutoIngame_0001(Clone)", screens[2]);
+				Assert.Contains("Sprite: sprite SelectMark", screens[2]);
+				Assert.DoesNotContain("PanelTutoIngame_0001(Clone)", screens[3]);
 			}
 		}
 
