@@ -232,9 +232,6 @@ namespace GameServer
 			return _c.F("ps").Split(',', StringSplitOptions.RemoveEmptyEntries).Where(e => e.Contains(':') && !e.EndsWith(":")).ToList();
 		}
 
-		/// <summary>
-		/// The status setting applies once per value: a cancel afterwards sticks.
-		/// </summary>
 		// a speed hack the client reported: kept on the player and logged
 		static void AbusingLog(Ctx _c)
 		{
@@ -242,6 +239,9 @@ namespace GameServer
 			Console.Error.WriteLine("[GameServer] ABUSING_LOG type " + _c.I("type") + " from " + (_c.user?.uid ?? 0));
 		}
 
+		/// <summary>
+		/// The status setting applies once per value: a cancel afterwards sticks.
+		/// </summary>
 		static void ApplyStatusSetting(User _u, long _now)
 		{
 			// the stage setting clears every stage up to its number with three stars, once per value

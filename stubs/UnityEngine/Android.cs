@@ -1,5 +1,5 @@
 // Stands in for the Android Java bridge (AndroidJavaClass/Object/Runnable): no Java here; calls answer neutral values.
-// An intent keeps what is put on it; startActivity records it (Debug log and AndroidJavaObject.startedActivities).
+// An intent keeps what is put on it; startActivity and static calls with no result are recorded in the Debug log.
 using System;
 using System.Collections.Generic;
 
@@ -13,7 +13,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> facts = new Dictionary<string, string> { ["getCountry"] = Environment.GetEnvironmentVariable("STANDIN_COUNTRY") is string c && c != "" ? c : "US", ["getLanguage"] = "en", ["getID"] = "UTC" };
 		// the Intent constants the scripts read
 		static readonly Dictionary<string, string> constants = new Dictionary<string, string> { ["ACTION_SEND"] = "android.intent.action.SEND", ["EXTRA_TEXT"] = "android.intent.extra.TEXT", ["EXTRA_STREAM"] = "android.intent.extra.STREAM" };
-		public static readonly List<string> startedActivities = new List<string>();
 		public readonly string javaClass;
 		readonly object[] args;
 		readonly List<string> calls = new List<string>();
@@ -33,10 +32,7 @@ namespace UnityEngine
 		{
 			foreach (var a in _args) if (a is AndroidJavaRunnable r) r();
 			if (_method == "startActivity")
-			{
-				startedActivities.Add(_args[0].ToString());
 				Debug.Log("[Android] startActivity " + _args[0]);
-			}
 		}
 		public T Call<T>(string _method, params object[] _args)
 		{

@@ -76,7 +76,7 @@ namespace UnityEngine
 			foreach (var g in LiveObjects().ToList()) g.dead = true;
 			objects.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
 			pendingScene = null; pendingOp = null; active = default;
-			Time.Reset(); Input.Reset(); Resources.cache.Clear(); Caching.cached.Clear(); Handheld.playedMovies.Clear();
+			Time.Reset(); Input.Reset(); Resources.cache.Clear(); Caching.cached.Clear();
 		}
 
 		#region registry

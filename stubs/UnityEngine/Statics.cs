@@ -145,11 +145,9 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
-		// No movie plays here: the call is recorded (and logged) and returns at once.
-		public static List<string> playedMovies = new List<string>();
+		// No movie plays here: the call is recorded in the Debug log and returns at once.
 		public static bool PlayFullScreenMovie(string _path, Color _bg, FullScreenMovieControlMode _control, FullScreenMovieScalingMode _scaling)
 		{
-			playedMovies.Add(_path);
 			Debug.Log("Handheld.PlayFullScreenMovie: " + _path);
 			return true;
 		}

@@ -83,10 +83,10 @@ namespace Prime31
 		// the store screen is up for a second, then the payment is declined (unpaid)
 		public static void purchaseProduct(string _sku, string _developerPayload)
 		{
-			new Task(StoreScreen(_sku, _developerPayload));
+			new Task(StoreScreen(_sku));
 		}
 
-		static IEnumerator StoreScreen(string _sku, string _developerPayload)
+		static IEnumerator StoreScreen(string _sku)
 		{
 			// the store's screen covers the game, which pauses until it closes
 			EngineHost.ApplicationPause(true);
