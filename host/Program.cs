@@ -24,7 +24,6 @@ namespace Host
 					case "--data": data = _args[i + 1]; break;
 					case "--script": script = _args[i + 1]; break;
 					case "--server": server = _args[i + 1] != "off"; serverOnly = _args[i + 1] == "only"; break;
-					case "--step": EngineHost.frameStep = float.Parse(_args[i + 1], System.Globalization.CultureInfo.InvariantCulture); break;
 				}
 			}
 			root = root ?? FindProjectRoot();
@@ -171,9 +170,9 @@ namespace Host
 					EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
 					break;
 				case "touch":
-					EngineHost.SetMouse(true, new Vector3(Screen.width / 2, Screen.height / 2, 0f));
+					EngineHost.SetMouse(true);
 					this.Frames(1);
-					EngineHost.SetMouse(false, new Vector3(Screen.width / 2, Screen.height / 2, 0f));
+					EngineHost.SetMouse(false);
 					break;
 				case "background":
 					EngineHost.ApplicationPause(true);

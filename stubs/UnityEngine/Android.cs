@@ -46,10 +46,7 @@ namespace UnityEngine
 			Debug.Log("AndroidJavaClass " + javaClass + "." + _method + "(" + string.Join(", ", _args) + ")");
 		}
 		public T CallStatic<T>(string _method, params object[] _args) => _method == "fromFile" ? (T)(object)new AndroidJavaObject("android.net.Uri", "file://" + _args[0]) : Answer<T>(_method);
-		public T Get<T>(string _field) => Answer<T>(_field);
 		public T GetStatic<T>(string _field) => typeof(T) == typeof(string) && constants.TryGetValue(_field, out var c) ? (T)(object)c : Answer<T>(_field);
-		public void Set<T>(string _field, T _value) { }
-		public void SetStatic<T>(string _field, T _value) { }
 		public void Dispose() { }
 	}
 

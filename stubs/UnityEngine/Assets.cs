@@ -53,8 +53,6 @@ namespace UnityEngine
 		public static RenderTexture active;
 		public RenderTexture(int _width, int _height, int _depth) { w = _width; h = _height; depth = _depth; }
 		public RenderTexture(int _width, int _height, int _depth, RenderTextureFormat _format) : this(_width, _height, _depth) { format = _format; }
-		public bool Create() => true;
-		public void Release() { }
 	}
 
 	public class Sprite : Object
@@ -78,18 +76,12 @@ namespace UnityEngine
 	{
 		public Shader shader;
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
-		public Material(Shader _shader) { shader = _shader; name = _shader?.name ?? ""; }
 		public Material(Material _source) { shader = _source.shader; name = _source.name; props = new Dictionary<string, object>(_source.props); }
 		internal Material() { }
 		internal override Object CloneAsset() => new Material(this);
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public void SetColor(string _name, Color _c) => props[_name] = _c;
 		public Color GetColor(string _name) => props.TryGetValue(_name, out var v) && v is Color c ? c : Color.white;
-		public void SetFloat(string _name, float _f) => props[_name] = _f;
-		public float GetFloat(string _name) => props.TryGetValue(_name, out var v) && v is float f ? f : 0f;
-		public void SetTexture(string _name, Texture _t) => props[_name] = _t;
-		public Texture GetTexture(string _name) => props.TryGetValue(_name, out var v) ? v as Texture : null;
 	}
 
 	public class Mesh : Object
@@ -107,13 +99,6 @@ namespace UnityEngine
 		public Mesh mesh { get; set; }
 		public int subMeshIndex { get; set; }
 		public Matrix4x4 transform { get; set; }
-	}
-
-	public class Font : Object
-	{
-		public Material material;
-		public bool dynamic = true;
-		public int fontSize = 16;
 	}
 
 	public class ShaderVariantCollection : Object

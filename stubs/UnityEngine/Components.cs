@@ -91,12 +91,11 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-		public Mesh mesh { get => sharedMesh ??= new Mesh(); set => sharedMesh = value; }
 	}
 
 	public abstract class Collider : Component
 	{
-		public bool enabled = true, isTrigger;
+		public bool enabled = true;
 		public abstract Bounds bounds { get; }
 	}
 	public class BoxCollider : Collider
@@ -124,8 +123,6 @@ namespace UnityEngine
 	{
 		public static bool Raycast(Ray _ray, out RaycastHit _hit, float _maxDistance = float.PositiveInfinity, int _layerMask = -5) { _hit = default; return false; }
 		public static bool Raycast(Vector3 _origin, Vector3 _direction, out RaycastHit _hit, float _maxDistance = float.PositiveInfinity, int _layerMask = -5) { _hit = default; return false; }
-		public static bool Raycast(Vector3 _origin, Vector3 _direction, float _maxDistance = float.PositiveInfinity, int _layerMask = -5) => false;
-		public static bool Raycast(Ray _ray, float _maxDistance = float.PositiveInfinity, int _layerMask = -5) => false;
 	}
 
 	public static class GeometryUtility
@@ -148,7 +145,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length;
-		public int samples, channels = 1, frequency = 44100;
 		public bool LoadAudioData() => true;
 	}
 
@@ -162,15 +158,13 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true, ignoreListenerVolume;
+		public float volume = 1f;
+		public bool loop, playOnAwake = true, ignoreListenerVolume;
 		bool playing;
 		float started;
 		public bool isPlaying => playing && (loop || clip != null && Time.time < started + clip.length);
 		public void Play() { playing = true; started = Time.time; }
-		public void Play(ulong _delay) => Play();
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 	}
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
@@ -185,17 +179,15 @@ namespace UnityEngine
 	{
 		public string name;
 		public AnimationClip clip;
-		public float speed = 1f, time, weight, length;
+		public float speed = 1f, time, length;
 		public bool enabled;
 		public WrapMode wrapMode;
-		public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; }
 	}
 
 	// Legacy animation: states by name; a clip without length ends at once, looping clips play until stopped.
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		string current;
@@ -211,9 +203,7 @@ namespace UnityEngine
 		public bool Play() => Play(clip != null ? clip.name : current);
 		public bool Play(string _name) { if (_name == null) return false; current = _name; started = Time.time; var s = State(_name); s.enabled = true; s.time = 0; return true; }
 		public void CrossFade(string _name) => Play(_name);
-		public void CrossFade(string _name, float _fade) => Play(_name);
 		public void Stop() { current = null; }
-		public void Stop(string _name) { if (current == _name) current = null; }
 		public bool IsPlaying(string _name) => _name == current && isPlaying;
 		public bool isPlaying
 		{
@@ -238,14 +228,10 @@ namespace UnityEngine
 		public float duration = 5f, time;
 		public bool loop = true, playOnAwake = true;
 		float started;
-		public bool isPlaying => playing;
 		public void Play() => Play(true);
 		public void Play(bool _withChildren) { playing = true; started = Time.time; }
 		public void Stop() => Stop(true);
 		public void Stop(bool _withChildren) { playing = false; }
-		public void Pause() { playing = false; }
-		public void Clear() { }
-		public void Clear(bool _withChildren) { }
 		// Fast-forwards, then pauses.
 		public void Simulate(float _t, bool _withChildren, bool _restart) { time = _restart ? _t : time + _t; playing = false; }
 		public bool IsAlive(bool _withChildren) => playing && (loop || Time.time < started + duration);
@@ -253,9 +239,7 @@ namespace UnityEngine
 
 	public class Projector : Behaviour
 	{
-		public float nearClipPlane = 0.1f, farClipPlane = 100f, fieldOfView = 60f, aspectRatio = 1f, orthographicSize = 10f;
-		public bool orthographic;
-		public Material material;
+		public float nearClipPlane = 0.1f, farClipPlane = 100f, fieldOfView = 60f;
 	}
 
 

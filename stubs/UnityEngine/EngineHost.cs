@@ -17,8 +17,6 @@ namespace UnityEngine
 		public static float frameStep = 1f / 30f;
 		public static TextWriter log = Console.Error;
 		public static bool quitRequested;
-		public static List<string> openedUrls = new List<string>();
-		public static int errorCount;                  // errors and exceptions logged so far
 
 		// Sets the folders and starts an empty world (clears objects, time, caches, input).
 		public static void Init(string _projectRoot, string _persistentDataPath)
@@ -26,25 +24,19 @@ namespace UnityEngine
 			projectRoot = Path.GetFullPath(_projectRoot);
 			Application.persistentDataPath = Path.GetFullPath(_persistentDataPath);
 			Application.streamingAssetsPath = Path.Combine(projectRoot, "Assets", "StreamingAssets");
-			Application.dataPath = Path.Combine(projectRoot, "Assets");
-			Application.temporaryCachePath = Path.Combine(Application.persistentDataPath, "cache");
 			Directory.CreateDirectory(Application.persistentDataPath);
-			Directory.CreateDirectory(Application.temporaryCachePath);
 			Engine.Reset();
 			PlayerPrefs.Load();
 			quitRequested = false;
-			openedUrls.Clear();
-			errorCount = 0;
 		}
 
 		public static void Frame() => Engine.Frame();
-		public static void WaitPendingIO() => Engine.WaitIO();
 		public static void LoadSceneNow(string _name) => Engine.LoadScene(_name);
 		public static GameObject InstantiatePrefabFile(string _jsonPath, Transform _parent = null)
 			=> Prefabs.Instantiate(Path.GetFullPath(_jsonPath), _parent);
 		public static IEnumerable<GameObject> RootObjects() => Engine.LiveObjects().Where(g => g.transform.parentT == null).ToList();
 		public static void PressKey(KeyCode _key) => Input.pressed.Add(_key);
-		public static void SetMouse(bool _down, Vector3 _position) { Input.nextDown = _down; Input.nextPos = _position; }
+		public static void SetMouse(bool _down) { Input.nextDown = _down; }
 		public static void ApplicationPause(bool _paused)
 		{
 			Engine.Broadcast("OnApplicationPause", _paused);
@@ -52,7 +44,6 @@ namespace UnityEngine
 		}
 		// The app away for that long: no frames run, only the real-time clock moves on.
 		public static void Background(float _seconds) { Time.real += _seconds; }
-		public static void ApplicationQuit() => Engine.Broadcast("OnApplicationQuit", null);
 	}
 
 	internal static class Engine
@@ -69,7 +60,7 @@ namespace UnityEngine
 		internal static AsyncOperation pendingOp;
 		internal static Scene active;
 
-		internal class Invocation { public MonoBehaviour mb; public string method; public float due, rate; }
+		internal class Invocation { public MonoBehaviour mb; public string method; public float due; }
 
 		internal static void Reset()
 		{
@@ -327,7 +318,7 @@ namespace UnityEngine
 			foreach (var inv in invokes.ToArray())
 			{
 				if (inv.due > Time.t || !invokes.Contains(inv)) continue;
-				if (inv.rate > 0) inv.due += inv.rate; else invokes.Remove(inv);
+				invokes.Remove(inv);
 				if (!inv.mb.dead) Call(inv.mb, inv.method);
 			}
 			RunRoutines(false);

@@ -14,10 +14,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string _name) : this(_name, Engine.templating == 0) { }
-		public GameObject(string _name, params Type[] _components) : this(_name)
-		{
-			foreach (var t in _components) AddComponent(t);
-		}
 		internal GameObject(string _name, bool _scene)
 		{
 			name = _name;
@@ -45,8 +41,7 @@ namespace UnityEngine
 		{
 			if (_type == typeof(Transform)) return tr;
 			foreach (RequireComponent rc in _type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var req in new[] { rc.m_Type0, rc.m_Type1 })
-					if (req != null && GetComponent(req) == null) AddComponent(req);
+				if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			var c = Engine.Construct(_type, this);
 			comps.Add(c);
 			if (inScene) Engine.ComponentAdded(c);
@@ -60,11 +55,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public Component GetComponent(string _type)
-		{
-			foreach (var c in comps) if (!c.dead && (c.GetType().Name == _type || c.GetType().FullName == _type)) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() => Collect<T>(typeof(T), false, 0).ToArray();
 
 		// _dir: 0 this only, 1 children, -1 parents
@@ -95,12 +85,8 @@ namespace UnityEngine
 		#endregion
 
 		#region messages
-		public void SendMessage(string _method) => SendMessage(_method, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string _method, object _value) => SendMessage(_method, _value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string _method, SendMessageOptions _opt) => SendMessage(_method, null, _opt);
 		public void SendMessage(string _method, object _value, SendMessageOptions _opt) => Engine.Message(new[] { this }, _method, _value, _opt);
-		public void BroadcastMessage(string _method) => BroadcastMessage(_method, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string _method, object _value) => BroadcastMessage(_method, _value, SendMessageOptions.RequireReceiver);
 		public void BroadcastMessage(string _method, SendMessageOptions _opt) => BroadcastMessage(_method, null, _opt);
 		public void BroadcastMessage(string _method, object _value, SendMessageOptions _opt)
 		{
@@ -109,13 +95,6 @@ namespace UnityEngine
 			Walk(tr);
 			Engine.Message(l, _method, _value, _opt);
 		}
-		public void SendMessageUpwards(string _method, object _value = null, SendMessageOptions _opt = SendMessageOptions.RequireReceiver)
-		{
-			var l = new List<GameObject>();
-			for (var t = tr; t != null; t = t.parentT) l.Add(t.go);
-			Engine.Message(l, _method, _value, _opt);
-		}
-		public void SendMessageUpwards(string _method, SendMessageOptions _opt) => SendMessageUpwards(_method, null, _opt);
 		#endregion
 
 		#region find
@@ -134,7 +113,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string _tag) => FindGameObjectWithTag(_tag);
 		public static GameObject FindGameObjectWithTag(string _tag)
 		{
 			foreach (var g in Engine.LiveObjects()) if (g.tag == _tag && g.activeInHierarchy) return g;

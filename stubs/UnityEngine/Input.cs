@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Input, KeyCode and Touch: keys, mouse and one touch, fed by the host; a game controller
+// Stands in for UnityEngine.Input and KeyCode: keys and the mouse button (a touch), fed by the host; a game controller
 // when env STANDIN_CONTROLLER=1, with the Horizontal axis on the arrow keys.
 using System.Collections.Generic;
 
@@ -18,29 +18,15 @@ namespace UnityEngine
 		JoystickButton16, JoystickButton17, JoystickButton18, JoystickButton19
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-	public struct Touch
-	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
-	}
-
 	public static class Input
 	{
 		internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 		static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		internal static bool nextDown;
-		internal static Vector3 nextPos;
 		static bool mouse, mouseDown, mouseUp;
-		static Vector3 pos, lastPos;
 		static float horizontal;
 
-		internal static void Reset() { pressed.Clear(); down.Clear(); up.Clear(); nextDown = mouse = mouseDown = mouseUp = false; nextPos = pos = lastPos = Vector3.zero; horizontal = 0f; }
+		internal static void Reset() { pressed.Clear(); down.Clear(); up.Clear(); nextDown = mouse = mouseDown = mouseUp = false; horizontal = 0f; }
 
 		// Start of a frame: keys pressed since the last frame go down now and up the frame after.
 		internal static void NextFrame()
@@ -51,30 +37,16 @@ namespace UnityEngine
 			mouseDown = nextDown && !mouse;
 			mouseUp = !nextDown && mouse;
 			mouse = nextDown;
-			lastPos = pos;
-			pos = nextPos;
 			// An arrow key pushes the axis to the end at once; released, it is back at rest four frames later.
 			if (down.Contains(KeyCode.RightArrow)) horizontal = 1f;
 			else if (down.Contains(KeyCode.LeftArrow)) horizontal = -1f;
 			else horizontal = Mathf.MoveTowards(horizontal, 0f, 0.25f);
 		}
 
-		public static bool GetKey(KeyCode _key) => down.Contains(_key) || _key == KeyCode.Mouse0 && mouse;
 		public static bool GetKeyDown(KeyCode _key) => down.Contains(_key) || _key == KeyCode.Mouse0 && mouseDown;
 		public static bool GetKeyUp(KeyCode _key) => up.Contains(_key) || _key == KeyCode.Mouse0 && mouseUp;
 
-		public static bool GetMouseButton(int _button) => _button == 0 && mouse;
 		public static bool GetMouseButtonDown(int _button) => _button == 0 && mouseDown;
-		public static bool GetMouseButtonUp(int _button) => _button == 0 && mouseUp;
-		public static Vector3 mousePosition => pos;
-
-		public static bool multiTouchEnabled = true;
-		public static int touchCount => mouse || mouseUp ? 1 : 0;
-		public static Touch GetTouch(int _index) => new Touch
-		{
-			position = pos, deltaPosition = pos - lastPos, deltaTime = Time.unscaledDeltaTime, tapCount = 1,
-			phase = mouseDown ? TouchPhase.Began : mouseUp ? TouchPhase.Ended : pos != lastPos ? TouchPhase.Moved : TouchPhase.Stationary
-		};
 
 		public static float GetAxis(string _axis) => _axis == "Horizontal" ? horizontal : 0f;
 		public static string[] GetJoystickNames() => System.Environment.GetEnvironmentVariable("STANDIN_CONTROLLER") == "1" ? new[] { "Gamepad" } : new string[0];

@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, live, started;
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator _routine) => Engine.StartRoutine(this, _routine, null);
 		public Coroutine StartCoroutine(string _method) => StartCoroutine(_method, null);
@@ -23,20 +22,13 @@ namespace UnityEngine
 		public void StopCoroutine(string _method) => Engine.StopRoutines(this, c => c.method == _method);
 		public void StopAllCoroutines() => Engine.StopRoutines(this, c => true);
 
-		public void Invoke(string _method, float _time) => Engine.invokes.Add(new Engine.Invocation { mb = this, method = _method, due = Time.time + _time, rate = -1 });
-		public void InvokeRepeating(string _method, float _time, float _rate) => Engine.invokes.Add(new Engine.Invocation { mb = this, method = _method, due = Time.time + _time, rate = _rate });
+		public void Invoke(string _method, float _time) => Engine.invokes.Add(new Engine.Invocation { mb = this, method = _method, due = Time.time + _time });
 		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.mb == this);
-		public void CancelInvoke(string _method) => Engine.invokes.RemoveAll(i => i.mb == this && i.method == _method);
-		public bool IsInvoking() => Engine.invokes.Exists(i => i.mb == this);
-		public bool IsInvoking(string _method) => Engine.invokes.Exists(i => i.mb == this && i.method == _method);
-
-		public static void print(object _message) => Debug.Log(_message);
 	}
 
 	public class ScriptableObject : Object
 	{
 		public static ScriptableObject CreateInstance(Type _type) => (ScriptableObject)Activator.CreateInstance(_type, true);
-		public static ScriptableObject CreateInstance(string _type) => CreateInstance(Engine.FindType(_type));
 		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 	}
 
@@ -61,7 +53,6 @@ namespace UnityEngine
 		public WaitForSeconds(float _seconds) { seconds = _seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -70,20 +61,12 @@ namespace UnityEngine
 		public bool MoveNext() => keepWaiting;
 		public virtual void Reset() { }
 	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float end;
-		public WaitForSecondsRealtime(float _time) { end = Time.realtimeSinceStartup + _time; }
-		public override bool keepWaiting => Time.realtimeSinceStartup < end;
-	}
 
 	// Stands in for UnityEngine.AsyncOperation (scene loads, resource and bundle requests).
 	public class AsyncOperation : YieldInstruction
 	{
 		internal volatile bool done;
-		internal float prog;
 		public bool isDone => done;
-		public float progress => done ? 1f : prog;
 		public bool allowSceneActivation = true;
 	}
 }

@@ -35,8 +35,6 @@ namespace UnityEngine
 			}
 			return m;
 		}
-		public byte[] data => Content().ReadAsByteArrayAsync().Result;
-		public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = Content().Headers.ContentType.ToString() };
 	}
 
 	public class WWW : CustomYieldInstruction, IDisposable
@@ -52,28 +50,11 @@ namespace UnityEngine
 		volatile bool done;
 		byte[] data = new byte[0];
 		string err;
-		Dictionary<string, string> heads = new Dictionary<string, string>();
 		Texture2D tex;
 		AssetBundle bundle;
 
 		public WWW(string _url) : this(_url, (HttpContent)null) { }
 		public WWW(string _url, WWWForm _form) : this(_url, _form?.Content()) { }
-		public WWW(string _url, byte[] _postData) : this(_url, _postData, null) { }
-		public WWW(string _url, byte[] _postData, Dictionary<string, string> _headers) : this(_url, Body(_postData, _headers)) { }
-
-		static HttpContent Body(byte[] _data, Dictionary<string, string> _headers)
-		{
-			if (_data == null) return null;
-			var c = new ByteArrayContent(_data);
-			c.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
-			if (_headers != null)
-				foreach (var kv in _headers)
-				{
-					if (kv.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)) c.Headers.ContentType = MediaTypeHeaderValue.Parse(kv.Value);
-					else c.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
-				}
-			return c;
-		}
 
 		WWW(string _url, HttpContent _content)
 		{
@@ -97,9 +78,6 @@ namespace UnityEngine
 				using var req = new HttpRequestMessage(_content == null ? HttpMethod.Get : HttpMethod.Post, u) { Content = _content };
 				using var res = await http.SendAsync(req).ConfigureAwait(false);
 				data = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-				var h = new Dictionary<string, string> { ["STATUS"] = $"HTTP/{res.Version} {(int)res.StatusCode} {res.ReasonPhrase}" };
-				foreach (var kv in res.Headers.Concat(res.Content.Headers)) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
-				heads = h;
 				if (!res.IsSuccessStatusCode) err = (int)res.StatusCode + " " + res.ReasonPhrase;
 			}
 			catch (Exception e) { err = (e.InnerException ?? e).Message; }
@@ -114,9 +92,7 @@ namespace UnityEngine
 
 		public static string EscapeURL(string _s) => System.Web.HttpUtility.UrlEncode(_s ?? "");
 
-		public string url => u;
 		public bool isDone => done;
-		public float progress => done ? 1f : 0f;
 		public override bool keepWaiting => !done;
 		public string error => done ? err : null;
 		public byte[] bytes => done ? data : new byte[0];
@@ -129,7 +105,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
 			}
 		}
-		public Dictionary<string, string> responseHeaders => heads;
 		public Texture2D texture { get { if (tex == null) { tex = new Texture2D(); tex.LoadImage(bytes); } return tex; } }
 		public AssetBundle assetBundle => bundle ??= AssetBundle.FromBytes(bytes, Path.GetFileNameWithoutExtension(u.Split('?')[0]));
 		public void Dispose() { }

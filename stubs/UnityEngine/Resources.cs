@@ -96,9 +96,7 @@ namespace UnityEngine
 			var n = _data == null ? "" : Encoding.UTF8.GetString(_data).Trim();
 			return new AssetBundle(n.Length > 0 && n.Length < 200 && n.IndexOf('\n') < 0 ? n : _fallback);
 		}
-		public static AssetBundle LoadFromFile(string _path) => File.Exists(_path) ? FromBytes(File.ReadAllBytes(_path), Path.GetFileNameWithoutExtension(_path)) : null;
 
-		public Object LoadAsset(string _name) => LoadAsset(_name, typeof(Object));
 		public T LoadAsset<T>(string _name) where T : Object => LoadAsset(_name, typeof(T)) as T;
 		public Object LoadAsset(string _name, Type _type)
 		{

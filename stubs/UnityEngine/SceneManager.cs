@@ -8,7 +8,6 @@ namespace UnityEngine.SceneManagement
 		readonly string n;
 		internal Scene(string _name) { n = _name; }
 		public string name => n;
-		public bool IsValid() => n != null;
 	}
 
 	public static class SceneManager
@@ -19,7 +18,7 @@ namespace UnityEngine.SceneManagement
 		public static AsyncOperation LoadSceneAsync(string _name) => LoadSceneAsync(_name, LoadSceneMode.Single);
 		public static AsyncOperation LoadSceneAsync(string _name, LoadSceneMode _mode)
 		{
-			var op = new AsyncOperation { prog = 0.9f };
+			var op = new AsyncOperation();
 			Engine.pendingScene = _name;
 			Engine.pendingOp = op;
 			return op;

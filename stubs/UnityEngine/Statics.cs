@@ -9,23 +9,21 @@ namespace UnityEngine
 	// Virtual time: advanced by the host's frames only.
 	public static class Time
 	{
-		internal static float t, ut, dt, udt, real;
+		internal static float t, dt, udt, real;
 		internal static int frames;
 		public static float time => t;
-		public static float unscaledTime => ut;
 		public static float deltaTime => dt;
 		public static float unscaledDeltaTime => udt;
 		public static float realtimeSinceStartup => real;
 		public static int frameCount => frames;
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
 		internal static void Advance(float _step)
 		{
 			frames++;
 			udt = _step; dt = _step * timeScale;
-			t += dt; ut += _step; real += _step;
+			t += dt; real += _step;
 		}
-		internal static void Reset() { t = ut = dt = udt = real = 0; frames = 0; timeScale = 1; }
+		internal static void Reset() { t = dt = udt = real = 0; frames = 0; timeScale = 1; }
 	}
 
 	public enum RuntimePlatform
@@ -35,24 +33,14 @@ namespace UnityEngine
 		WSAPlayerX64 = 19, WSAPlayerARM = 20, WP8Player = 21, TizenPlayer = 23, PSP2 = 24, PS4 = 25, XboxOne = 27, SamsungTVPlayer = 28, WiiU = 30, tvOS = 31
 	}
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
 	public static class Application
 	{
 		public static string persistentDataPath { get; internal set; } = ".";
 		public static string streamingAssetsPath { get; internal set; } = ".";
-		public static string dataPath { get; internal set; } = ".";
-		public static string temporaryCachePath { get; internal set; } = ".";
 		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static bool isEditor => false;
-		public static bool isPlaying => true;
-		public static bool isMobilePlatform => true;
-		public static string version = "1.0";
-		public static int targetFrameRate = -1;
-		public static bool runInBackground;
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static void OpenURL(string _url) { EngineHost.openedUrls.Add(_url); Debug.Log("Application.OpenURL: " + _url); }
+		public static void OpenURL(string _url) { Debug.Log("Application.OpenURL: " + _url); }
 		public static void Quit() { EngineHost.quitRequested = true; }
 		public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
 		// A device service: no advertising id here, tracking off.
@@ -60,33 +48,20 @@ namespace UnityEngine
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
 	public static class Screen
 	{
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
-		public static float dpi => 320f;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static bool fullScreen = true;
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static void SetResolution(int _width, int _height, bool _fullscreen) { width = _width; height = _height; fullScreen = _fullscreen; }
+		public static void SetResolution(int _width, int _height, bool _fullscreen) { width = _width; height = _height; }
 	}
 
 	public static class SystemInfo
 	{
-		public static string deviceUniqueIdentifier
-		{
-			get
-			{
-				using var md5 = System.Security.Cryptography.MD5.Create();
-				return Convert.ToHexString(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(Application.persistentDataPath))).ToLowerInvariant();
-			}
-		}
 		public static string deviceModel => "StandIn Phone";
 		public static string deviceName => "standin";
 		public static string operatingSystem => "Android OS 7.0 / API-24";
-		public static int systemMemorySize => 4096;
 	}
 
 	public static class Debug
@@ -97,13 +72,9 @@ namespace UnityEngine
 			lock (gate) EngineHost.log?.WriteLine(_kind + (_m ?? "Null"));
 		}
 		public static void Log(object _message) => Write("", _message);
-		public static void Log(object _message, Object _context) => Write("", _message);
 		public static void LogWarning(object _message) => Write("Warning: ", _message);
-		public static void LogWarning(object _message, Object _context) => Write("Warning: ", _message);
-		public static void LogError(object _message) { EngineHost.errorCount++; Write("Error: ", _message); }
-		public static void LogError(object _message, Object _context) => LogError(_message);
-		public static void LogException(Exception _e) { EngineHost.errorCount++; Write("Exception: ", _e); }
-		public static void LogException(Exception _e, Object _context) => LogException(_e);
+		public static void LogError(object _message) => Write("Error: ", _message);
+		public static void LogException(Exception _e) => Write("Exception: ", _e);
 	}
 
 	// Kept in <persistentDataPath>/playerprefs.json, written through on every change.
@@ -125,8 +96,6 @@ namespace UnityEngine
 		public static float GetFloat(string _key, float _default = 0) => s.floats.TryGetValue(_key, out var v) ? v : _default;
 		public static string GetString(string _key, string _default = "") => s.strings.TryGetValue(_key, out var v) ? v : _default;
 		public static bool HasKey(string _key) => s.ints.ContainsKey(_key) || s.floats.ContainsKey(_key) || s.strings.ContainsKey(_key);
-		public static void DeleteKey(string _key) { Drop(_key); Save(); }
-		public static void DeleteAll() { s = new Store(); Save(); }
 	}
 
 	public struct LayerMask
@@ -137,7 +106,6 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int _v) => new LayerMask { value = _v };
 		public static int NameToLayer(string _name) => Array.IndexOf(names, _name) is int i && i >= 0 && _name != "" ? i : -1;
 		public static int GetMask(params string[] _names) { int m = 0; foreach (var n in _names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
-		public static string LayerToName(int _layer) => _layer >= 0 && _layer < names.Length ? names[_layer] : "";
 	}
 
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }

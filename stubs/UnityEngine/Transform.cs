@@ -13,7 +13,6 @@ namespace UnityEngine
 
 		#region hierarchy
 		public Transform parent { get => parentT; set => SetParent(value, true); }
-		public void SetParent(Transform _parent) => SetParent(_parent, true);
 		public void SetParent(Transform _p, bool _worldPositionStays)
 		{
 			if (_p == parentT || Object.IsNull(this)) return;
@@ -38,14 +37,6 @@ namespace UnityEngine
 		public int childCount => kids.Count;
 		public Transform GetChild(int _index) => kids[_index];
 		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
-		public int GetSiblingIndex() => parentT != null ? parentT.kids.IndexOf(this) : 0;
-		public void SetSiblingIndex(int _i)
-		{
-			if (parentT == null) return;
-			var l = parentT.kids; l.Remove(this); l.Insert(Mathf.Clamp(_i, 0, l.Count), this);
-		}
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void DetachChildren() { foreach (var k in kids.ToArray()) k.SetParent(null, true); }
 
 		// Path "a/b/c" below this transform, inactive children included.
 		public Transform Find(string _path)
@@ -100,25 +91,20 @@ namespace UnityEngine
 			var q = Quaternion.Inverse(lr) * (_p - lp);
 			return new Vector3(Div(q.x, ls.x), Div(q.y, ls.y), Div(q.z, ls.z));
 		}
-		public Vector3 TransformDirection(Vector3 _d) => rotation * _d;
 		#endregion
 
 		#region moves
-		public void Translate(Vector3 _t) => Translate(_t, Space.Self);
-		public void Translate(Vector3 _t, Space _space) => position += _space == Space.Self ? TransformDirection(_t) : _t;
 		public void Rotate(Vector3 _euler, Space _space = Space.Self)
 		{
 			var q = Quaternion.Euler(_euler);
 			if (_space == Space.Self) localRotation = lr * q; else rotation = q * rotation;
 		}
-		public void Rotate(float x, float y, float z, Space _space = Space.Self) => Rotate(new Vector3(x, y, z), _space);
 		public void Rotate(Vector3 _axis, float _angle, Space _space = Space.Self)
 		{
 			if (_space == Space.Self) localRotation = lr * Quaternion.AngleAxis(_angle, _axis);
 			else rotation = Quaternion.AngleAxis(_angle, _axis) * rotation;
 		}
 		public void LookAt(Transform _target) => LookAt(_target.position, Vector3.up);
-		public void LookAt(Transform _target, Vector3 _worldUp) => LookAt(_target.position, _worldUp);
 		public void LookAt(Vector3 _point) => LookAt(_point, Vector3.up);
 		public void LookAt(Vector3 _point, Vector3 _worldUp)
 		{

@@ -54,8 +54,6 @@ namespace GooglePlayGames
 			_callback?.Invoke(true);
 		}
 
-		public bool IsAuthenticated() => user.authenticated;
-
 		public void SignOut()
 		{
 			user.authenticated = false;

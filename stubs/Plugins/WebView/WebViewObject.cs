@@ -1,4 +1,4 @@
-// Stand-in for unity-webview's WebViewObject: no page is drawn; it keeps the visited URLs, margins and visibility, and reports each load.
+// Stand-in for unity-webview's WebViewObject: no page is drawn; it keeps the visited URLs and reports each load.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,8 +11,6 @@ public class WebViewObject : MonoBehaviour
 	int current = -1;
 
 	public string Url => current < 0 ? null : history[current];
-	public bool Visible { get; private set; }
-	public Vector4 Margins { get; private set; }	// left, top, right, bottom
 
 	public void Init(Action<string> _cb = null, bool _transparent = false, string _ua = "", Action<string> _err = null, Action<string> _ld = null, bool _enableWKWebView = false)
 	{
@@ -29,8 +27,8 @@ public class WebViewObject : MonoBehaviour
 		Load();
 	}
 
-	public void SetMargins(int _left, int _top, int _right, int _bottom) { Margins = new Vector4(_left, _top, _right, _bottom); }
-	public void SetVisibility(bool _visible) { Visible = _visible; }
+	public void SetMargins(int _left, int _top, int _right, int _bottom) { }
+	public void SetVisibility(bool _visible) { }
 	public bool CanGoBack() => current > 0;
 
 	public void GoBack()
