@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the session alive: sends PING when no API call went out for a while. Stopped while the
-/// app is paused; Reset (on resume, and by every INIT or PING reply) starts the wait again.
+/// Keeps the session alive: sends PING five minutes after the wait last started. Stopped while the
+/// app is paused; Reset starts the wait again on resume, on the INIT reply, when a PING goes out and
+/// after a store purchase (other API calls leave it running).
 /// </summary>
 public class HeartBeatManager : SingletonMB<HeartBeatManager>
 {

@@ -280,7 +280,7 @@ public class ItemShopCube : MonoBehaviour
 
 			RequestUtil.Api("WATCH_AD", param.ToForm(), OnSuccess_RequestPurchaseWatch, OnError_RequestPurchase);
 		} else {
-			// A skip result shows the ad error popup. Any other failure only closes the block
+			// An error result shows the ad error popup. Any other failure only closes the block
 			// screen.
 			if (_result == TYPE_AD_RESULT.error) {
 				// not avaibale 인 경우 skip

@@ -14,7 +14,8 @@ namespace Tests
 		public static readonly string[] TO_LOGIN = StartTests.INTRO.Concat(new[] { "tap 00", "wait 5" }).ToArray();
 
 		/// <summary>
-		/// A new guest account (uid 10001 on a fresh server) that has played the tutorial race: its data folder.
+		/// A new guest account (uid 10001 on a fresh server), logged in once up to the cutscene, so its next start goes to
+		/// the lobby: its data folder.
 		/// </summary>
 		public static string NewAccount()
 		{

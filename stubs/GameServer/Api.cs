@@ -82,11 +82,7 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>
-		/// Runs one API call (the key in upper case) and gives the reply: the handler's fields, the server time and,
-		/// for a signed-in player, the account block. An unknown session gets "kick" (restart).
-		/// </summary>
-		// A server starts with no players.
+		// A fresh server: no accounts or sessions, only the bots.
 		public static void Reset()
 		{
 			lock (sync)
@@ -97,6 +93,11 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>
+		/// Runs one API call (the key in upper case) and gives the reply: the handler's fields, the server time and,
+		/// for a signed-in player, the account block. A call that needs a session and has none gets "kick" (restart);
+		/// an unknown key is a bad request.
+		/// </summary>
 		public static Dictionary<string, object> Call(string _key, IFormCollection _form)
 		{
 			lock (sync)
