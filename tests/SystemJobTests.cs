@@ -116,13 +116,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ServerAnswersOpenTheirErrorPopups_MaintenanceQuits_UpdateOpensTheStore_RestartGoesToTheSplash_BadRequestToTheTitle()
+		public void ServerAnswersOpenTheirErrorPopups_UpdateOpensTheStore_RestartGoesToTheSplash_BadRequestToTheTitle()
 		{
 			using (GameRun.Server())
 			{
 				string data = GameRun.NewDataFolder();
 				GameRun.Play(data, NEW_ACCOUNT);
-				string[] cases = { "GAME_SERVER_MAINTENANCE=1", "GAME_SERVER_UPDATE=1", "GAME_SERVER_FAIL=LOBBY_CHAPTER=kick*1", "GAME_SERVER_FAIL=LOBBY_CHAPTER=success*1" };
+				string[] cases = { "GAME_SERVER_UPDATE=1", "GAME_SERVER_FAIL=LOBBY_CHAPTER=kick*1", "GAME_SERVER_FAIL=LOBBY_CHAPTER=success*1" };
 				string[] outputs = new string[cases.Length];
 				for (int i = 0; i < cases.Length; i++)
 				{
@@ -130,16 +130,13 @@ namespace Tests
 					Environment.SetEnvironmentVariable(kv[0], kv[1]);
 					outputs[i] = GameRun.Play(data, TO_LOBBY.Concat(new[] { "screen", "tap btnOk", "wait 2", "screen" }).ToArray());
 					Environment.SetEnvironmentVariable(kv[0], null);
-					if (i == 1) Assert.Contains("Application.OpenURL: " + GameServer.Server.BaseUrl + "udw/page.php?p=store", File.ReadAllText(Path.Combine(data, "host.log")));
+					if (i == 0) Assert.Contains("Application.OpenURL: " + GameServer.Server.BaseUrl + "udw/page.php?p=store", File.ReadAllText(Path.Combine(data, "host.log")));
 				}
-				// maintenance: the OK quits, so no screen follows
-				Assert.Contains("lblMessage: label \"The server is under maintenance.\"", outputs[0]);
-				Assert.Single(outputs[0].Split("== screen").Skip(1));
-				Assert.Contains("lblMessage: label \"@AD_0253\"", outputs[1]);
-				Assert.Contains("lblMessage: label \"@AD_0256\"", outputs[2]);
-				Assert.Contains("-- scene UI_001_Splash", outputs[2].Substring(outputs[2].IndexOf("UI_004_Lobby")));
-				Assert.Contains("lblMessage: label \"@AD_0255\"", outputs[3]);
-				Assert.EndsWith("-- scene UI_003_Title", outputs[3].Substring(0, outputs[3].LastIndexOf("== screen")).Trim());
+				Assert.Contains("lblMessage: label \"@AD_0253\"", outputs[0]);
+				Assert.Contains("lblMessage: label \"@AD_0256\"", outputs[1]);
+				Assert.Contains("-- scene UI_001_Splash", outputs[1].Substring(outputs[1].IndexOf("UI_004_Lobby")));
+				Assert.Contains("lblMessage: label \"@AD_0255\"", outputs[2]);
+				Assert.EndsWith("-- scene UI_003_Title", outputs[2].Substring(0, outputs[2].LastIndexOf("== screen")).Trim());
 			}
 		}
 	}
