@@ -46,23 +46,79 @@ public static class EventCreator
 	}
 
 	private static EUIEvent UI(CubieEventType _type) { return Get<EUIEvent>(_type); }
-	private static EUIEvent UI(CubieEventType _type, int _id) { var e = UI(_type); e.id = _id; return e; }
-	private static EUIEvent Num(CubieEventType _type, int _num) { var e = UI(_type); e.num = _num; return e; }
-	private static EUIEvent Chapter(CubieEventType _type, int _chapterID) { var e = UI(_type); e.chapterID = _chapterID; return e; }
-	private static EUIEvent Popup(CubieEventType _type, TYPE_POPUP _popupType) { var e = UI(_type); e.popupType = _popupType; return e; }
-	private static EUIEvent Quality(CubieEventType _type, float _quality) { var e = UI(_type); e.quality = _quality; return e; }
-	private static EUIEvent Lobby(CubieEventType _type, LobbySceneType _sceneType) { var e = UI(_type); e.lobbySceneType = _sceneType; return e; }
-	private static EUIEvent Friend(CubieEventType _type, DUserFriend _user, bool _selected) { var e = UI(_type); e.userInfo = _user; e.selected = _selected; return e; }
+	private static EUIEvent UI(CubieEventType _type, int _id)
+	{
+		var e = UI(_type);
+		e.id = _id;
+		return e;
+	}
+	private static EUIEvent Num(CubieEventType _type, int _num)
+	{
+		var e = UI(_type);
+		e.num = _num;
+		return e;
+	}
+	private static EUIEvent Chapter(CubieEventType _type, int _chapterID)
+	{
+		var e = UI(_type);
+		e.chapterID = _chapterID;
+		return e;
+	}
+	private static EUIEvent Popup(CubieEventType _type, TYPE_POPUP _popupType)
+	{
+		var e = UI(_type);
+		e.popupType = _popupType;
+		return e;
+	}
+	private static EUIEvent Quality(CubieEventType _type, float _quality)
+	{
+		var e = UI(_type);
+		e.quality = _quality;
+		return e;
+	}
+	private static EUIEvent Lobby(CubieEventType _type, LobbySceneType _sceneType)
+	{
+		var e = UI(_type);
+		e.lobbySceneType = _sceneType;
+		return e;
+	}
+	private static EUIEvent Friend(CubieEventType _type, DUserFriend _user, bool _selected)
+	{
+		var e = UI(_type);
+		e.userInfo = _user;
+		e.selected = _selected;
+		return e;
+	}
 	private static EGameEvent GameE(CubieEventType _type) { return Get<EGameEvent>(_type); }
-	private static EGameEvent GameE(CubieEventType _type, Vector3 _pos) { var e = GameE(_type); e.pos = _pos; return e; }
-	private static EActionEvent Action(CubieEventType _type, Vector3 _pos) { var e = Get<EActionEvent>(_type); e.pos = _pos; return e; }
+	private static EGameEvent GameE(CubieEventType _type, Vector3 _pos)
+	{
+		var e = GameE(_type);
+		e.pos = _pos;
+		return e;
+	}
+	private static EActionEvent Action(CubieEventType _type, Vector3 _pos)
+	{
+		var e = Get<EActionEvent>(_type);
+		e.pos = _pos;
+		return e;
+	}
 
 	#region Scene
-	public static ESceneEvent ChangeSceneEvent(TYPE_SCENE _sceneType) { var e = Get<ESceneEvent>(CubieEventType.SCENE_CHANGE); e.sceneType = _sceneType; return e; }
+	public static ESceneEvent ChangeSceneEvent(TYPE_SCENE _sceneType)
+	{
+		var e = Get<ESceneEvent>(CubieEventType.SCENE_CHANGE);
+		e.sceneType = _sceneType;
+		return e;
+	}
 	#endregion
 
 	#region Popup
-	public static EUIEvent OpenPopup(TYPE_POPUP _popupType, Transform _trans) { var e = Popup(CubieEventType.OPEN_POPUP, _popupType); e.trans = _trans; return e; }
+	public static EUIEvent OpenPopup(TYPE_POPUP _popupType, Transform _trans)
+	{
+		var e = Popup(CubieEventType.OPEN_POPUP, _popupType);
+		e.trans = _trans;
+		return e;
+	}
 	public static EUIEvent ClosePopup(TYPE_POPUP _popupType) { return Popup(CubieEventType.CLOSE_POPUP, _popupType); }
 	public static EUIEvent EndOpeningWholePopup(TYPE_POPUP _popupType) { return Popup(CubieEventType.END_OPENING_WHOLE_POPUP, _popupType); }
 	public static EUIEvent StartClosingWholePopup(TYPE_POPUP _popupType) { return Popup(CubieEventType.START_CLOSING_WHOLE_POPUP, _popupType); }
@@ -81,7 +137,12 @@ public static class EventCreator
 	public static EUIEvent ChangeLanguage() { return UI(CubieEventType.CHANGE_LANGUAGE); }
 	public static EUIEvent CompleteAgreement() { return UI(CubieEventType.COMPLETE_AGREEMENT); }
 	public static EUIEvent ClickAndroidBackButton() { return UI(CubieEventType.CLICK_ANDROID_BACK_BUTTON); }
-	public static EUIEvent PlaySfxUI(SoundType _soundType) { var e = UI(CubieEventType.PLAY_SFX_UI); e.soundType = _soundType; return e; }
+	public static EUIEvent PlaySfxUI(SoundType _soundType)
+	{
+		var e = UI(CubieEventType.PLAY_SFX_UI);
+		e.soundType = _soundType;
+		return e;
+	}
 	public static EUIEvent CompleteNetworkRequest() { return UI(CubieEventType.COMPLETE_NETWORK_REQUEST); }
 	#endregion
 
@@ -92,12 +153,27 @@ public static class EventCreator
 	public static EUIEvent ClickNextLobbyScene() { return UI(CubieEventType.CLICK_NEXT_LOBBY_SCENE); }
 	public static EUIEvent CompleteLobbyInit() { return UI(CubieEventType.COMPLETE_LOBBY_INIT); }
 	public static EUIEvent CompleteLobbyInitAll() { return UI(CubieEventType.COMPLETE_LOBBY_INIT_ALL); }
-	public static EUIEvent CreateLobbyCubie(LobbySceneType _sceneType, GameObject _go) { var e = Lobby(CubieEventType.CREATE_LOBBY_CUBIE, _sceneType); e.objTF = _go.transform; return e; }
-	public static EUIEvent CreateLobbyPet(LobbySceneType _sceneType, GameObject _go) { var e = Lobby(CubieEventType.CREATE_LOBBY_PET, _sceneType); e.objTF = _go.transform; return e; }
+	public static EUIEvent CreateLobbyCubie(LobbySceneType _sceneType, GameObject _go)
+	{
+		var e = Lobby(CubieEventType.CREATE_LOBBY_CUBIE, _sceneType);
+		e.objTF = _go.transform;
+		return e;
+	}
+	public static EUIEvent CreateLobbyPet(LobbySceneType _sceneType, GameObject _go)
+	{
+		var e = Lobby(CubieEventType.CREATE_LOBBY_PET, _sceneType);
+		e.objTF = _go.transform;
+		return e;
+	}
 	public static EUIEvent ChangeMyCubieOnUI() { return UI(CubieEventType.CHANGE_MY_CUBIE_ON_UI); }
 	public static EUIEvent ChangeMyCharacterOnUI(int _mid) { return UI(CubieEventType.CHANGE_MY_CUBIE_ON_UI, _mid); }
 	public static EUIEvent ChangeMyPetOnUI() { return UI(CubieEventType.CHANGE_MY_PET_ON_UI); }
-	public static EUIEvent ChangedCPE(CreateParam.TYPE_CPE _cpeType) { var e = UI(CubieEventType.CHANGED_CPE); e.cpeType = _cpeType; return e; }
+	public static EUIEvent ChangedCPE(CreateParam.TYPE_CPE _cpeType)
+	{
+		var e = UI(CubieEventType.CHANGED_CPE);
+		e.cpeType = _cpeType;
+		return e;
+	}
 	public static EUIEvent AddCoin(int _num) { return Num(CubieEventType.ADD_COIN, _num); }
 	public static EUIEvent AddCube(int _num) { return Num(CubieEventType.ADD_CUBE, _num); }
 	public static EUIEvent StartSkillRewardAct() { return UI(CubieEventType.START_SKILL_REWARD_ACT); }
@@ -107,8 +183,18 @@ public static class EventCreator
 	public static EUIEvent OpenRaceReadyPopup() { return UI(CubieEventType.OPEN_RACE_READY_POPUP); }
 	public static EUIEvent ReceiveTotalRaceUserCountFromServer(int _count) { return Num(CubieEventType.RECEIVE_TOTAL_RACE_USER_COUNT_FROM_SERVER, _count); }
 	public static EUIEvent TakeShareImage() { return UI(CubieEventType.TAKE_SHARE_IMAGE); }
-	public static EUIEvent EnableTutorialFocus(Transform _trans, TutorialFocusType _focusType) { var e = UI(CubieEventType.ENABLE_TUTORIAL_FOCUS); e.trans = _trans; return e; }
-	public static EUIEvent DisableTutorialFocus(Transform _trans) { var e = UI(CubieEventType.DISABLE_TUTORIAL_FOCUS); e.trans = _trans; return e; }
+	public static EUIEvent EnableTutorialFocus(Transform _trans, TutorialFocusType _focusType)
+	{
+		var e = UI(CubieEventType.ENABLE_TUTORIAL_FOCUS);
+		e.trans = _trans;
+		return e;
+	}
+	public static EUIEvent DisableTutorialFocus(Transform _trans)
+	{
+		var e = UI(CubieEventType.DISABLE_TUTORIAL_FOCUS);
+		e.trans = _trans;
+		return e;
+	}
 	public static EUIEvent ClickObjectButton() { return UI(CubieEventType.CLICK_OBJECT_BUTTON); }
 	public static EUIEvent SuccessMsgRead(int _id) { return UI(CubieEventType.SUCCESS_MSG_READ, _id); }
 	public static EUIEvent ErrorMsgRead() { return UI(CubieEventType.ERROR_MSG_READ); }
@@ -136,7 +222,12 @@ public static class EventCreator
 	public static EUIEvent ClickCrazyWorldItem(int _id) { return UI(CubieEventType.CLICK_CRAZY_WORLD_ITEM, _id); }
 	public static EUIEvent ClickCrazyWorldItemLock(int _id) { return UI(CubieEventType.CLICK_CRAZY_WORLD_ITEM_LOCK, _id); }
 	public static EUIEvent ClickLobbyAdvStage() { return UI(CubieEventType.CLICK_LOBBY_ADV_STAGE); }
-	public static EUIEvent MoveEndCharacterOnStageMap(int _stageID) { var e = UI(CubieEventType.MOVE_END_CHARACTER_ON_STAGE_MAP); e.stageID = _stageID; return e; }
+	public static EUIEvent MoveEndCharacterOnStageMap(int _stageID)
+	{
+		var e = UI(CubieEventType.MOVE_END_CHARACTER_ON_STAGE_MAP);
+		e.stageID = _stageID;
+		return e;
+	}
 	public static EUIEvent CompleteCubieStoneSendToBoss() { return UI(CubieEventType.COMPLETE_CUBIE_STONE_SEND_TO_BOSS); }
 	public static EUIEvent HidePumpkinAfterSendCubieStone() { return UI(CubieEventType.HIDE_PUMPKIN_AFTER_SEND_CUBIE_STONE); }
 	public static EUIEvent ClickStageWorldItem(int _id) { return UI(CubieEventType.CLICK_STAGE_WORLD_ITEM, _id); }
@@ -162,8 +253,18 @@ public static class EventCreator
 	public static EUIEvent CubeShopAdItemEnabled() { return UI(CubieEventType.CUBE_SHOP_AD_ITEM_ENABLED); }
 	public static EUIEvent EventShopItemEnabled() { return UI(CubieEventType.EVENT_SHOP_ITEM_ENABLED); }
 	public static EUIEvent SuccessEventShopPurchase() { return UI(CubieEventType.SUCCESS_EVENT_SHOP_PURCHASE); }
-	public static EUIEvent CompleteGatcha_Cubie(Dictionary<string, object> _json) { var e = UI(CubieEventType.COMPLETE_GATCHA_CUBIE); e.gatchatResultJson = _json; return e; }
-	public static EUIEvent CompleteGatcha_Pet(Dictionary<string, object> _json) { var e = UI(CubieEventType.COMPLETE_GATCHA_PET); e.gatchatResultJson = _json; return e; }
+	public static EUIEvent CompleteGatcha_Cubie(Dictionary<string, object> _json)
+	{
+		var e = UI(CubieEventType.COMPLETE_GATCHA_CUBIE);
+		e.gatchatResultJson = _json;
+		return e;
+	}
+	public static EUIEvent CompleteGatcha_Pet(Dictionary<string, object> _json)
+	{
+		var e = UI(CubieEventType.COMPLETE_GATCHA_PET);
+		e.gatchatResultJson = _json;
+		return e;
+	}
 	public static EUIEvent ClickCloseGatchaResult_Cubie() { return UI(CubieEventType.CLICK_CLOSE_GATCHA_RESULT_CUBIE); }
 	public static EUIEvent ClickCloseGatchaResult_Pet() { return UI(CubieEventType.CLICK_CLOSE_GATCHA_RESULT_PET); }
 	public static EUIEvent CompleteInvenReward(int _pid) { return UI(CubieEventType.COMPLETE_INVEN_REWARD, _pid); }
@@ -186,7 +287,12 @@ public static class EventCreator
 		e.grade = _grade;
 		return e;
 	}
-	public static EUIEvent SuccessAchievementReward(int _achievementID) { var e = UI(CubieEventType.SUCCESS_ACHIEVEMENT_REWARD); e.achievementID = _achievementID; return e; }
+	public static EUIEvent SuccessAchievementReward(int _achievementID)
+	{
+		var e = UI(CubieEventType.SUCCESS_ACHIEVEMENT_REWARD);
+		e.achievementID = _achievementID;
+		return e;
+	}
 	public static EUIEvent ErrorAchievementReward() { return UI(CubieEventType.ERROR_ACHIEVEMENT_REWARD); }
 	#endregion
 
@@ -203,13 +309,38 @@ public static class EventCreator
 
 	#region In-game
 	public static EUIEvent ClickExitInGame() { return UI(CubieEventType.CLICK_EXIT_INGAME); }
-	public static EGameEvent CarInitEvent(CarActor _car) { var e = GameE(CubieEventType.CAR_INIT); e.carActor = _car; return e; }
-	public static EGameEvent GameReadyEvent(bool _isFirst) { var e = GameE(CubieEventType.GAME_READY); e.isFirst = _isFirst; return e; }
+	public static EGameEvent CarInitEvent(CarActor _car)
+	{
+		var e = GameE(CubieEventType.CAR_INIT);
+		e.carActor = _car;
+		return e;
+	}
+	public static EGameEvent GameReadyEvent(bool _isFirst)
+	{
+		var e = GameE(CubieEventType.GAME_READY);
+		e.isFirst = _isFirst;
+		return e;
+	}
 	public static EGameEvent GameStartEvent() { return GameE(CubieEventType.GAME_START); }
 	public static EGameEvent GameResumeEvent() { return GameE(CubieEventType.GAME_RESUME); }
-	public static EGameEvent GameEndEvent(Vector3 _pos, bool _isFirst) { var e = GameE(CubieEventType.GAME_END, _pos); e.isFirst = _isFirst; return e; }
-	public static EGameEvent GameOverEvent(Vector3 _pos, TYPE_GAMEOVER _type) { var e = GameE(CubieEventType.GAME_OVER, _pos); e.gameoverType = _type; return e; }
-	public static EGameEvent GameOverFxEvent(Vector3 _pos, TYPE_GAMEOVER _type) { var e = GameE(CubieEventType.GAME_OVER_FX, _pos); e.gameoverType = _type; return e; }
+	public static EGameEvent GameEndEvent(Vector3 _pos, bool _isFirst)
+	{
+		var e = GameE(CubieEventType.GAME_END, _pos);
+		e.isFirst = _isFirst;
+		return e;
+	}
+	public static EGameEvent GameOverEvent(Vector3 _pos, TYPE_GAMEOVER _type)
+	{
+		var e = GameE(CubieEventType.GAME_OVER, _pos);
+		e.gameoverType = _type;
+		return e;
+	}
+	public static EGameEvent GameOverFxEvent(Vector3 _pos, TYPE_GAMEOVER _type)
+	{
+		var e = GameE(CubieEventType.GAME_OVER_FX, _pos);
+		e.gameoverType = _type;
+		return e;
+	}
 	public static EGameEvent BatteryReviveEvent(Vector3 _pos) { return GameE(CubieEventType.BATTERY_REVIVE, _pos); }
 	public static EGameEvent BatteryReviveShowEvent(Vector3 _pos) { return GameE(CubieEventType.BATTERY_REVIVE_SHOW, _pos); }
 	public static EGameEvent ReviveEvent(Vector3 _pos) { return GameE(CubieEventType.REVIVE, _pos); }
@@ -218,22 +349,60 @@ public static class EventCreator
 	public static EGameEvent InGameClear() { return GameE(CubieEventType.INGAME_CLEAR); }
 	public static EGameEvent InGameFail() { return GameE(CubieEventType.INGAME_FAIL); }
 	public static EGameEvent FireSignResultFanfare() { return GameE(CubieEventType.FIRE_SIGN_RESULT_FANFARE); }
-	public static EGameEvent AniSoundEvent(ANI_SOUND_TYPE _type) { var e = GameE(CubieEventType.PLAY_ANI_SOUND); e.aniSoundType = _type; return e; }
+	public static EGameEvent AniSoundEvent(ANI_SOUND_TYPE _type)
+	{
+		var e = GameE(CubieEventType.PLAY_ANI_SOUND);
+		e.aniSoundType = _type;
+		return e;
+	}
 	public static EGameEvent FootStepAniSoundEvent() { return GameE(CubieEventType.PLAY_FOOT_STEP_SOUND); }
 	public static EGameEvent FootStepLeftAniSoundEvent() { return GameE(CubieEventType.PLAY_FOOT_STEP_LEFT_SOUND); }
 	public static EGameEvent FootStepRightAniSoundEvent() { return GameE(CubieEventType.PLAY_FOOT_STEP_RIGHT_SOUND); }
 	public static EGameEvent ChangeObstacleIntoItem(Vector3 _pos) { return GameE(CubieEventType.CHANGE_OBSTACLE_INTO_ITEM, _pos); }
 	public static EGameEvent EndChangingObstacleIntoItem() { return GameE(CubieEventType.END_CHANGING_OBSTACLE_INTO_ITEM); }
 	public static EGameEvent StartFlyingByObstacle() { return GameE(CubieEventType.START_FLYING_BY_OBSTACLE); }
-	public static EActionEvent ActionTurnEvent(Vector3 _pos, int _result, int _score, bool _perfect) { var e = Action(CubieEventType.TURN, _pos); e.result = _result; e.score = _score; e.perfect = _perfect; return e; }
-	public static EActionEvent ActionTurnNotFirst(int _result) { var e = Get<EActionEvent>(CubieEventType.TURN_NOT_FIRST); e.result = _result; return e; }
-	public static EActionEvent ActionComboEvent(Vector3 _pos, int _combo) { var e = Action(CubieEventType.COMBO, _pos); e.combo = _combo; return e; }
+	public static EActionEvent ActionTurnEvent(Vector3 _pos, int _result, int _score, bool _perfect)
+	{
+		var e = Action(CubieEventType.TURN, _pos);
+		e.result = _result;
+		e.score = _score;
+		e.perfect = _perfect;
+		return e;
+	}
+	public static EActionEvent ActionTurnNotFirst(int _result)
+	{
+		var e = Get<EActionEvent>(CubieEventType.TURN_NOT_FIRST);
+		e.result = _result;
+		return e;
+	}
+	public static EActionEvent ActionComboEvent(Vector3 _pos, int _combo)
+	{
+		var e = Action(CubieEventType.COMBO, _pos);
+		e.combo = _combo;
+		return e;
+	}
 	public static EActionEvent ActionCheckPointEvent(Vector3 _pos) { return Action(CubieEventType.CHECK_POINT, _pos); }
 	public static EActionEvent ActionPauseStartEvent(Vector3 _pos) { return Action(CubieEventType.PAUSE_START, _pos); }
 	public static EActionEvent ActionPauseEndEvent() { return Get<EActionEvent>(CubieEventType.PAUSE_END); }
 	public static EActionEvent ActionTeleportStartEvent(Vector3 _pos) { return Action(CubieEventType.TELEPORT_START, _pos); }
-	public static EBatteryEvent BatteryChargeEvent(int _amount) { var e = Get<EBatteryEvent>(CubieEventType.BATTERY_CHARGE); e.amount = _amount; return e; }
-	public static EBatteryEvent BatteryDamageEvent(int _amount) { var e = Get<EBatteryEvent>(CubieEventType.BATTERY_DAMAGE); e.amount = _amount; return e; }
-	public static EHitItemEvent HitPickableEvent(Vector3 _pos, int _tid) { var e = Get<EHitItemEvent>(CubieEventType.PICKABLE); e.pos = _pos; e.tid = _tid; return e; }
+	public static EBatteryEvent BatteryChargeEvent(int _amount)
+	{
+		var e = Get<EBatteryEvent>(CubieEventType.BATTERY_CHARGE);
+		e.amount = _amount;
+		return e;
+	}
+	public static EBatteryEvent BatteryDamageEvent(int _amount)
+	{
+		var e = Get<EBatteryEvent>(CubieEventType.BATTERY_DAMAGE);
+		e.amount = _amount;
+		return e;
+	}
+	public static EHitItemEvent HitPickableEvent(Vector3 _pos, int _tid)
+	{
+		var e = Get<EHitItemEvent>(CubieEventType.PICKABLE);
+		e.pos = _pos;
+		e.tid = _tid;
+		return e;
+	}
 	#endregion
 }

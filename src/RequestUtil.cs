@@ -15,7 +15,13 @@ using UnityEngine;
 
 public class RequestUtil
 {
-	public static class RQ_TYPE { public const string MAIL = "MAIL", USER_NICK = "USER_NICK", X_PROMOTION = "X_PROMOTION"; }
+	public static class RQ_TYPE
+	{
+		public const string MAIL = "MAIL";
+		public const string USER_NICK = "USER_NICK";
+		public const string X_PROMOTION = "X_PROMOTION";
+	}
+
 	/// <summary>
 	/// Rolling record of recent API calls, each stored as request id, a colon and the API key. It
 	/// is shared by every Api call and sent with each one in the ZRF field.

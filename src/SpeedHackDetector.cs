@@ -210,19 +210,19 @@ public class SpeedHackDetector : SingletonMB<SpeedHackDetector>
 			{
 				++this.timeErrorCount;
 
-					if( this.timeErrorCount > this.timeErrorLimit )
+				if( this.timeErrorCount > this.timeErrorLimit )
+				{
+					if( this.onDetected != null )
 					{
-						if( this.onDetected != null )
-						{
-							this.onDetected(TYPE_SPEED_HACK.time);
-						}
+						this.onDetected(TYPE_SPEED_HACK.time);
+					}
 
-						StopDetection();
-					}
-					else
-					{
-						this.timeCooldownCount = 0;
-					}
+					StopDetection();
+				}
+				else
+				{
+					this.timeCooldownCount = 0;
+				}
 			}
 			else if( this.timeErrorCount > 0
 					&& this.timeCooldownLimit > 0 )
