@@ -11,7 +11,7 @@ public static class Constants
 {
 	#region Server
 	// Store page; the service check may replace it.
-	public static string APP_URL = "market://details?id=com.pelvedex.cubie.aos";
+	public static string APP_URL = "market://details?id=com.example.racing";
 
 	// Set by the service check (UDWManager).
 	public static string DB_URL;

@@ -66,7 +66,7 @@ namespace Tests
 				string data = GameRun.NewDataFolder();
 				GameRun.Play(data, NEW_ACCOUNT);
 				int mails = ((ICollection)GameRun.GetServerUser(10001, "mails")).Count;
-				string output = GameRun.Play(data, SUPPORT.Concat(Coupon("cubi", "esta", "ndin", "2024")).Concat(Coupon("CUBI", "ESTA", "NDIN", "2024")).ToArray());
+				string output = GameRun.Play(data, SUPPORT.Concat(Coupon("gift", "code", "stan", "din1")).Concat(Coupon("GIFT", "CODE", "STAN", "DIN1")).ToArray());
 				string[] screens = output.Split("== screen");
 				Assert.DoesNotContain("PanelCoupon", screens[1]);
 				Assert.DoesNotContain("Panel00_CommonError", screens[1]);
@@ -83,10 +83,10 @@ namespace Tests
 			{
 				string data = GameRun.NewDataFolder();
 				GameRun.Play(data, NEW_ACCOUNT);
-				string output = GameRun.Play(data, SUPPORT.Concat(Coupon("cubi", "esta", "ndin", "202")).Concat(new[] { "tap btnClose", "wait 2" })
+				string output = GameRun.Play(data, SUPPORT.Concat(Coupon("gift", "code", "stan", "din")).Concat(new[] { "tap btnClose", "wait 2" })
 					.Concat(Coupon("ABCD", "EFGH", "IJKL", "MNOP")).ToArray());
 				string[] screens = output.Split("== screen");
-				Assert.Contains("lblField4: input \"202\"", screens[1]);
+				Assert.Contains("lblField4: input \"din\"", screens[1]);
 				Assert.DoesNotContain("Panel00_CommonError", screens[1]);
 				Assert.Contains("lblMessage: label \"@UDW_C301\"", screens[2]);
 			}

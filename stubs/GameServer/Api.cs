@@ -310,7 +310,7 @@ namespace GameServer
 				u.pet = 1;
 				u.pets.Add(1);
 				users[u.uid] = u;
-				AddMail(u, 5, "Cubie", "Welcome!", new[] { 2, 0, 10 }, _c.now);
+				AddMail(u, 5, "Team", "Welcome!", new[] { 2, 0, 10 }, _c.now);
 				ApplyStatusSetting(u, _c.now);
 			}
 			else
@@ -321,7 +321,7 @@ namespace GameServer
 				if (u == null || Expire(u, _c.now) || u.status != "N" || u.uid >= 900001) { Fail(_c); return; }
 			}
 			string name = Uri.UnescapeDataString(_c.F("name"));
-			if (string.IsNullOrEmpty(u.name)) u.name = name.Length > 0 ? name : "Cubie" + u.uid;
+			if (string.IsNullOrEmpty(u.name)) u.name = name.Length > 0 ? name : "Player" + u.uid;
 			u.sms = _c.I("sms");
 			u.push = _c.I("push");
 			u.pub = _c.I("public");
@@ -384,9 +384,9 @@ namespace GameServer
 		static void Coupon(Ctx _c)
 		{
 			string code = _c.F("coupon").ToUpperInvariant();
-			if (code != "CUBIESTANDIN2024") { _c.r["result"] = 301; return; }
+			if (code != "GIFTCODESTANDIN1") { _c.r["result"] = 301; return; }
 			if (!_c.user.coupons.Add(code)) { _c.r["result"] = 302; return; }
-			AddMail(_c.user, 5, "Cubie", "Coupon", new[] { 2, 0, 20 }, _c.now);
+			AddMail(_c.user, 5, "Team", "Coupon", new[] { 2, 0, 20 }, _c.now);
 			_c.r["result"] = 0;
 		}
 
