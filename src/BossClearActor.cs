@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The boss-defeat show of a boss stage: when the game ends with the boss at 0 hp, the camera turns
-/// to the shaking boss, the boss goes down, and END_BOSS_CLEAR_ACT lets the stage show its clear.
+/// to the shaking boss, the boss goes down, and END_BOSS_CLEAR_ACT lets the stage show its clear;
+/// with the boss still standing at the lap's end, END_BOSS_CLEAR_ACT follows at once.
 /// </summary>
 public class BossClearActor : MonoBehaviour
 {
@@ -25,6 +26,8 @@ public class BossClearActor : MonoBehaviour
 	{
 		if (boss.hp == 0)
 			StartCoroutine(Play());
+		else
+			G.ED.DispatchEvent(new EGameEvent { type = CubieEventType.END_BOSS_CLEAR_ACT, pos = boss.transform.position });
 	}
 
 	IEnumerator Play()
