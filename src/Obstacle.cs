@@ -13,6 +13,8 @@ public class Obstacle : MonoBehaviour
 	public bool isBulletTarget = true;
 	public int damage = 2;
 	public float radius = 0.4f;
+	// How far above (or below) it the car passes clear, as by a jump.
+	public float height = 0.8f;
 	// Speed of an NPC that drives along the road (0: none).
 	public float npcSpeed;
 	[NonSerialized]
@@ -188,7 +190,7 @@ public class Obstacle : MonoBehaviour
 
 		Vector3 d = car.pos - pos;
 		float reach = radius + car.bodyBounds.halfWidth * car.ctlParam.setting.colliderScale;
-		if (Mathf.Abs(d.y) > 0.8f || d.x * d.x + d.z * d.z > reach * reach)
+		if (Mathf.Abs(d.y) > height || d.x * d.x + d.z * d.z > reach * reach)
 			return;
 
 		if (car.ctlParam.isUnbeatable)
