@@ -6,7 +6,7 @@ namespace Tests
 {
 	/// <summary>
 	/// An adventure stage played from the lobby's stage map: the ready panel and its boosters, the race, the clear and
-	/// the fail, the revive, the pause, and the boss stage.
+	/// the fail, the revive, the pause, the boss stage, and the pieces of a track (jump, battery, item box, obstacle).
 	/// </summary>
 	public class StageTests
 	{
@@ -79,6 +79,7 @@ namespace Tests
 						"tap BtnSkip", "wait 3", "tap BtnClose", "wait 10", "screen" }));
 				string[] screens = output.Split("== screen");
 				Assert.Contains("Panel16_BuyTimeCube(Clone)", screens[1]);
+				Assert.Contains("LblPrice: label \"5\"", screens[1]);
 				Assert.Contains("LblEnergy: label \"HEART 1\"", screens[1]);
 				Assert.Contains("LblEnergy: label \"HEART 3\"", screens[2]);
 				Assert.Contains("PanelGamePauseStage(Clone)", screens[3]);
@@ -93,6 +94,27 @@ namespace Tests
 				// back in the lobby: the revive took 5 of the 30 cubes, the retry no key (4 before the start)
 				Assert.Contains("Lbl: label \"25\"", screens[9]);
 				Assert.Contains("Lbl: label \"3/5\"", screens[9]);
+			}
+		}
+
+		[Fact]
+		public void StageTwosTrack_AJumpClearsAnObstacle_ABatteryAddsAHeart_TheItemBoxDoublesScores_AnObstacleHitTakesAHeart()
+		{
+			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=1"))
+			{
+				string data = LoginTests.NewAccount();
+				string output = GameRun.Play(data, Script(
+					new[] { "tap BtnStart", "wait 6", "wait 1.3", "press BtnJump", "release BtnJump", "wait 0.7", "screen" },
+					DRIVE.Take(30).ToArray(), new[] { "screen" }, DRIVE.Take(24).ToArray(), new[] { "screen" }));
+				string[] screens = output.Split("== screen");
+				// the jump over the first cone: no heart lost
+				Assert.Contains("LblEnergy: label \"HEART 3\"", screens[1]);
+				// the battery adds a heart, the item box gives score x2
+				Assert.Contains("LblEnergy: label \"HEART 4\"", screens[2]);
+				Assert.Contains("LblItem: label \"@UI_ITEM_SCORE2X\"", screens[2]);
+				// the second cone is hit: a heart lost; a score piece under score x2 gives 200
+				Assert.Contains("LblEnergy: label \"HEART 3\"", screens[3]);
+				Assert.Contains("LblMessage: label \"+200\"", screens[3]);
 			}
 		}
 
@@ -143,6 +165,24 @@ namespace Tests
 				Assert.Contains("PanelStageWorld(Clone)", screens[2]);
 				Assert.Contains("LblChapterName: label \"@CHAPTER_NAME_3\"", screens[2]);
 				Assert.Contains("LblStageNum: label \"@UI_0019 21\"", screens[3]);
+			}
+		}
+
+		[Fact]
+		public void BossStillStandingAtTheLapsEnd_TheStageIsClearedWithItsClearPanel()
+		{
+			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=9"))
+			{
+				string data = LoginTests.NewAccount();
+				// cubie 21's attacks leave the boss standing
+				GameRun.SetServerUser(10001, "car", 21);
+				string output = GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "tap BtnStage", "wait 3", "tap StageMap/P_Car_21_panel", "wait 3", "tap BtnStart", "wait 8" })
+					.Concat(DRIVE.Take(100)).Concat(new[] { "screen", "wait 8", "screen" }).ToArray());
+				string[] screens = output.Split("== screen");
+				// the lap is over (the clear show) with the boss at 3 hp, then the clear panel
+				Assert.Contains("PanelGameClearShow(Clone)", screens[1]);
+				Assert.Contains("lblHp: label \"3\"", screens[1]);
+				Assert.Contains("LblTitle: label \"@UI_STAGE_CLEAR\"", screens[2]);
 			}
 		}
 	}
