@@ -34,6 +34,16 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// The server stand-in given the key the store signs purchases with (only tests give one), so it grants the
+		/// purchases signed with it.
+		/// </summary>
+		public static IDisposable StoreServer(string _storeKey)
+		{
+			GameServer.Server.Start(0, _storeKey);
+			return new Stopper(new string[0]);
+		}
+
+		/// <summary>
 		/// Sets a field of a player the server stand-in holds, as time and play would (cleared stages, pot time).
 		/// </summary>
 		public static void SetServerUser(int _uid, string _field, object _value)

@@ -76,6 +76,9 @@ namespace Tests
 			}
 		}
 
+		// the key the store signs purchases with, which only these tests give the server
+		const string STORE_KEY = "tests-store-key";
+
 		/// <summary>
 		/// Stands for a payment the store took but the game never heard of: the owned purchase, signed as the store signs
 		/// it, put in the billing stand-in's store file. Only this test code makes a paid purchase.
@@ -84,7 +87,7 @@ namespace Tests
 		{
 			string json = "{\"orderId\":\"" + _order + "\",\"productId\":\"" + _sku + "\",\"purchaseState\":0,\"developerPayload\":\"" + _payload + "\"}";
 			string signature;
-			using (var hmac = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes("standin-billing")))
+			using (var hmac = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(STORE_KEY)))
 				signature = Convert.ToBase64String(hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(json)));
 			File.WriteAllText(Path.Combine(_data, "billing.json"), System.Text.Json.JsonSerializer.Serialize(new { purchases = new[] {
 				new { productId = _sku, developerPayload = _payload, orderId = _order, originalJson = json, signature } } }));
@@ -93,7 +96,7 @@ namespace Tests
 		[Fact]
 		public void APaidPendingPurchaseIsVerifiedAndCreditedAtLogin_AnUnknownPayloadIsNot()
 		{
-			using (GameRun.Server())
+			using (GameRun.StoreServer(STORE_KEY))
 			{
 				string data = LoginTests.NewAccount();
 				// the payment for 130 cubes (the newest BtnBuy) is declined here, after the server gave out its payload
@@ -116,25 +119,48 @@ namespace Tests
 		}
 
 		[Fact]
-		public void EventShopSellsABoxForBlackCubes_AndAPackageAfterTheOwnedCardWarning()
+		public void AServerStartedWithoutTheStoreKeyRefusesEveryReceipt()
 		{
 			using (GameRun.Server())
 			{
 				string data = LoginTests.NewAccount();
+				GameRun.Play(data, Lobby("tap Cube/BtnPlus", "wait 2", "tap BtnBuy", "wait 7"));
+				string payload = ((System.Collections.Generic.HashSet<string>)GameRun.GetServerUser(10001, "payloads")).Single();
+				StoreTookPayment(data, "com.pelvedex.cubie.cube130", payload, "GPA.1");
+				string refused = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 0.5", "screen", "wait 13", "tap BtnClose", "wait 2", "screen");
+				string[] screens = refused.Split("== screen");
+				Assert.Contains("@AD_0271", screens[1]);
+				Assert.Contains("Lbl: label \"30\"", screens[2]);
+				Assert.Contains(payload, (System.Collections.Generic.HashSet<string>)GameRun.GetServerUser(10001, "payloads"));
+			}
+		}
+
+		[Fact]
+		public void EventShopSellsABoxForBlackCubes_AndAPackageAfterTheOwnedCardWarning()
+		{
+			// the Home (and its shop) open
+			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=20"))
+			{
+				string data = LoginTests.NewAccount();
 				GameRun.SetServerUser(10001, "bube", 20);
 				GameRun.AddToServerUser(10001, "cars", 31);
+				// the ad box was just taken: the daily box alone lights the Home shop's badge
+				GameRun.SetServerUser(10001, "adBoxAt", DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 				// rows: 00 box for 10 black cubes, 01 box for an ad, 02 package (car 31, pet 3) for 3,000 coins, 03 cash package
-				string output = GameRun.Play(data, Lobby("tap Common/TopRight/BtnShop", "wait 2", "screen", "tap 00/BtnBuy", "wait 1", "screen", "tap BtnOk", "wait 1",
-					"tap 02/BtnBuy", "wait 1", "screen", "tap BtnOk", "wait 1", "screen", "tap BtnBuy", "wait 2.5", "screen", "tap BtnClose", "wait 1", "screen"));
+				string output = GameRun.Play(data, Lobby("screen", "tap Common/TopRight/BtnShop", "wait 2", "screen", "tap 00/BtnBuy", "wait 1", "screen", "tap BtnOk", "wait 1",
+					"tap 02/BtnBuy", "wait 1", "screen", "tap BtnOk", "wait 1", "screen", "tap BtnBuy", "wait 2.5", "screen", "tap BtnClose", "wait 1", "screen",
+					"tap BtnClose", "wait 1", "screen"));
 				string[] screens = output.Split("== screen");
-				Assert.Contains("LblName: label \"@EV_PACK_1\"", screens[1]);
-				Assert.Contains("PanelRandomBoxPurchaseResult(Clone)", screens[2]);
-				Assert.Contains("LblDesc: label \"Buy @CAR_NAME_31?\"", screens[3]);
-				Assert.Contains("PanelPackagePurchaseConfirm(Clone)", screens[4]);
-				Assert.Contains("PanelBuyCompleteEventShop(Clone)", screens[5]);
-				Assert.Contains("lblTitle: label \"@PET_NAME_3\"", screens[5]);
-				// refreshed: the box and the package are sold for today
-				Assert.Equal(3, screens[6].Split("Block: sprite BgLocked").Length);
+				Assert.Contains("Show_New: sprite New", screens[1]);
+				Assert.Contains("LblName: label \"@EV_PACK_1\"", screens[2]);
+				Assert.Contains("PanelRandomBoxPurchaseResult(Clone)", screens[3]);
+				Assert.Contains("LblDesc: label \"Buy @CAR_NAME_31?\"", screens[4]);
+				Assert.Contains("PanelPackagePurchaseConfirm(Clone)", screens[5]);
+				Assert.Contains("PanelBuyCompleteEventShop(Clone)", screens[6]);
+				Assert.Contains("lblTitle: label \"@PET_NAME_3\"", screens[6]);
+				// refreshed: the boxes and the package are sold for now
+				Assert.Equal(4, screens[7].Split("Block: sprite BgLocked").Length);
+				Assert.DoesNotContain("Show_New", screens[8]);
 			}
 		}
 

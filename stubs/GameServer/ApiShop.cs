@@ -280,13 +280,14 @@ namespace GameServer
 			if (consume.Count == 0 && _c.I("pending") != 1) Fail(_c);
 		}
 
-		// the key the store signs purchases with (its key pair stands in as one shared key; the billing stand-in takes no payment,
-		// so only test code signs a purchase)
-		const string STORE_KEY = "standin-billing";
+		// the key the store signs purchases with (its key pair stands in as one shared key): only test code gives one when it
+		// starts the server; without one (the host's server) every receipt is refused
+		internal static string storeKey;
 
 		static bool StoreSigned(string _json, string _signature)
 		{
-			using (var hmac = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(STORE_KEY)))
+			if (string.IsNullOrEmpty(storeKey)) return false;
+			using (var hmac = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(storeKey)))
 				return Convert.ToBase64String(hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(_json))) == _signature.Replace('-', '+').Replace('_', '/');
 		}
 

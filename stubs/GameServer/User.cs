@@ -71,7 +71,8 @@ namespace GameServer
 		public List<int> cars = new List<int>(), pets = new List<int>();
 		public Dictionary<int, int> items = new Dictionary<int, int>();
 		public long potAt;
-		// regen counters by reward type: keys 4..6, spins 11/12, cube ad ticket 15; free time 7..10 as end times
+		// regen counters by reward type: keys 4..6, spins 11/12, cube ad ticket 15; free time 7..10 as end times; the event shop's
+		// box tickets 13/14 come from its daily box and its ad box (shopToday, adBoxAt)
 		public Dictionary<int, Regen> regen = new Dictionary<int, Regen>();
 		public Dictionary<int, long> freeUntil = new Dictionary<int, long>();
 
@@ -123,8 +124,6 @@ namespace GameServer
 			regen[6] = new Regen(5, 900);
 			regen[11] = new Regen(1, 86400);
 			regen[12] = new Regen(3, 14400);
-			regen[13] = new Regen(0, 0);
-			regen[14] = new Regen(0, 0);
 			regen[15] = new Regen(1, 14400);
 		}
 
@@ -173,6 +172,10 @@ namespace GameServer
 			var counters = new Dictionary<string, object>();
 			foreach (var r in regen) counters[r.Key.ToString()] = Api.J("cnt", r.Value.cnt, "rem", r.Value.Rem(_now));
 			for (int t = 7; t <= 10; t++) counters[t.ToString()] = Api.J("cnt", 0, "rem", freeUntil.TryGetValue(t, out long end) ? Math.Max(0, end - _now) : 0);
+			// the daily box until taken today, then at the shop's reset; the ad box four hours after the last one taken
+			bool boxTaken = shopToday.Contains("ev_box");
+			counters["13"] = Api.J("cnt", boxTaken ? 0 : 1, "rem", boxTaken ? (_now / 86400 + 1) * 86400 - _now : 0);
+			counters["14"] = Api.J("cnt", adBoxAt + 14400 > _now ? 0 : 1, "rem", Math.Max(0, adBoxAt + 14400 - _now));
 			return Api.J("uid", uid.ToString(), "pid", mainPid, "name", name, "faceRemoteUrl", Server.BaseUrl + "img/face" + uid + ".png",
 				"smsStatus", sms, "pushStatus", push, "publicStatus", pub,
 				"finalClearedStageId", finalCleared, "lastUnlockStageID", Math.Min(finalCleared + 1, GameData.stages.Count), "totalStar", totalStar,

@@ -45,7 +45,6 @@ namespace Prime31
 
 		internal static void BillingSupported() => billingSupportedEvent?.Invoke();
 		internal static void QueryInventorySucceeded(List<GooglePurchase> _purchases, List<GoogleSkuInfo> _skus) => queryInventorySucceededEvent?.Invoke(_purchases, _skus);
-		internal static void PurchaseSucceeded(GooglePurchase _purchase) => purchaseSucceededEvent?.Invoke(_purchase);
 		internal static void PurchaseFailed(string _err, int _code) => purchaseFailedEvent?.Invoke(_err, _code);
 		internal static void ConsumeSucceeded(GooglePurchase _purchase) => consumePurchaseSucceededEvent?.Invoke(_purchase);
 		internal static void ConsumeFailed(string _err) => consumePurchaseFailedEvent?.Invoke(_err);
