@@ -7,6 +7,8 @@ using System.Collections.Generic;
 public class DFriend
 {
 	public List<DUserFriend> users = new List<DUserFriend>();
+	// platform ids the server reports invited: a platform friend listed again (the friend list refetches them) stays invited
+	private HashSet<string> invitedPids = new HashSet<string>();
 
 	/// <summary>
 	/// Adds a platform friend, or updates the one with the same platform id.
@@ -26,6 +28,8 @@ public class DFriend
 		user.pushStatus = _pushStatus;
 		user.publicStatus = _publicStatus;
 		user.isGameFriend = _isGameFriend;
+		if (invitedPids.Contains(_pid))
+			user.invited = true;
 	}
 
 	/// <summary>
@@ -44,10 +48,11 @@ public class DFriend
 	}
 
 	/// <summary>
-	/// Marks a platform friend as invited.
+	/// Marks a platform friend as invited, and again whenever the platform lists it anew.
 	/// </summary>
 	public void UpdateInvitedUser(Dictionary<string, object> _json)
 	{
+		invitedPids.Add(_json["pid"].ToString());
 		var user = GetUser(_json["pid"].ToString(), false);
 		if (user != null)
 			user.invited = true;

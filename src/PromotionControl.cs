@@ -45,7 +45,7 @@ public static class PromotionControl
 
 	public static bool IsInstalled(PromotionInfo _info)
 	{
-		return UnityUtil.IsInstalled(_info.appId);
+		return AppJumpManager.isInstalledApplication(_info.appId);
 	}
 
 	public static bool IsMarked(string _appId)

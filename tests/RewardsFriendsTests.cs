@@ -83,7 +83,8 @@ namespace Tests
 				Assert.Contains("PanelAchievementReward(Clone)", screens[3]);
 				Assert.Contains("lblItemAmount: label \"+5\"", screens[3]);
 				Assert.Contains("Lbl: label \"35\"", screens[4]);
-				Assert.DoesNotContain("Show_New", screens[4]);
+				// one badge fewer: the shop's stays for its free boxes
+				Assert.Equal(screens[1].Split("Show_New").Length - 1, screens[4].Split("Show_New").Length);
 			}
 		}
 
@@ -106,9 +107,9 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ANoticeBlockedIsNotShownAgain_ThePromotionOpensTheMarketAndIsRewarded()
+		public void ANoticeBlockedIsNotShownAgain_ThePromotionOpensTheMarketAndIsRewardedOnceInstalled()
 		{
-			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=10"))
+			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=10", "STANDIN_INSTALLED_APPS="))
 			{
 				string data = LoginTests.NewAccount();
 				string first = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 15", "tap BtnOk", "wait 1", "tap BtnClose", "wait 3", "screen",
@@ -119,7 +120,13 @@ namespace Tests
 				Assert.Contains("PanelWebView(Clone)", screens[3]);
 				Assert.Contains("Application.OpenURL: market://details?id=com.pelvedex.cubiefriends", File.ReadAllText(Path.Combine(data, "host.log")));
 
-				// the same day: the promotion reward, one notice, the web notice
+				// clicked but not installed: no reward, the promotion again
+				string clicked = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 15", "screen");
+				Assert.Contains("PanelPromotion(Clone)", clicked);
+				Assert.DoesNotContain("PanelPromoReward(Clone)", clicked);
+
+				// installed, the same day: the promotion reward, one notice, the web notice
+				Environment.SetEnvironmentVariable("STANDIN_INSTALLED_APPS", "com.pelvedex.cubiefriends");
 				string second = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 15", "screen", "tap BtnOk", "wait 2", "screen", "tap BtnClose", "wait 2", "screen");
 				screens = second.Split("== screen");
 				Assert.Contains("PanelPromoReward(Clone)", screens[1]);
@@ -142,6 +149,11 @@ namespace Tests
 				Assert.Contains("PanelInvitationConfirm(Clone)", screens[2]);
 				Assert.Contains("LblName: label \"Carol\"", screens[3]);
 				Assert.Contains("Invited: sprite Invited", screens[3]);
+				Assert.Contains("[Facebook] AppRequest @RS_0009 to fb300", File.ReadAllText(Path.Combine(alice, "host.log")));
+
+				// still invited at the next start
+				string next = PlayAs("fb100", alice, LobbyTests.ENTER.Concat(new[] { "tap Friends", "wait 4", "tap TabInvitation", "wait 2", "screen" }).ToArray());
+				Assert.Contains("Invited: sprite Invited", next.Split("== screen")[1]);
 			}
 		}
 

@@ -242,10 +242,10 @@ namespace GameServer
 		/// <summary>
 		/// The status setting applies once per value: a cancel afterwards sticks.
 		/// </summary>
-		static void ApplyStatusSetting(User _u, long _now)
+		static void ApplyStatusSetting(User _u, long _now, bool _created = false)
 		{
-			// the stage setting clears every stage up to its number with three stars, once per value
-			if (Settings.accountStage.TryGetValue(_u.uid, out string stage) && int.TryParse(stage, out int last) && statusApplied.Add(_u.uid + "#" + last))
+			// the stage setting clears every stage up to its number with three stars, once per value, from the account's next login
+			if (!_created && Settings.accountStage.TryGetValue(_u.uid, out string stage) && int.TryParse(stage, out int last) && statusApplied.Add(_u.uid + "#" + last))
 			{
 				for (int id = 1; id <= Math.Min(last, GameData.stages.Count); id++) if (!_u.stages.ContainsKey(id)) _u.stages[id] = new[] { 3, 1, 0 };
 				_u.finalCleared = Math.Max(_u.finalCleared, Math.Min(last, GameData.stages.Count));
@@ -310,7 +310,7 @@ namespace GameServer
 				u.pets.Add(1);
 				users[u.uid] = u;
 				AddMail(u, 5, "Cubie", "Welcome!", new[] { 2, 0, 10 }, _c.now);
-				ApplyStatusSetting(u, _c.now);
+				ApplyStatusSetting(u, _c.now, true);
 			}
 			else
 			{
@@ -427,10 +427,10 @@ namespace GameServer
 			// a new league; last week's result only with a reward ("score|rank|0" is none)
 			if (league != null) _c.r["rewardLeague"] = league.EndsWith("|0") ? J("new", 1) : J("new", 1, "reward", league);
 
-			// promotion rewards: an app clicked (or installed, "apps") is rewarded once
+			// promotion rewards: an app clicked and then reported installed ("apps") is rewarded once
 			var cpr = new List<object>();
-			foreach (string app in u.promoClicked.Concat(_c.F("apps").Split('|', StringSplitOptions.RemoveEmptyEntries)).Distinct().ToList())
-				if (app == PROMO_APP && u.promoRewarded.Add(app))
+			foreach (string app in _c.F("apps").Split('|', StringSplitOptions.RemoveEmptyEntries))
+				if (app == PROMO_APP && u.promoClicked.Contains(app) && u.promoRewarded.Add(app))
 				{
 					var reward = Grant(u, new[] { 2, 0, 5 });
 					reward["appId"] = app;
@@ -438,6 +438,7 @@ namespace GameServer
 				}
 			if (cpr.Count > 0) _c.r["cpr"] = cpr;
 			Friends(_c);
+			_c.r["invited"] = u.invited.Select(e => (object)J("pid", e)).ToList();
 		}
 
 		static void LobbyCrazy(Ctx _c)

@@ -38,6 +38,8 @@ namespace UnityEngine
 		{
 			calls.Add(_method + "(" + string.Join(", ", _args) + ")");
 			if (_method == "exists" && javaClass == "java.io.File") return (T)(object)System.IO.File.Exists((string)args[0]);
+			// the app-jump plugin's check: the other apps installed are those env STANDIN_INSTALLED_APPS=id,id names
+			if (_method == "isInstalledApplication") return (T)(object)(Array.IndexOf((Environment.GetEnvironmentVariable("STANDIN_INSTALLED_APPS") ?? "").Split(','), (string)_args[0]) >= 0);
 			return Answer<T>(_method);
 		}
 		// A static Java call with no result (e.g. a notification set or cancelled) is recorded in the log.

@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): sign-in as the local test user, a local Graph answer for /me (friends from settings), app requests and feed posts answered as sent.
+// Stand-in for the Facebook SDK (Facebook.Unity): sign-in as the local test user, a local Graph answer for /me (friends from settings), app requests (logged) and feed posts answered as sent.
 using System;
 using System.Collections.Generic;
 using MiniJSON;
@@ -86,6 +86,7 @@ namespace Facebook.Unity
 		public static void AppRequest(string _message, IEnumerable<string> _to, IEnumerable<object> _filters, IEnumerable<string> _excludeIds, int? _maxRecipients, string _data, string _title, FacebookDelegate<IAppRequestResult> _callback = null)
 		{
 			if (!IsLoggedIn) { Fail(_callback, "not logged in"); return; }
+			UnityEngine.Debug.Log("[Facebook] AppRequest " + _message + " to " + string.Join(",", _to ?? new string[0]));
 			_callback?.Invoke(new Result(new Dictionary<string, object> { { "request", (++lastId).ToString() }, { "to", new List<string>(_to ?? new string[0]) } }));
 		}
 
