@@ -118,7 +118,7 @@ namespace Tests
 				Assert.Contains("PanelPromotion(Clone)", screens[1]);
 				Assert.Contains("PanelNotice(Clone)", screens[2]);
 				Assert.Contains("PanelWebView(Clone)", screens[3]);
-				Assert.Contains("Application.OpenURL: market://details?id=com.pelvedex.cubiefriends", File.ReadAllText(Path.Combine(data, "host.log")));
+				Assert.Contains("Application.OpenURL: market://details?id=com.example.puzzle", File.ReadAllText(Path.Combine(data, "host.log")));
 
 				// clicked but not installed: no reward, the promotion again
 				string clicked = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 15", "screen");
@@ -126,7 +126,7 @@ namespace Tests
 				Assert.DoesNotContain("PanelPromoReward(Clone)", clicked);
 
 				// installed, the same day: the promotion reward, one notice, the web notice
-				Environment.SetEnvironmentVariable("STANDIN_INSTALLED_APPS", "com.pelvedex.cubiefriends");
+				Environment.SetEnvironmentVariable("STANDIN_INSTALLED_APPS", "com.example.puzzle");
 				string second = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 15", "screen", "tap BtnOk", "wait 2", "screen", "tap BtnClose", "wait 2", "screen");
 				screens = second.Split("== screen");
 				Assert.Contains("PanelPromoReward(Clone)", screens[1]);

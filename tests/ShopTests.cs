@@ -102,7 +102,7 @@ namespace Tests
 				// the payment for 130 cubes (the newest BtnBuy) is declined here, after the server gave out its payload
 				GameRun.Play(data, Lobby("tap Cube/BtnPlus", "wait 2", "tap BtnBuy", "wait 7"));
 				string payload = ((System.Collections.Generic.HashSet<string>)GameRun.GetServerUser(10001, "payloads")).Single();
-				StoreTookPayment(data, "com.pelvedex.cubie.cube130", payload, "GPA.1");
+				StoreTookPayment(data, "com.example.racing.cube130", payload, "GPA.1");
 				string restored = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 0.5", "screen", "wait 13", "tap BtnClose", "wait 2", "screen");
 				string[] screens = restored.Split("== screen");
 				Assert.Contains("@AD_0269", screens[1]);
@@ -110,7 +110,7 @@ namespace Tests
 				Assert.DoesNotContain("GPA.1", File.ReadAllText(Path.Combine(data, "billing.json")));
 
 				// a purchase whose payload the server never gave out is not granted
-				StoreTookPayment(data, "com.pelvedex.cubie.cube60", "10001:cube_2:n2", "GPA.2");
+				StoreTookPayment(data, "com.example.racing.cube60", "10001:cube_2:n2", "GPA.2");
 				string refused = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 0.5", "screen", "wait 13", "tap BtnClose", "wait 2", "screen");
 				screens = refused.Split("== screen");
 				Assert.Contains("@AD_0296", screens[1]);
@@ -126,7 +126,7 @@ namespace Tests
 				string data = LoginTests.NewAccount();
 				GameRun.Play(data, Lobby("tap Cube/BtnPlus", "wait 2", "tap BtnBuy", "wait 7"));
 				string payload = ((System.Collections.Generic.HashSet<string>)GameRun.GetServerUser(10001, "payloads")).Single();
-				StoreTookPayment(data, "com.pelvedex.cubie.cube130", payload, "GPA.1");
+				StoreTookPayment(data, "com.example.racing.cube130", payload, "GPA.1");
 				string refused = GameRun.Play(data, "wait 6", "tap BtnStart", "wait 0.5", "screen", "wait 13", "tap BtnClose", "wait 2", "screen");
 				string[] screens = refused.Split("== screen");
 				Assert.Contains("@AD_0271", screens[1]);

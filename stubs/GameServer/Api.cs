@@ -24,7 +24,7 @@ namespace GameServer
 			public float Float(string _key) { return float.TryParse(F(_key), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : 0f; }
 		}
 
-		public const string PROMO_APP = "com.pelvedex.cubiefriends";
+		public const string PROMO_APP = "com.example.puzzle";
 		private static readonly object sync = new object();
 		private static readonly Random rnd = new Random();
 		private static readonly Dictionary<int, User> users = new Dictionary<int, User>();

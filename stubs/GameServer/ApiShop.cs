@@ -12,8 +12,8 @@ namespace GameServer
 		record Prod(string id, int mt, int price, int amount, string sid, string icon, string name, int slot = 0, int[][] packages = null);
 
 		static readonly List<Prod> cubeProducts = new List<Prod> {
-			new Prod("cube_1", 4, 0, 10, "com.pelvedex.cubie.cube10", "1", "@SHOP_CUBE_1"), new Prod("cube_2", 4, 0, 60, "com.pelvedex.cubie.cube60", "4", "@SHOP_CUBE_2"),
-			new Prod("cube_3", 4, 0, 130, "com.pelvedex.cubie.cube130", "6", "@SHOP_CUBE_3"), new Prod("cube_ad", 5, 0, 1, string.Empty, "2", "@SHOP_CUBE_AD") };
+			new Prod("cube_1", 4, 0, 10, "com.example.racing.cube10", "1", "@SHOP_CUBE_1"), new Prod("cube_2", 4, 0, 60, "com.example.racing.cube60", "4", "@SHOP_CUBE_2"),
+			new Prod("cube_3", 4, 0, 130, "com.example.racing.cube130", "6", "@SHOP_CUBE_3"), new Prod("cube_ad", 5, 0, 1, string.Empty, "2", "@SHOP_CUBE_AD") };
 		static readonly List<Prod> coinProducts = new List<Prod> {
 			new Prod("coin_1", 2, 5, 500, string.Empty, "1", "@SHOP_COIN_1"), new Prod("coin_2", 2, 20, 2500, string.Empty, "2", "@SHOP_COIN_2"),
 			new Prod("coin_3", 2, 50, 7000, string.Empty, "3", "@SHOP_COIN_3") };
@@ -23,7 +23,7 @@ namespace GameServer
 		static readonly List<Prod> eventProducts = new List<Prod> {
 			new Prod("ev_box", 3, 10, 1, string.Empty, string.Empty, "@EV_BOX", 1), new Prod("ev_box_ad", 5, 0, 1, string.Empty, string.Empty, "@EV_BOX_AD", 1),
 			new Prod("ev_pack_coin", 1, 3000, 1, string.Empty, string.Empty, "@EV_PACK_1", 2, new[] { new[] { 41, 31, 1 }, new[] { 42, 3, 1 } }),
-			new Prod("ev_pack_cash", 4, 0, 1, "com.pelvedex.cubie.pack1", string.Empty, "@EV_PACK_2", 2, new[] { new[] { 2, 0, 50 }, new[] { 63, 0, 1 } }),
+			new Prod("ev_pack_cash", 4, 0, 1, "com.example.racing.pack1", string.Empty, "@EV_PACK_2", 2, new[] { new[] { 2, 0, 50 }, new[] { 63, 0, 1 } }),
 			new Prod("ev_pack_bube", 3, 30, 1, string.Empty, string.Empty, "@EV_PACK_3", 2, new[] { new[] { 22, 0, 3 }, new[] { 23, 0, 3 } }) };
 		static readonly int[][] boxRewards = { new[] { 1, 0, 1000 }, new[] { 2, 0, 5 }, new[] { 23, 0, 1 }, new[] { 63, 0, 1 }, new[] { 64, 0, 1 } };
 		// the lucky wheel's 8 slots and their weights

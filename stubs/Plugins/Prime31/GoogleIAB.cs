@@ -56,8 +56,8 @@ namespace Prime31
 		const int RESULT_ERROR = 6;
 		// the game's products as the store lists them: SKU → price in micros (USD)
 		static readonly Dictionary<string, long> catalog = new Dictionary<string, long> {
-			{ "com.pelvedex.cubie.cube10", 990000 }, { "com.pelvedex.cubie.cube60", 4990000 }, { "com.pelvedex.cubie.cube130", 9990000 },
-			{ "com.pelvedex.cubie.pack1", 2990000 } };
+			{ "com.example.racing.cube10", 990000 }, { "com.example.racing.cube60", 4990000 }, { "com.example.racing.cube130", 9990000 },
+			{ "com.example.racing.pack1", 2990000 } };
 		static bool logging;
 
 		public static void enableLogging(bool _shouldEnable) { logging = _shouldEnable; }
