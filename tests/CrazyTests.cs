@@ -26,24 +26,32 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CrazyRaceIsDrivenToTheGoal_TheClearPanelLeadsBackToTheReadyPanel()
+		public void CrazyRaceWithABoosterIsDrivenToTheGoal_TheReadyPanelReopensAfterClose_TheClearPanelLeadsBackToIt()
 		{
 			using (GameRun.Server(STAGE_25))
 			{
 				string data = LoginTests.NewAccount();
-				string output = GameRun.Play(data, TO_CRAZY.Concat(new[] { "screen", CUBIE, "wait 3", "screen", "tap BtnStart", "wait 2.5", "screen", "wait 3" })
-					.Concat(Touches(150)).Concat(new[] { "wait 5", "tap BtnSkip", "wait 3", "screen", "tap BtnNextStage", "wait 12", "screen" }).ToArray());
+				string output = GameRun.Play(data, TO_CRAZY.Concat(new[] { "screen", CUBIE, "wait 3", "tap BtnClose", "wait 3", CUBIE, "wait 3", "tap Item01", "screen",
+					"tap BtnStart", "wait 2.5", "screen", "wait 3" })
+					.Concat(Touches(150)).Concat(new[] { "wait 5", "tap BtnSkip", "wait 3", "screen", "tap BtnNextStage", "wait 12", "screen", "tap BtnClose", "wait 3", "screen" }).ToArray());
 				string[] screens = output.Split("== screen");
 				Assert.Contains("BtnCrazyWorld: sprite BtnCrazyWorld [button]", screens[1]);
+				// opened again after its Close, booster 1 picked
 				Assert.Contains("PanelGameReadyCrazy: panel", screens[2]);
 				Assert.Contains("LblStageNum: label \"@CRAZY_NAME_1\"", screens[2]);
+				Assert.Contains("Check: sprite IcoCheck", screens[2]);
+				Assert.Contains("LblDone: label \"@UI_BOOSTER_SELECTED\"", screens[2]);
 				Assert.Contains("-- scene UI_005_GameDungeon", output);
 				Assert.Contains("PanelGameLoadingCrazy(Clone)", screens[3]);
 				Assert.Contains("LblStage: label \"@CRAZY_NAME_1 1/5\"", screens[3]);
+				// booster 1 starts the race with a full skill gauge
+				Assert.Contains("BarGauge: bar 1.00", screens[3]);
 				Assert.Contains("PanelGameClearCrazy: panel", screens[4]);
 				Assert.Contains("BtnNextStage: sprite BtnNextStage [button]", screens[4]);
 				Assert.Contains("PanelGameReadyCrazy: panel", screens[5]);
 				Assert.Contains("Step1: sprite Crazy_Step_On", screens[5]);
+				// 3,300 coins less the booster's 300, with the race's 8
+				Assert.Contains("Lbl: label \"3,008\"", screens[6]);
 			}
 		}
 
