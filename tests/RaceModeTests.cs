@@ -139,7 +139,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void OneOnOneWinAgainstAFacebookFriendOffersTheRaceMessage_TheFriendGetsARevenge()
+		public void OneOnOneWinAgainstAFacebookFriendOffersTheRaceMessage_TheFriendsRevengePaysItsBooster_ARevengeAgainstHisExitIsWon()
 		{
 			using (GameRun.Server("GAME_SERVER_ACCOUNT_STAGE=10001=15,10002=15"))
 			{
@@ -161,15 +161,24 @@ namespace Tests
 				Assert.Contains("PanelSendRace2Msg(Clone)", screens[4]);
 				Assert.DoesNotContain("PanelSendRace2Msg(Clone)", screens[5]);
 
-				// Bob gets Alice's race as a message: his revenge races her ghost
-				string revenge = PlayAs("fb200", "fb100:Alice", bob, ENTER.Concat(new[] { "tap BtnPvp2", "wait 3", "screen", "tap BtnRevenge", "wait 3", "tap btnStart", "wait 10", "screen", "tap Screen", "wait 3" })
-					.Concat(DRIVE).Concat(new[] { "wait 12", "screen" }).ToArray());
+				// Bob gets Alice's race as a message: his revenge races her ghost with booster 1, bought for 300 coins, and he leaves it
+				string revenge = PlayAs("fb200", "fb100:Alice", bob, ENTER.Concat(new[] { "tap BtnPvp2", "wait 3", "screen", "tap BtnRevenge", "wait 3", "tap Boost1", "tap btnStart", "wait 10", "screen", "tap Screen", "wait 3" })
+					.Concat(EXIT).Concat(new[] { "screen" }).ToArray());
 				screens = revenge.Split("== screen");
 				Assert.Contains("LblName: label \"fb100\"", screens[1]);
 				Assert.Contains("LblTurn: label \"Turn 2\"", screens[1]);
 				Assert.Contains("LblName: label \"fb100\"", screens[2]);
 				Assert.DoesNotContain("MsgChallenge: label", screens[2]);
-				Assert.Contains("PanelGameClearRace2: panel", screens[3]);
+				Assert.Contains("BarGauge: bar 1.00", screens[3]);
+				Assert.Contains("PanelGameFailRace2: panel", screens[4]);
+				Assert.Contains("Lbl: label \"3,000\"", screens[5]);
+
+				// Alice's revenge: Bob left his race without a recording, so she wins it at the goal
+				string won = PlayAs("fb100", "fb200:Bob", alice, AGAIN.Concat(new[] { "tap BtnRace", "wait 2", "tap BtnPvp2", "wait 3", "tap BtnRevenge", "wait 3", "tap btnStart", "wait 10", "tap Screen", "wait 3" })
+					.Concat(DRIVE).Concat(new[] { "wait 12", "screen" }).ToArray());
+				string clear = won.Split("== screen")[1];
+				Assert.Contains("PanelGameClearRace2: panel", clear);
+				Assert.Contains("LblRank: label \"1\"", clear);
 			}
 		}
 	}

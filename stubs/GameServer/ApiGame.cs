@@ -378,7 +378,7 @@ namespace GameServer
 		static Dictionary<string, object> Ghost(User _owner, Record _rec)
 		{
 			return J("uid", _owner.uid.ToString(), "name", _owner.name, "carMid", _rec?.carMid ?? _owner.carMid, "petMid", _rec?.petMid ?? _owner.petMid,
-				"finished", 1, "time", _rec?.time ?? 20f + rnd.Next(1000) / 100f, "filename", _rec?.filename ?? string.Empty, "ghostData", _rec?.ghost ?? new List<string>());
+				"finished", _rec == null || _rec.ghost.Count > 0 ? 1 : 0, "time", _rec?.time ?? 20f + rnd.Next(1000) / 100f, "filename", _rec?.filename ?? string.Empty, "ghostData", _rec?.ghost ?? new List<string>());
 		}
 
 		static Dictionary<string, object> RaceStage(int _type, int _league, int _map, List<Dictionary<string, object>> _ghosts, string _rtid = null, int _turn = 0)
@@ -457,6 +457,7 @@ namespace GameServer
 				if (rec != null) map = rec.map;
 				turn = msg?.turn ?? 0;
 			}
+			if (!UseBoosters(_c)) { Fail(_c); return; }
 			u.playRivals = ghosts;
 			u.playType = type;
 			u.playRtid = id;
