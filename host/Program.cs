@@ -199,16 +199,17 @@ namespace Host
 
 		/// <summary>
 		/// An active object by path ("UI Root/Panel/BtnOk") or by name; the newest one wins, so a
-		/// name finds the button of the popup on top.
+		/// name finds the button of the popup on top. "Name#N" picks the Nth active one of same-named siblings.
 		/// </summary>
 		private GameObject Find(string _pathOrName)
 		{
 			GameObject found = null;
+			string[] parts = _pathOrName.Split('/');
 			foreach (GameObject root in EngineHost.RootObjects())
 			{
 				foreach (Transform t in root.GetComponentsInChildren<Transform>())
 				{
-					if (t.gameObject.activeInHierarchy && (t.name == _pathOrName || ScreenView.PathOf(t).EndsWith("/" + _pathOrName)))
+					if (t.gameObject.activeInHierarchy && Matches(t, parts, parts.Length - 1))
 					{
 						found = t.gameObject;
 					}
@@ -219,6 +220,32 @@ namespace Host
 				this.output.WriteLine("? no active object " + _pathOrName);
 			}
 			return found;
+		}
+
+		/// <summary>
+		/// Whether the path of _t ends with _parts up to _i.
+		/// </summary>
+		private static bool Matches(Transform _t, string[] _parts, int _i)
+		{
+			if (_i < 0)
+			{
+				return true;
+			}
+			if (_t == null)
+			{
+				return false;
+			}
+			string name = _parts[_i];
+			int hash = name.LastIndexOf('#'), nth = 0;
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+			{
+				name = name.Substring(0, hash);
+			}
+			if (_t.name != name || (nth > 0 && _t.parent != null && _t.parent.Cast<Transform>().Where(s => s.name == name && s.gameObject.activeSelf).ElementAtOrDefault(nth - 1) != _t))
+			{
+				return false;
+			}
+			return Matches(_t.parent, _parts, _i - 1);
 		}
 	}
 }

@@ -63,10 +63,5 @@ namespace Host
 			if (button != null) sb.Append(button.isEnabled ? " [button]" : " [button disabled]");
 			return sb.Length == 0 ? null : _go.name + ":" + sb.ToString();
 		}
-
-		public static string PathOf(Transform _t)
-		{
-			return _t.parent == null ? _t.name : PathOf(_t.parent) + "/" + _t.name;
-		}
 	}
 }

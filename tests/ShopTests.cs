@@ -38,8 +38,8 @@ namespace Tests
 			{
 				string data = LoginTests.NewAccount();
 				GameRun.SetServerUser(10001, "cube", 100);
-				// the last row: 7,000 coins for 50 cubes, twice (3,300 coins after the first day's stamp); the third time no cubes are left
-				string output = GameRun.Play(data, Lobby("tap Coin/BtnPlus", "wait 2", "screen", "tap BtnBuy", "wait 1", "screen", "tap BtnBuy", "wait 1", "screen",
+				// the second row, 2,500 coins for 20 cubes, then the last, 7,000 coins for 50 (3,300 coins after the first day's stamp); the last again: too few cubes
+				string output = GameRun.Play(data, Lobby("tap Coin/BtnPlus", "wait 2", "screen", "tap ItemShopCoin(Clone)#2/BtnBuy", "wait 1", "screen", "tap BtnBuy", "wait 1", "screen",
 					"wait 2", "tap BtnBuy", "wait 1", "tap BtnBuy", "wait 3", "tap BtnBuy", "wait 1", "screen", "tap BtnClose", "wait 1", "tap BtnClose", "wait 1", "screen"));
 				string[] screens = output.Split("== screen");
 				Assert.Contains("LblCount: label \"7,000\"", screens[1]);
@@ -47,8 +47,8 @@ namespace Tests
 				Assert.Contains("Panel12B_BuyComplete(Clone)", screens[3]);
 				Assert.Contains("PanelNeedCubic(Clone)", screens[4]);
 				Assert.DoesNotContain("Panel12A_BuyConfirm(Clone)", screens[4]);
-				Assert.Contains("Lbl: label \"17,300\"", screens[5]);
-				Assert.Contains("Lbl: label \"0\"", screens[5]);
+				Assert.Contains("Lbl: label \"12,800\"", screens[5]);
+				Assert.Contains("Lbl: label \"30\"", screens[5]);
 			}
 		}
 
