@@ -47,14 +47,15 @@ namespace Tests
 				string data = GameRun.NewDataFolder();
 				GameRun.Play(data, NEW_ACCOUNT);
 				string output = GameRun.Play(data, SUPPORT.Concat(new[] { "tap btnLanguage/btnLanguage", "wait 2", "screen", "tap 00", "wait 2", "screen",
-					"tap btnLanguage/btnLanguage", "wait 2", "tap 01", "wait 10", "screen" }).ToArray());
+					"tap btnLanguage/btnLanguage", "wait 2", "slide ScrollBar 1", "tap 00", "wait 10", "screen" }).ToArray());
 				string[] screens = output.Split("== screen");
 				Assert.Contains("Text: label \"Deutsch\"", screens[1]);
 				Assert.Contains("languageName: label \"English\"", screens[2]);
 				Assert.DoesNotContain("PanelLanguageSelection", screens[2]);
 				Assert.Contains("-- scene UI_003_Title", screens[2]);
 				Assert.DoesNotContain("-- scene UI_003_Title", screens[1] + screens[0].Substring(screens[0].IndexOf("UI_004_Lobby")));
-				Assert.Contains("WidTitleBI_de(Clone): sprite TitleBI_de", screens[3]);
+				// the list's end, the 15th language
+				Assert.Contains("WidTitleBI_zh-tw(Clone): sprite TitleBI_zh-tw", screens[3]);
 			}
 		}
 

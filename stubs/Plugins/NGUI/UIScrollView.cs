@@ -14,6 +14,15 @@ public class UIScrollView : MonoBehaviour
 	public Vector3 currentMomentum;
 
 	private UIPanel panel { get { return GetComponent<UIPanel>(); } }
+	private bool mSettingBar;
+
+	// The vertical bar shows the content's place and drives the view.
+	void Start()
+	{
+		if (verticalScrollBar == null) return;
+		UpdateScrollbars(false);
+		EventDelegate.Add(verticalScrollBar.onChange, UpdatePosition);
+	}
 
 	// No spring runs here.
 	public void DisableSpring() { }
@@ -60,25 +69,38 @@ public class UIScrollView : MonoBehaviour
 	{
 		UIPanel p = panel;
 		if (verticalScrollBar == null || p == null) return;
-		Bounds b = NGUIMath.WidgetBounds(transform, transform);
+		Bounds b = ContentBounds();
 		Vector4 r = p.finalClipRegion;
 		float content = b.size.y;
-		if (content <= r.w) { verticalScrollBar.barSize = 1f; verticalScrollBar.value = 0f; return; }
-		verticalScrollBar.barSize = r.w / content;
-		verticalScrollBar.value = (b.max.y - (r.y + r.w * 0.5f)) / (content - r.w);
+		mSettingBar = true;
+		verticalScrollBar.barSize = Mathf.Min(1f, r.w / content);
+		verticalScrollBar.value = content <= r.w ? 0f : (b.max.y - (r.y + r.w * 0.5f)) / (content - r.w);
+		mSettingBar = false;
 	}
 
 	// Moves the content to the place the vertical bar's value shows.
 	public void UpdatePosition()
 	{
 		UIPanel p = panel;
-		if (verticalScrollBar == null || p == null) return;
-		Bounds b = NGUIMath.WidgetBounds(transform, transform);
+		if (verticalScrollBar == null || p == null || mSettingBar) return;
+		Bounds b = ContentBounds();
 		Vector4 r = p.finalClipRegion;
 		float extra = b.size.y - r.w;
 		if (extra <= 0f) return;
 		float now = b.max.y - (r.y + r.w * 0.5f);
 		MoveRelative(new Vector3(0f, verticalScrollBar.value * extra - now, 0f));
+	}
+
+	// Bounds of the content; a UIWrapContent's rows count from its minIndex to its maxIndex, also those not laid out.
+	private Bounds ContentBounds()
+	{
+		Bounds b = NGUIMath.WidgetBounds(transform, transform);
+		UIWrapContent wrap = GetComponentInChildren<UIWrapContent>();
+		if (wrap == null || wrap.minIndex == wrap.maxIndex) return b;
+		Vector3 axis = movement == Movement.Vertical ? Vector3.up : Vector3.right;
+		b.Encapsulate(transform.InverseTransformPoint(wrap.transform.TransformPoint(axis * (wrap.minIndex - 0.5f) * wrap.itemSize)));
+		b.Encapsulate(transform.InverseTransformPoint(wrap.transform.TransformPoint(axis * (wrap.maxIndex + 0.5f) * wrap.itemSize)));
+		return b;
 	}
 }
 
@@ -143,22 +165,25 @@ public class UIWrapContent : MonoBehaviour
 		{
 			Transform t = mChildren[i];
 			if (t == null) continue;
-			Vector3 pos = t.localPosition;
+			Vector3 pos = t.localPosition, at = pos;
 			float d = horizontal ? pos.x - center.x : pos.y - center.y;
-			float shift = d < -span * 0.5f ? span : d > span * 0.5f ? -span : 0f;
-			if (shift == 0f)
+			bool far = d < -span * 0.5f || d > span * 0.5f;
+			// A far move shifts the child span by span while its index stays in bounds.
+			while (d < -span * 0.5f || d > span * 0.5f)
 			{
-				if (mFirstTime) UpdateItem(t, i);
-				continue;
+				float shift = d < 0f ? span : -span;
+				if (horizontal) pos.x += shift; else pos.y += shift;
+				int real = RealIndex(pos);
+				if (minIndex != maxIndex && (real < minIndex || maxIndex < real)) { allInRange = false; break; }
+				at = pos;
+				d += shift;
 			}
-			if (horizontal) pos.x += shift; else pos.y += shift;
-			int real = RealIndex(pos);
-			if (minIndex == maxIndex || (minIndex <= real && real <= maxIndex))
+			if (at != t.localPosition)
 			{
-				t.localPosition = pos;
+				t.localPosition = at;
 				UpdateItem(t, i);
 			}
-			else allInRange = false;
+			else if (mFirstTime && !far) UpdateItem(t, i);
 		}
 		if (mScroll != null) mScroll.restrictWithinPanel = !allInRange;
 	}
