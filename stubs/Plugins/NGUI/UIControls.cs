@@ -88,6 +88,12 @@ public class UIProgressBar : MonoBehaviour
 			EventDelegate.Execute(onChange);
 		}
 	}
+
+	// NGUI runs onChange once as the bar starts.
+	void Start()
+	{
+		EventDelegate.Execute(onChange);
+	}
 }
 
 public class UISlider : UIProgressBar { }
