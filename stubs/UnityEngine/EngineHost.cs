@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		public static string projectRoot;              // folder holding Assets/ (Resources, StreamingAssets)
 		public static Func<string, bool> sceneBuilder; // builds the named scene's roots; false = unknown scene
-		public static float frameStep = 1f / 30f;
+		public const float frameStep = 1f / 30f;
 		public static TextWriter log = Console.Error;
 		public static bool quitRequested;
 
