@@ -175,6 +175,17 @@ public class AdvClearRewardActor : MonoBehaviour
 
     void Clear()
     {
+        if (null != rewardBoxList)
+        {
+            for (int i = 0; i < rewardBoxList.Count; i++)
+            {
+                if (null != rewardBoxList[i])
+                {
+                    Destroy(rewardBoxList[i]);
+                }
+            }
+        }
+        nextRewardBox = null;
         rewardBoxs = new Dictionary<int, GameObject>();
         rewardBoxList = new List<GameObject>();
 
@@ -265,7 +276,7 @@ public class AdvClearRewardActor : MonoBehaviour
             SetAlpha(curAlphaRewardBoxStageID, 1f);
         }
 
-        if (!rewardBoxs.ContainsKey(G.stageId))
+        if (!rewardBoxs.ContainsKey(_stageID))
         {
             return;
         }
