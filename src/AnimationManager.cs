@@ -132,14 +132,17 @@ public class AnimationManager
         Sequence seq = DOTween.Sequence().SetLoops(1, LoopType.Yoyo);
         tweens[_type] = seq;
 
-        StoppableCoroutine loop = new StoppableCoroutine(CreateTween_FakeLoop(_type, _duration));
+        StoppableCoroutine loop = new StoppableCoroutine(CreateTween_FakeLoop(_type, _duration, seq));
         ctlCar.StartCoroutine(loop);
     }
 
-    private IEnumerator CreateTween_FakeLoop(TYPE_CAR_TWEEN _type, float _duration)
+    private IEnumerator CreateTween_FakeLoop(TYPE_CAR_TWEEN _type, float _duration, Sequence _seq)
     {
         yield return new CTSWaitForSeconds(_duration);
-        ClearTween(_type);
+        if (tweens.ContainsKey(_type) == true && tweens[_type] == _seq)
+        {
+            ClearTween(_type);
+        }
     }
 
     private void AddGhostLog(TYPE_CAR_TWEEN _type, float _duration, int _amount, float _xz)
