@@ -67,6 +67,10 @@ public class AssetBundleDownloader : MonoBehaviour {
         for (int q = this.queue.Count - 1; q > -1; --q) {
             if (this.queue[q].name == _abName) {
                 this.queue.RemoveAt(q);
+
+                if (null != this.multiHandler) {
+                    this.multiHandler.OnComplete(_abName, false);
+                }
             }
         }
 
@@ -74,6 +78,10 @@ public class AssetBundleDownloader : MonoBehaviour {
         if (this.requests.Has(_abName)) {
             this.requests[_abName].Kill();
             this.requests.Remove(_abName);
+
+            if (null != this.multiHandler) {
+                this.multiHandler.OnComplete(_abName, false);
+            }
 
             this.StartCoroutine(ProcDownload_Next());
         }
