@@ -23,6 +23,8 @@ public abstract class Base3DView : MonoBehaviour {
 
 	private Vector3 originLocalPos = Vector3.zero;
 
+	private int loadSeq;
+
 	private void Awake() {
 		originLocalPos = transform.localPosition;
 	}
@@ -43,9 +45,10 @@ public abstract class Base3DView : MonoBehaviour {
 		if (!string.IsNullOrEmpty(this.ab) && this.ab != ab) AssetBundleManager.instance.CancelDownload(this.ab);
 		this.res = res;
 		this.ab = ab;
+		int seq = ++loadSeq;
 
 		AssetBundleManager.instance.LoadBundle(this.ab, (AssetBundle _bundle) => {
-			if (_bundle == null || _bundle.name != this.ab) return;
+			if (_bundle == null || _bundle.name != this.ab || seq != loadSeq) return;
 			model = ResourceUtil.CreateGameObject(null, this.res, this.ab);
 			float scale = model.transform.lossyScale.x;
 			model.transform.parent = null;
