@@ -337,6 +337,8 @@ public class BasePanel : MonoBehaviour {
 		
 		tweens = null;
 		owner = null;
+		onEndCallbackParam = null;
+		onEndCallbackWithParam = false;
 		isClosing = false;
 		isTweenCompleted = false;
 		
