@@ -294,6 +294,8 @@ public class BuilderNormalTrack : MonoBehaviour {
 			for (int i = 0; i < bossDataList.Count; ++i) {
 				BuilderUtil.CreateBoss(bossDataList[i], _track, _parents);
 			}
+			delayedDataList.Clear();
+			bossDataList.Clear();
 
 			// Throws if no _GamePlayCore object with a GameModeBase exists in the scene.
 			GameModeBase _gameModeBase = GameObject.Find("_GamePlayCore").GetComponent<GameModeBase>();
