@@ -131,7 +131,7 @@ public static class BuilderUtil {
 
     public static GameObject CreateBg( string _data, Transform _track ) {
         string[] strings = _data.Split('|');
-        return strings.Length > 1 ? CreateBlock( string.Empty, _track, PrefabUtil.GetGameBg(strings[1]), strings[2].ToVector3(), Vector3.zero) : null;
+        return strings.Length > 1 ? CreateBlock( string.Empty, _track, PrefabUtil.GetGameBg(strings[1]), strings.Length > 2 ? strings[2].ToVector3() : Vector3.zero, Vector3.zero) : null;
     }
 
     /**
