@@ -34,6 +34,11 @@ namespace CABuilder
 				
 				public void RemoveAllListeners(MapBuilderEventType _type)
 				{
+						if( this.listeners.Has(_type) == false )
+						{
+								return;
+						}
+						
 						this.listeners[_type].Clear();
 						this.listeners.Remove(_type);
 				}
@@ -84,9 +89,10 @@ namespace CABuilder
 								{
 										if( this.listeners[_e.type].Count > 0 )
 										{
-												for(int i=0; i < this.listeners[_e.type].Count; i ++)
+												var snapshot = new List<Delegate>(this.listeners[_e.type]);
+												for(int i=0; i < snapshot.Count; i ++)
 												{
-														var listener = this.listeners[_e.type][i];
+														var listener = snapshot[i];
 														
 														(listener as Action<T>).Invoke(_e);
 												}
