@@ -64,7 +64,7 @@ public class CamFrustum : SingletonMB2<CamFrustum> {
 	}
 
 	private Plane[] GetFrustumPlanes(){
-		if(curCamPos != cam.transform.position ||
+		if(planes == null || curCamPos != cam.transform.position ||
 			curCamRot != cam.transform.rotation){
 			curCamPos = cam.transform.position;
 			curCamRot = cam.transform.rotation;
