@@ -108,6 +108,7 @@ public class CarBodyAnimation : MonoBehaviour
     public void ForcePlay(TYPE_CAR_BODY_BASE_ANIM _type, bool _unlock = false)
     {
         isSkill = false;
+        locked = false;
         Stop();
         Play(_type);
         locked = !_unlock;
@@ -116,6 +117,7 @@ public class CarBodyAnimation : MonoBehaviour
     public void ForcePlay(TYPE_CAR_BODY_EXTRA_ANIM _type, bool _unlock = false)
     {
         isSkill = false;
+        locked = false;
         Stop();
         Play(_type);
         locked = !_unlock;
@@ -125,7 +127,14 @@ public class CarBodyAnimation : MonoBehaviour
     {
         locked = false;
         Stop();
-        Play(extraAnimType);
+        if (extraAnimType == TYPE_CAR_BODY_EXTRA_ANIM.None)
+        {
+            Play(baseAnimType);
+        }
+        else
+        {
+            Play(extraAnimType);
+        }
         locked = true;
     }
 
