@@ -26,13 +26,13 @@ public class CombineBlocks : MonoBehaviour
         List<List<UnityEngine.CombineInstance>> submeshCombiners = new List<List<UnityEngine.CombineInstance>>();
         for (int meshFilterIndex = 0; meshFilterIndex < mbesh_filter_list.Count; meshFilterIndex++)
         {
-            MeshFilter[] meshFilters = mbesh_filter_list[meshFilterIndex].GetComponentsInChildren<MeshFilter>();
+            MeshFilter[] meshFilters = mbesh_filter_list[meshFilterIndex].GetComponents<MeshFilter>();
             usedBlocks[meshFilterIndex] = mbesh_filter_list[meshFilterIndex].gameObject;
             foreach (MeshFilter candidate in meshFilters)
             {
                 var meshRenderer = candidate.GetComponent<MeshRenderer>();
 
-                if (mbesh_filter_list[meshFilterIndex].sharedMesh == null)
+                if (candidate.sharedMesh == null)
                 {
                     // なぜかメッシュがない。
                     break;
