@@ -38,7 +38,7 @@ public class CrazyCompleteActor : MonoBehaviour
         yield return new WaitForSeconds(_delay);
         
         PopupControl.OpenBlockPopup(TYPE_BLOCK_SCREEN.normal);
-        OnEnd_PlayCompleteEffectAct();
+        yield return StartCoroutine(PlayCompleteEffectAct());
     }
 
     private IEnumerator PlayCompleteEffectAct()
