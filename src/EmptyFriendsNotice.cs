@@ -21,6 +21,10 @@ public class EmptyFriendsNotice : MonoBehaviour
 			root.SetActive( true );
 			EventDelegate.Set( btnInvite.onClick, OnClick_Invite );
 		}
+		else
+		{
+			root.SetActive( false );
+		}
 	}
 
 	private void Awake()
