@@ -95,7 +95,7 @@ public class GameCenterPlatform : ISocialGamePlatform
 		}
 
 		completeHandle = _onComplete;
-		UnityEngine.Social.ReportProgress( _achievementID, _curStep, ProcUpdateAchievement_Complete );
+		UnityEngine.Social.ReportProgress( _achievementID, _curStep / _totalStep * 100f, ProcUpdateAchievement_Complete );
 	}
 
 	void ProcUpdateAchievement_Complete( bool _success ) {
