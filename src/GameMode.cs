@@ -414,7 +414,7 @@ public class GameModeRace : GameModeBase
         Game.result.AppendActionLog(ctlCar.ctlLogger.Save(isClear, G.stageId.ToString()));
 		Game.result.logCount = ctlCar.ctlLogger.GetCountEx()  + "," + Game.result.comboMax.ToString();
 		Game.result.rank = _isClear ? mgrGhost.finished + 1 : (G.LOBBY_RAC.stage.ghostMax + 1);
-		Game.result.isDead = _isClear;
+		Game.result.isDead = !_isClear;
 
 		if (ctlCar.ghostRec != null && ctlCar.ghostRec.isAvailable) {
 			if (_isClear)
@@ -433,7 +433,7 @@ public class GameModeRace : GameModeBase
         if (EveryplayControl.IsRecordStarted())
         {
             Dictionary<string, object> eventArguments = new Dictionary<string, object>();
-            eventArguments.Add("status", "CLEAR");
+            eventArguments.Add("status", _isClear ? "CLEAR" : "FAIL");
             eventArguments.Add("stage", G.LOBBY_RAC.stage.id);
             eventArguments.Add("score", Game.result.score);
             eventArguments.Add("combo", Game.result.comboMax);
