@@ -48,6 +48,9 @@ public class GameSetting : MonoBehaviour {
     }
 
     private void OnDestroy() {
+        if (G.ED != null) {
+            G.ED.RemoveEventListener<EUIEvent>(CubieEventType.CHANGE_GAME_QUALITY_BAR, OnChangeGameQualityBar);
+        }
         // The value is written only when MathUtil.IsSame reports a difference, and G.gameQuality
         // is updated together with the stored setting.
         if (!MathUtil.IsSame(UserStorage.Setting.gameQuality, gameQuality)) {
