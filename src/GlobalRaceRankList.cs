@@ -22,6 +22,11 @@ public class GlobalRaceRankList : ScrollViewBase
     {
         onInit = _onInit;
         RequestGlobalRaceRank();
+        UpdateMyRankInfo();
+    }
+
+    private void UpdateMyRankInfo()
+    {
         labelMyName.text = G.ME.name;
         labelMyRank.text = string.Format("{0}", G.LOBBY_RAC.rank);
         if (G.LOBBY_RAC.rank > 100)
@@ -65,6 +70,7 @@ public class GlobalRaceRankList : ScrollViewBase
     private void OnSuccess_RequestGlobalRaceRank(Dictionary<string, object> _json)
     {
         G.LOBBY_RAC.UpdateByJson(_json["rac"] as Dictionary<string, object>);
+        UpdateMyRankInfo();
         int rankTotal = int.Parse(_json["rankTotal"].ToString());
         G.DispatchEvent(EventCreator.ReceiveTotalRaceUserCountFromServer(rankTotal));
 
