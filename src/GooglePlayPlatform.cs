@@ -84,7 +84,7 @@ public class GooglePlayPlatform : ISocialGamePlatform {
 	// 実績更新
 	public void UpdateAchievement( string _achievementID, float _prevStep, float _curStep, float _totalStep, Action< bool > _onComplete ) {
 		completeHandle = _onComplete;
-		UnityEngine.Social.ReportProgress( _achievementID, _curStep, ProcUpdateAchievement_Complete );
+		UnityEngine.Social.ReportProgress( _achievementID, ( double )_curStep / _totalStep * 100.0, ProcUpdateAchievement_Complete );
 	}
 	void ProcUpdateAchievement_Complete( bool _success ) {
 		CallComplete( _success );
