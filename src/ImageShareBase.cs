@@ -16,6 +16,13 @@ public abstract class ImageShareBase
 		}
 		catch(System.Exception e)
 		{
+			try
+			{
+				File.Delete(GetImagePath());
+			}
+			catch(System.Exception)
+			{
+			}
 			Fabric.Crashlytics.Crashlytics.RecordCustomException(e.GetType().Name, e.Message, e.StackTrace);
 			PopupControl.ShowGameNotification("@UI_DYN_ERROR_DESC_8", 5f);
 		}
