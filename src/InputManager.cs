@@ -75,6 +75,7 @@ public abstract class InputManager : MonoBehaviour {
 
 		if ( 0 < controlList.Count ) {
 			popupInfoList.Add( new PopupInfo( _e.popupType , controlList ) );
+			inputTargetIndex = 0;
 			UpdateInputTarget();
 		}
 	}
