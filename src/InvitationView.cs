@@ -133,6 +133,7 @@ public class InvitationView : PageViewBase {
                     PopupControl.OpenPopup(TYPE_POPUP.invitationConfirm, base.gameObject) as PanelInvitationConfirm;
 				popup.Init();
                 popup.OnClosePanel = delegate() {
+                    ClearTargets();
                     SortDataList(itemDataList);
                     UpdateCurPage();
                 };
