@@ -88,7 +88,17 @@ public class ItemAchievementList : ScrollViewItemBase
 
 	private void InitRewardIcon()
 	{
-		if (realData.info.reward == null) { return; }
+		if (realData.info.reward == null)
+		{
+			imgReward.spriteName = string.Empty;
+			imgRewardShadow.spriteName = string.Empty;
+			lblReward.text = string.Empty;
+
+			imgReward2.spriteName = string.Empty;
+			imgReward2Shadow.spriteName = string.Empty;
+			lblReward2.text = string.Empty;
+			return;
+		}
 
 		imgReward.spriteName = realData.info.reward.icon;
 		imgRewardShadow.spriteName = realData.info.reward.icon;
