@@ -11,6 +11,8 @@ public class ItemRewardAct : MonoBehaviour
 	[SerializeField] private TweenScale tweenScaleToFinal;
 
 	private Vector3 beginPos = Vector3.zero;
+	private Transform iconParent;
+	private Vector3 iconLocalPos = Vector3.zero;
 
 	private int perCount;
 	private TYPE_REWARD rewardType;
@@ -23,6 +25,8 @@ public class ItemRewardAct : MonoBehaviour
 	// 내부에서 값이 정해지니깐 Init에서 초기화
 	public void Init( int _perCount ,TYPE_REWARD _rewardType, Vector3 _firstTargetPos, float _firstDuration, Vector3 _finalTargetPos, float _finalDuration, float _finalStartDelay, System.Action _onEnd )
 	{
+		icon.transform.parent = iconParent;
+		icon.transform.localPosition = iconLocalPos;
 		beginPos = icon.transform.position;
 		
 		perCount = _perCount;
@@ -41,6 +45,8 @@ public class ItemRewardAct : MonoBehaviour
 	//--------------------------- Init ------------------------------
 	private void Awake()
 	{
+		iconParent = icon.transform.parent;
+		iconLocalPos = icon.transform.localPosition;
 		InitTween();
 	}
 
