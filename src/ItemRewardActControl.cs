@@ -32,6 +32,14 @@ public class ItemRewardActControl : MonoBehaviour
 
 		actItemCount = GetActItemCount( _itemCount );
 
+		if( actItemCount == 0 )
+		{
+			HideAll();
+			actItemCount = 1;
+			OnEnd_ItemRewardAct();
+			return;
+		}
+
 		Act( _rewardType, _finalTargetPos );
 	}
 
@@ -146,9 +154,11 @@ public class ItemRewardActControl : MonoBehaviour
 
 	void Update()
 	{
+#if UNITY_EDITOR
 		if( Input.GetKeyDown( KeyCode.Alpha1 ))
 		{
 			Play( TYPE_REWARD.coin, actList.Count, Vector3.zero, () => {} );
 		}	
+#endif
 	}
 }
