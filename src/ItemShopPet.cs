@@ -194,6 +194,7 @@ public class ItemShopPet : ScrollViewItemBase
 	void SetFocus(int _focusPid)
 	{
 		bool	value	= _focusPid == realData.petInfo.card.pid;
+		focused	= value;
 		
 		// Every focus event resets the rotation, so turning restarts from facing forward.
 		modelTF.localRotation	= Quaternion.identity;
