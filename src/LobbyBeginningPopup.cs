@@ -78,7 +78,7 @@ public class LobbyBeginningPopup : MonoBehaviour
         }
         else
         {
-            OpenNotice_End();
+            OpenLeagueRestart();
         }
     }
     #endregion
@@ -89,7 +89,7 @@ public class LobbyBeginningPopup : MonoBehaviour
     {
         if (G.NOTICE.infos.IsNullOrEmpty())
         {
-            OpenNotice_End();
+            OpenLeagueRestart();
             return;
         }
 
@@ -136,6 +136,7 @@ public class LobbyBeginningPopup : MonoBehaviour
 
     void OpenLeagueRestart_End()
     {
+        leagueRestarted = false;
         ProcEnd();
     }
     #endregion
