@@ -57,7 +57,7 @@ public class LobbyCrazyMgr : LobbySceneMgrBase
 		crazyRoot.SetActive(_enabled);
 
 		ShowModel(!_enabled);
-		if (!TG.NavUnlock(LOCK_NAV.Crazy))
+		if (!TG.NavUnlock(LOCK_NAV.Crazy) || null == objectButtons)
 			return;
 		
 		for (int i=0; i<objectButtons.Count; i++) {
