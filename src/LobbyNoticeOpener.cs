@@ -24,7 +24,7 @@ public class LobbyNoticeOpener : MonoBehaviour
         }
         else
         {
-            OnEndNoticePanel();
+            OnEndAll();
         }
     }
 
