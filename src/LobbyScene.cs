@@ -117,6 +117,7 @@ public class LobbyScene : SceneBase
 		if(string.IsNullOrEmpty(UserStorage.User.userId)){
 			// ストレージクリアしてタイトルシーンに戻る
 			UserStorage.Clear();
+			SceneChanger.ChangeToTitle();
 			return;
 		}
 
@@ -1248,6 +1249,7 @@ public class LobbyScene : SceneBase
 				if(_gameReady) {
 					StageMgr.OpenPanel_GameReady();
 				}
+				PlayNextInitSchedule();
 			});
 		});
 		curScheduleIndex = -1;
