@@ -99,6 +99,8 @@ public class LobbySceneChanger : MonoBehaviour {
 	}
 
 	void Update() {
+		if (!Debug.isDebugBuild) return;
+
 		if (Input.GetKeyDown(KeyCode.Alpha1)) {
 			Time.timeScale = 0.3f;
 		}

@@ -75,6 +75,8 @@ namespace UnityEngine
 		public static void LogWarning(object _message) => Write("Warning: ", _message);
 		public static void LogError(object _message) => Write("Error: ", _message);
 		public static void LogException(Exception _e) => Write("Exception: ", _e);
+		// The host runs the game as a store build.
+		public static bool isDebugBuild => false;
 	}
 
 	// Kept in <persistentDataPath>/playerprefs.json, written through on every change.
