@@ -349,6 +349,6 @@ public class LoginManager : SingletonMB<LoginManager> {
     void ProcLogout_Done() {
         var _complete = this.onCompleteLogout;
         this.onCompleteLogout = null;
-        if (_complete != null) _complete(false);
+        if (_complete != null) _complete(true);
     }
 }
