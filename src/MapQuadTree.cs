@@ -187,6 +187,7 @@ public class MapQuadTree {
 			boundsSphere.name = string.Format("{0}_QT_{1}", boundsSphere.name, index);
 			boundsSphere.transform.position = center;
 			boundsSphere.transform.localScale = Vector3.one;
+			boundsSphere.SetActive(false);
 
 			return false;
 		}
