@@ -38,13 +38,19 @@ public class PanelBatteryCrazy : BasePanel
         if (G.BATTERY.GetCount(TYPE_BATTERY.crazy) == 0)
         {
             NGUITools.SetActive(widBattery0.gameObject, true);
+            NGUITools.SetActive(widBattery1234.gameObject, false);
+            NGUITools.SetActive(widBattery5.gameObject, false);
         }
         else if (G.BATTERY.GetCount(TYPE_BATTERY.crazy) < 5)
         {
+            NGUITools.SetActive(widBattery0.gameObject, false);
             NGUITools.SetActive(widBattery1234.gameObject, true);
+            NGUITools.SetActive(widBattery5.gameObject, false);
         }
         else
         {
+            NGUITools.SetActive(widBattery0.gameObject, false);
+            NGUITools.SetActive(widBattery1234.gameObject, false);
             NGUITools.SetActive(widBattery5.gameObject, true);
         }
 
