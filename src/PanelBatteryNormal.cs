@@ -306,6 +306,8 @@ public class PanelBatteryNormal : BasePanel
 
 	private void ProcBuy_Error( TYPE_ERROR_MSG _type )
 	{
+		PopupControl.ToggleMiniLoadingPopup( false );
+
 		DestroyWithTween();
 	}
 	
