@@ -262,7 +262,8 @@ public class PanelBatterySend : BasePanel
 
         if (_json.Has("result"))
         {
-            List<Dictionary<string, object>> _results = _json["result"] as List<Dictionary<string, object>>;
+            List<object> _raw = _json["result"] as List<object>;
+            List<Dictionary<string, object>> _results = _raw == null ? null : _raw.ConvertAll(o => o as Dictionary<string, object>);
             if (!_results.IsNullOrEmpty())
             {
                 foreach (Dictionary<string, object> _info in _results)
@@ -310,7 +311,8 @@ public class PanelBatterySend : BasePanel
 
         if (_json.Has("result"))
         {
-            List<Dictionary<string, object>> _results = _json["result"] as List<Dictionary<string, object>>;
+            List<object> _raw = _json["result"] as List<object>;
+            List<Dictionary<string, object>> _results = _raw == null ? null : _raw.ConvertAll(o => o as Dictionary<string, object>);
             if (!_results.IsNullOrEmpty())
             {
                 foreach (Dictionary<string, object> _info in _results)
