@@ -162,6 +162,14 @@ public class PanelEventShop : BasePanel
             PopupControl.ToggleMiniLoadingPopup(false);
             SetRemainTime(_json);
             eventShopList.Init(ParsingToItemDataList(_json));
+
+            if (0 < shopInfoRequestQueue.Count)
+            {
+                Action request = shopInfoRequestQueue[0];
+                shopInfoRequestQueue.RemoveAt(0);
+
+                request();
+            }
         });
     }
 
