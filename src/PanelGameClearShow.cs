@@ -44,6 +44,12 @@ public class PanelGameClearShow : BasePanel
         base.InitPanel();
     }
 
+    void OnDestroy()
+    {
+        if (G.ED != null)
+            G.ED.RemoveEventListener<EScoreEvent>(CubieEventType.INCR_BONUS_SCORE, OnBonusScore);
+    }
+
     void Update()
     {
         if(curr == last)
