@@ -47,8 +47,11 @@ public class PanelGameLoadingRace : BasePanel
     private void StartCubieAct()
     {
         TweenPosition tp = null;
+        int userCnt = G.LOBBY_RAC.stage.ghostUsers.Count;
         for (int i = 0; i < objCarHolder.Length; i++)
         {
+            if (i > userCnt)
+                continue;
             objCarHolder[i].gameObject.SetActive(true);
             tp = objCarHolder[i];
             tp.enabled = true;
