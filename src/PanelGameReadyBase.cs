@@ -182,7 +182,10 @@ public abstract class PanelGameReadyBase : BasePanel
 	{
 		var arrRewards = _json["lucky"] as List<object>;
 		if (arrRewards.IsNullOrEmpty())
+		{
+			HideAdButton();
 			return;
+		}
 		
 		adReward = new DReward( arrRewards[0] as Dictionary<string, object> );
 	}
