@@ -307,15 +307,15 @@ public abstract class PanelInvenBase : BasePanel
 		if (data.isNew == true)
 		{
 			// The server is asked to clear the mark, and the local flags are cleared at once. The
-			// current group's hasNew flag is also cleared, so the group list loses its mark even
-			// if other items in that group are still new.
+			// current group's hasNew flag is also cleared once no item in that group is still new,
+			// so the group list loses its mark.
 			RemoveNew(pid);
 
 			data.isNew = false;
 			groupDetailList.UpdateNewMark();
 
 			var ggData = invenGroupList.GetData(curGID);
-			if (ggData.hasNew == true)
+			if (ggData.hasNew == true && !invenDataList.Exists(e => e.isNew))
 			{
 				ggData.hasNew = false;
 			}
