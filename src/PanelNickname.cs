@@ -50,7 +50,7 @@ public class PanelNickname : BasePanel
 	private bool IsValid(string _nick)
 	{
 		// 닉네임은 한글기준 2글자, 영문기준 6글자(한글 3byte + 영문 1byte)
-		if (Encoding.UTF8.GetByteCount(_nick) <= 6)
+		if (Encoding.UTF8.GetByteCount(_nick) < 6)
 		{
 			NGUITools.SetActive(widErrorLength.gameObject, true);
 			return false;
