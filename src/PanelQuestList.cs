@@ -141,7 +141,7 @@ public class PanelQuestList : BasePanel {
 		int[] storedClosedQuests = UserStorage.Game.closedQuests;
 		closedList = new List<DQuest>( closedInfos );
 
-		for( int i = 1, length = storedClosedQuests.Length; i < length; i ++ ) {
+		for( int i = 0, length = storedClosedQuests.Length; i < length; i ++ ) {
 			int storedQuestId = storedClosedQuests[ i ];
 
 			if( pushedClosedQuests.IndexOf( storedQuestId ) == -1 ) {
@@ -365,7 +365,9 @@ public class PanelQuestList : BasePanel {
 		// Scrolling is turned on only when there are more items than the four that fit.
 		widItemList.enabled = items.Count > 4;
 		// The header shows the first in-progress quest in sorted order.
-		curQuest.Init( gameObject, progressInfos[ 0 ] );
+		if( progressInfos.Length > 0 ) {
+			curQuest.Init( gameObject, progressInfos[ 0 ] );
+		}
 	}
 
 	// procedure
