@@ -9,6 +9,7 @@ public class PanelRewardConfirmWithTween : PanelRewardConfirmBase
 
 	#region Private Variables
 	private		List<UITweener>		rewardTweenList			= null;
+	private		int					remainingTweenCount		= 0;
 	#endregion
 
 	#region Overrides
@@ -33,6 +34,7 @@ public class PanelRewardConfirmWithTween : PanelRewardConfirmBase
 		if (rewardTweenList.Count == 0) { return; }
 
 		// Tween 종료 콜백 구독
+		remainingTweenCount = rewardTweenList.Count;
 		for (int i = 0, end = rewardTweenList.Count; i < end; ++i)
 		{
 			rewardTweenList[i].SetOnFinished(OnEnd_RewardTween);
@@ -44,6 +46,8 @@ public class PanelRewardConfirmWithTween : PanelRewardConfirmBase
 	// 보상 애니메이션 종료시 호출되는 이벤트
 	private void OnEnd_RewardTween()
 	{
+		if (remainingTweenCount <= 0) { return; }
+		if (--remainingTweenCount > 0) { return; }
 		ShowCloseButton();
 	}
 
