@@ -224,6 +224,8 @@ public class PanelShopCube : BasePanel {
 
         ItemShopCube itemAd = info2item[prodAdTarget];
 
+        infos[infos.IndexOf(prodAdTarget)] = prodAd;
+
         itemAd.Init(gameObject, prodAd);
 
         info2item.Remove(prodAdTarget);
