@@ -15,7 +15,7 @@ public class PanelTutorial : BasePanel
 
     public void SetDialogues()
     {
-        if (dialogues != null)
+        if (!dialogues.IsNullOrEmpty())
         {
             for (int i = 0; i < dialogues.Length; i++)
             {
