@@ -207,6 +207,7 @@ public class PanelUpdate : BasePanel
 		try
 		{
 			File.WriteAllBytes(text, _response);
+			UserStorage.Setting.dataVersion = this.dataVersion;
 		}
 		catch (Exception ex)
 		{
@@ -214,7 +215,6 @@ public class PanelUpdate : BasePanel
 			Crashlytics.RecordCustomException(ex.GetType().Name, ex.Message, ex.StackTrace);
 			PopupControl.ShowGameNotification("@UI_DYN_ERROR_DESC_8", 5f);
 		}
-		UserStorage.Setting.dataVersion = this.dataVersion;
 		this.ProcDownload_Data_End();
 	}
 
@@ -267,6 +267,11 @@ public class PanelUpdate : BasePanel
 					}
 				}
 			}
+			catch (Exception ex)
+			{
+				Debug.LogError(string.Format("[INIT CORE] PanelUpdate:: {0}:: {1}", "ProcDownload_L10N_ZIP_Complete", ex.Message));
+				text = string.Empty;
+			}
 			finally
 			{
 				if (zipFile != null)
@@ -278,7 +283,7 @@ public class PanelUpdate : BasePanel
 				}
 			}
 		}
-		// An empty result, from an archive with no file entries or only empty ones, skips saving
+		// An empty result, from an unreadable archive or one with no file entries or only empty ones, skips saving
 		// and leaves the stored version unchanged, so the next start tries again.
 		if (!string.IsNullOrEmpty(text))
 		{
@@ -312,13 +317,13 @@ public class PanelUpdate : BasePanel
 		try
 		{
 			File.WriteAllBytes(text, _response);
+			UserStorage.Setting.l10nVersion = this.l10nVersion;
 		}
 		catch (Exception ex)
 		{
 			Crashlytics.RecordCustomException(ex.GetType().Name, ex.Message, ex.StackTrace);
 			PopupControl.ShowGameNotification("@UI_DYN_ERROR_DESC_8", 5f);
 		}
-		UserStorage.Setting.l10nVersion = this.l10nVersion;
 		// Pointing Localization at G.LoadLocalization and clearing localizationHasBeenSet makes
 		// NGUI reload its strings on the next lookup, so it reads the file just written.
 		Localization.loadFunction = new Localization.LoadFunction(G.LoadLocalization);
