@@ -43,7 +43,7 @@ public class PanelUserInfo : BasePanel
 			lblRank.text = string.Format( "Race Rank - {0}", _info.rank );
 			lblCarCount.text = string.Format( "{0} / {1}", _info.carCount, Singleton<TableCardCar>.instance.count );
 			lblPetCount.text = string.Format( "{0} / {1}", _info.petCount, Singleton<TableCardPet>.instance.count );
-			lblStage.text = string.Format( "collection - {0}%", ( ( (float)( _info.carCount + _info.petCount ) / (float)( Singleton<TableCardCar>.instance.count + Singleton<TableCardPet>.instance.count ) ) * 100 ).ToString("N2") );
+			lblStage.text += string.Format( "\ncollection - {0}%", ( ( (float)( _info.carCount + _info.petCount ) / (float)( Singleton<TableCardCar>.instance.count + Singleton<TableCardPet>.instance.count ) ) * 100 ).ToString("N2") );
 		});
     }
 
