@@ -139,6 +139,7 @@ public class PanelWebViewBase : BasePanel {
 			_message => {
 				if(_message == "ON_BACK") {
 					waitClosing = true;
+					DestroyWithTween();
 				} else if(_message == "CLOSE_WEBVIEW") {
 					waitClosing = true;
 					DestroyWithTween();
