@@ -23,6 +23,11 @@ public class RaceTopRankInfoManager : MonoBehaviour
             pivotList[i].gameObject.SetActive(false);
         }
 
+        for (int i = 0; i < userInfoList.Count; i++)
+        {
+            NGUITools.SetActive(userInfoList[i].gameObject, false);
+        }
+
         if (_userInfos.IsNullOrEmpty())
         {
             return;
