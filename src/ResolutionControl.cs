@@ -25,7 +25,6 @@ public class ResolutionControl : SingletonMB<ResolutionControl>
 
 	public void SetResolutionByQuality(System.Action _onEnd)
 	{
-		_onEnd();
 		PopupControl.OpenBlockPopup(TYPE_BLOCK_SCREEN.black);
 
 		// High and normal quality both keep the device width, except that screens 2560 or wider
