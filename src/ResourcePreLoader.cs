@@ -296,6 +296,11 @@ public class ResourcePreLoader : MonoBehaviour
 			originLayers[child.layer].Add(child);
 		}
 
+		if (!originLayers.ContainsKey(objectPool.gameObject.layer))
+		{
+			originLayers[objectPool.gameObject.layer] = new List<GameObject>();
+		}
+
 		originLayers[objectPool.gameObject.layer].Add(objectPool.gameObject);
 	}
 
