@@ -198,6 +198,7 @@ public class ResultActAdvFail : ResultActBase {
 
     private void SkipAct_ShowButton(Action _onEnd){
         for(int i=0; i<tweenPosListButton.Count; i++){
+            tweenPosListButton[i].enabled = false;
             tweenPosListButton[i].transform.localPosition = tweenPosListButton[i].to;
         }
         _onEnd();
