@@ -79,7 +79,7 @@ public class RotateUtil : MonoBehaviour
                 _nextAngle = targetAngle;
             }
 
-            target.eulerAngles = new Vector3(0, _nextAngle, 0);
+            target.localEulerAngles = new Vector3(target.localEulerAngles.x, _nextAngle, target.localEulerAngles.z);
             float _deltaAngle = _nextAngle - curAngle;
             // curAngle keeps the value written instead of reading the transform back.
             curAngle += _deltaAngle;
