@@ -83,6 +83,7 @@ public class SceneMovieBase : SceneBase
 			File.WriteAllBytes(filepath, www.bytes);
 		}
 
+		www.Dispose();
 		callback();
 	}
 }
