@@ -69,6 +69,11 @@ public class ScheduleControl
         // For example, with three steps and step 1 playing, step 1's skip runs, then step 2's
         // skip, then _onEnd.
         int _to = scheduleList.Count - 1;
+        if (curScheduleIndex < 0)
+        {
+            _onEnd();
+            return;
+        }
         new Task(Skip_Coroutine(curScheduleIndex, _to, () =>
         {
             _onEnd();
