@@ -115,7 +115,7 @@ public abstract class ScrollViewBase : MonoBehaviour
     public void CenterOn(int _dataID)
     {
         int index = itemList.FindIndex((ScrollViewItemBase e) => e.GetDataID() == _dataID);
-        if (index == -1)
+        if (index == -1 || null == centerOnChild)
         {
             return;
         }
@@ -385,7 +385,7 @@ public abstract class ScrollViewBase : MonoBehaviour
     {
         if (dataIndexForCenterOn != -1)
         {
-            CenterOnDirectly(dataIndexForCenterOn);
+            CenterOnDirectly(itemDataList[dataIndexForCenterOn].dataID);
             dataIndexForCenterOn = -1;
         }
     }
@@ -668,13 +668,13 @@ public abstract class ScrollViewBase : MonoBehaviour
             int createCnt = itemDataList.Count - itemList.Count;
             for (int i = 0; i < createCnt; i++)
             {
-                if (MaxItemNum <= i)
+                if (MaxItemNum <= itemList.Count)
                 {
                     break;
                 }
                 ScrollViewItemBase item = NGUITools.AddChild(wrapContent.gameObject, itemPrefab).GetComponent<ScrollViewItemBase>();
-                item.name = string.Format("{0:00}", i);
-                item.Init(i, this);
+                item.name = string.Format("{0:00}", itemList.Count);
+                item.Init(itemList.Count, this);
                 itemList.Add(item);
             }
         }
