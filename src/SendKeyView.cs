@@ -162,6 +162,7 @@ public class SendKeyView : PageViewBase
 	void OnSuccess_RequestSendKey(Dictionary<string, object> _json)
 	{
 		PopupControl.ToggleMiniLoadingPopup( false );
+		ClearTargetsToSendKey();
 
 		if(_json.Has("result") == true){
 			List<Dictionary<string, object>> infos = _json["result"] as List<Dictionary<string, object>>;
