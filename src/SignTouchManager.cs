@@ -172,25 +172,15 @@ public class SignGuide{
 		touchGuideMaterials[2].SetAlpha(_alpha);
 		touchGuideMaterials[3].SetAlpha(_alpha);
 
-		touchGuides[0].AddPositionY(_pos.y);
-		touchGuides[1].AddPositionY(_pos.y);
-		touchGuides[2].AddPositionY(_pos.y);
-		touchGuides[3].AddPositionY(_pos.y);
-
-		touchGuides[0].AddPositionX(_pos.x);
-		touchGuides[2].AddPositionX(_pos.x);
-		touchGuides[1].AddPositionZ(_pos.z);
-		touchGuides[3].AddPositionZ(_pos.z);
-
-		touchGuides[0].AddPositionZ(_pos.z + _dist);
-		touchGuides[2].AddPositionZ(_pos.z - _dist);
-		touchGuides[1].AddPositionX(_pos.x + _dist);
-		touchGuides[3].AddPositionX(_pos.x - _dist);
+		touchGuides[0].position = new Vector3(_pos.x, _pos.y, _pos.z + _dist);
+		touchGuides[2].position = new Vector3(_pos.x, _pos.y, _pos.z - _dist);
+		touchGuides[1].position = new Vector3(_pos.x + _dist, _pos.y, _pos.z);
+		touchGuides[3].position = new Vector3(_pos.x - _dist, _pos.y, _pos.z);
 
 		touchGuides[0].SetLocalScaleX((_dist * 2f) + guideThickness);
 		touchGuides[2].SetLocalScaleX((_dist * 2f) + guideThickness);
-		touchGuides[1].SetLocalScaleX((_dist * 2f) + guideThickness);
-		touchGuides[3].SetLocalScaleX((_dist * 2f) + guideThickness);
+		touchGuides[1].localScale = new Vector3(1f, 1f, (_dist * 2f) + guideThickness);
+		touchGuides[3].localScale = new Vector3(1f, 1f, (_dist * 2f) + guideThickness);
 	}
 }
 
