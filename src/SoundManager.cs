@@ -931,6 +931,7 @@ public class SoundManager : SingletonMB<SoundManager>
 		if(!uiSfxList.ContainsKey(_soundType))
 		{
 			Debug.LogError(string.Format("There is no sound( {0} )", _soundType));
+			return;
 		}
 		
 		AudioSource sfx = PrefabUtil.CreateSfx(uiSfxList[_soundType]);
@@ -1100,8 +1101,8 @@ public class SoundManager : SingletonMB<SoundManager>
 	private IEnumerator FadeOut_Coroutine(AudioSource sound, float startVolume, bool destroy)
 	{
 		// Jumps to startVolume, then subtracts 5% of it every 0.1 seconds until zero, about two
-		// seconds: from 0.4 it falls 0.02 per step. The volume held on entry is written back
-		// afterwards, and with destroy set the source is then removed through RemoveSound.
+		// seconds: from 0.4 it falls 0.02 per step. With destroy set, the volume held on entry is
+		// written back and the source is then removed through RemoveSound.
 		float _originVolume = sound.volume;
 		
 		sound.volume = startVolume;
@@ -1129,10 +1130,9 @@ public class SoundManager : SingletonMB<SoundManager>
             fadeInOutCoroutines.Remove(sound);
         }
 		
-		sound.volume = _originVolume;
-		
 		if(destroy)
 		{
+			sound.volume = _originVolume;
 			RemoveSound(sound);
 		}
 	}
@@ -1146,8 +1146,8 @@ public class SoundManager : SingletonMB<SoundManager>
 			fadeIn.Play();
 		}
 		
-		// The outgoing source fades from the BGM volume.
-		FadeOut(fadeOut, GetBgmVolume(), fadeOutDestroy);
+		// The outgoing source fades from its own BGM or ambient volume.
+		FadeOut(fadeOut, (fadeOut == this.oldAs) ? GetAmbientSoundVolume() : GetBgmVolume(), fadeOutDestroy);
 		
 		if(null != fadeOut)
 		{
@@ -1163,6 +1163,11 @@ public class SoundManager : SingletonMB<SoundManager>
 				
 				yield return new WaitForSeconds(0.1f);
 			}
+		}
+		
+		if(fadeIn != this.curBgmSound && fadeIn != this.curAs)
+		{
+			yield break;
 		}
 		
 		FadeIn(fadeIn, fadeInTargetVolume);
@@ -1418,6 +1423,8 @@ public class SoundManager : SingletonMB<SoundManager>
 	private void OnClickExitInGame(EUIEvent _e)
 	{
 		RemoveAllSfx();
+		loopingSounds.Clear();
+		oldItemUsingSound = SoundType.None;
 	}
 	
 	private void OnTeleportStart(EActionEvent _e)
@@ -1437,13 +1444,13 @@ public class SoundManager : SingletonMB<SoundManager>
 	private void OnTeleportEnd(EActionEvent _e)
 	{
 		// Needs a prior TELEPORT_START. Each source is reset to its recorded volume and faded out
-		// over about two seconds without being removed here.
+		// over about two seconds, then removed.
 		for(int i = 0; i < teleportSoundList.Count; ++i)
 		{
 			float volume = teleportSoundSourceVolumeList[i];
 			
 			teleportSoundList[i].volume = volume;
-			FadeOut(teleportSoundList[i], volume, false);
+			FadeOut(teleportSoundList[i], volume, true);
 		}
 		
 		teleportSoundSourceVolumeList.Clear();
