@@ -14,7 +14,7 @@ public class DServerTime
     {
         get
         {
-            return time == 0 ? 0 : Mathf.RoundToInt(time + (Time.realtimeSinceStartup - updated));
+            return time == 0 ? 0 : time + Mathf.RoundToInt(Time.realtimeSinceStartup - updated);
         }
     }
 
