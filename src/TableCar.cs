@@ -150,8 +150,11 @@ public class TableCar : Singleton<TableCar>
 		
 		SQLiteClient.SqliteDataReader r = dbm.Read (tblCars, "mid,order_key,group_id,grade,is_reward,name,desc_long,desc_short,desc_get,ab_icon", string.Format ("pid={0}", _pid)) as SQLiteClient.SqliteDataReader;
 		
-		if (!r.HasRows)
+		if (!r.HasRows) {
+			if (_conn)
+				Clear ();
 			return row;
+		}
 		
 		r.Read ();
 		int _ = 0;
