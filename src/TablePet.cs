@@ -129,7 +129,7 @@ public class TablePet : Singleton<TablePet>
 	/// <param name="_level">Level.</param>
 	public RowCollectionSkill GetCollectionSkill( int _group, int _level )
 	{
-		_level = Mathf.Min (maxLevels [_group], _level);
+		_level = maxLevels.Has (_group) ? Mathf.Min (maxLevels [_group], _level) : _level;
 
 		int _key = _group * 100 + _level;
 
@@ -157,7 +157,11 @@ public class TablePet : Singleton<TablePet>
 		SQLiteClient.SqliteDataReader r = dbm.Read (tblPets, "mid,order_key,group_id,grade,is_reward,name,desc_long,desc_short,desc_get", string.Format ("pid={0}", _pid)) as SQLiteClient.SqliteDataReader;
 		
 		if (!r.HasRows)
+		{
+			if (_conn)
+				Clear ();
 			return row;
+		}
 		
 		r.Read ();
 		int _ = 0;
