@@ -45,7 +45,11 @@ public class TableQuest : Singleton<TableQuest>
 		SQLiteClient.SqliteDataReader r = dbm.Read (tblQuests, "id,quest_type,order_key,name,reward_type,reward_param,reward_amount,qc_aos", string.Format ("id={0}", _id)) as SQLiteClient.SqliteDataReader;
 		
 		if (!r.HasRows)
+		{
+			if (_conn)
+				Clear ();
 			return row;
+		}
 		
 		r.Read ();
 		int _ = 1;
