@@ -76,8 +76,10 @@ public class TableStage : Singleton<TableStage>
 		
 		SQLiteClient.SqliteDataReader r = dbm.Read (tblChapters, "name,desc", string.Format ("id={0}", row.id)) as SQLiteClient.SqliteDataReader;
 		
-		if (!r.HasRows)
+		if (!r.HasRows) {
+			Clear ();
 			return row;
+		}
 		
 		r.Read ();
 		row.chapterName = Localization2.Get( r.GetString (0) );
