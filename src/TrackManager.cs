@@ -748,8 +748,6 @@ public class TrackManager
         if (_parent != null) {
             tf.parent = _parent;
         }
-        SetItemColliderScale(ctlGame.ctlCar.ctlParam.setting.colliderScale);
-
         CreateItemShadow(tf, _itemType);
 
         switch (_itemType) {
@@ -774,6 +772,7 @@ public class TrackManager
         default:
             break;
         }
+        SetItemColliderScale(ctlGame.ctlCar.ctlParam.setting.colliderScale);
     }
 
     void CreateItemShadow(Transform _item, TYPE_ITEM _itemType)
