@@ -223,6 +223,7 @@ public class UDWManager : SingletonMB<UDWManager>
             {
                 var errorPopup = PopupControl.OpenErrorPopup();
                 errorPopup.SetType(TYPE_ERROR_MSG.store);
+                errorPopup.SetMessage(msg);
                 errorPopup.SetOkCallback(null);
                 errorPopup.Init();
             }

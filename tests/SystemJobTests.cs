@@ -132,7 +132,7 @@ namespace Tests
 					Environment.SetEnvironmentVariable(kv[0], null);
 					if (i == 0) Assert.Contains("Application.OpenURL: " + GameServer.Server.BaseUrl + "udw/page.php?p=store", File.ReadAllText(Path.Combine(data, "host.log")));
 				}
-				Assert.Contains("lblMessage: label \"@AD_0253\"", outputs[0]);
+				Assert.Contains("lblMessage: label \"A new version is out.\"", outputs[0]);
 				Assert.Contains("lblMessage: label \"@AD_0256\"", outputs[1]);
 				Assert.Contains("-- scene UI_001_Splash", outputs[1].Substring(outputs[1].IndexOf("UI_004_Lobby")));
 				Assert.Contains("lblMessage: label \"@AD_0255\"", outputs[2]);
