@@ -47,4 +47,11 @@ public static class iTween
 		foreach (Tween t in TweenDriver.live)
 			if (_name.Equals(t.id)) t.Kill();
 	}
+
+	// Stops the tweens with that "name" on one object.
+	public static void StopByName(GameObject _target, string _name)
+	{
+		foreach (Tween t in TweenDriver.live)
+			if (t.target == (object)_target && _name.Equals(t.id)) t.Kill();
+	}
 }
