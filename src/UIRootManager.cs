@@ -30,7 +30,7 @@ public class UIRootManager : SingletonMB<UIRootManager>
 	{
 		UIRoot newUIRoot = FindNewUIRoot();
 		
-		if (null != uiRoot)
+		if (null != uiRoot && newUIRoot != uiRoot)
 		{
 			List<DontDestroy> dontDestroyObjects = FindDontDestroyObjects(uiRoot);
 			if (null != newUIRoot)
@@ -64,6 +64,7 @@ public class UIRootManager : SingletonMB<UIRootManager>
 			if (-1 == newUIRootIndex)
 			{
 				Debug.LogError("There is no new UIRoot in cur scene");
+				return uiRoot;
 			}
 			
 			curUIRoot = uiRootList[newUIRootIndex];
