@@ -163,6 +163,9 @@ public class UnityUtil {
 				// Language is lowercased with underscores turned to hyphens, so "zh_Hans_CN"
 				// becomes "zh-hans-cn". The tests below then fold it to "zh-cn".
 				languageCode = languageCode.ToLower().Replace('_', '-');
+				if (languageCode == "zh" && (countryCode == "TW" || countryCode == "HK" || countryCode == "MO")) {
+					languageCode = "zh-tw";
+				}
 				
 				if (languageCode == "zh-rcn" || languageCode == "zh-hans" || languageCode == "zh-hans-cn" || languageCode == "zh-hans-hk" || languageCode == "zh-hans-mo" || languageCode == "zh-hans-sg" || languageCode == "zh-cn" || languageCode == "zh-sg") {
 					languageCode = "zh-cn";
