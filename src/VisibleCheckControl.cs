@@ -46,9 +46,11 @@ public class VisibleCheckControl
 
     public void OnInvisible(int _id)
     {
+        bool beforeAllInvisible = IsAllInvisible();
+
         this.states[_id] = false;
 
-        if (IsAllInvisible())
+        if (!beforeAllInvisible && IsAllInvisible())
         {
             for (int i = 0; i < this.onInvisibles.Count; i++)
             {
