@@ -51,6 +51,7 @@ public class XignCodeControl : SingletonMB<XignCodeControl> {
         }
 
         unityPlayerActivity = _jc.GetStatic<AndroidJavaObject>("currentActivity");
+        _jc.Dispose();
 
         if(null == unityPlayerActivity) {
             Debug.LogError("null == unityPlayerActivity");
