@@ -126,7 +126,7 @@ public class TableCar : Singleton<TableCar>
 	/// <param name="_level">Level.</param>
 	public RowCollectionSkill GetCollectionSkill( int _group, int _level )
 	{
-		_level = Mathf.Min (maxLevels [_group], _level);
+		_level = maxLevels.Has (_group) ? Mathf.Min (maxLevels [_group], _level) : _level;
 
 		int _key = _group * 100 + _level;
 		
