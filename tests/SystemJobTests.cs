@@ -100,6 +100,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void APopupTheControllerOpensFromALaterButtonGetsTheMark_ItsButtonIsPressedNext()
+		{
+			using (GameRun.Server("STANDIN_CONTROLLER=1"))
+			{
+				string data = LoginTests.NewAccount();
+				// the settings' Account tab (third button), then its Google Play logout (ninth): the confirm has one button
+				string[] right = Enumerable.Repeat(new[] { "key RightArrow", "wait 1" }, 6).SelectMany(e => e).ToArray();
+				string output = GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "tap Setting", "wait 2", "key RightArrow", "wait 1", "key RightArrow", "wait 1",
+					"key JoystickButton14", "wait 2" }).Concat(right).Concat(new[] { "key JoystickButton14", "wait 2", "screen", "key JoystickButton14", "wait 3" }).ToArray());
+				string[] screens = output.Split("== screen");
+				Assert.Contains("logout: label \"@UI_SOCIAL_LOGOUT\"", screens[1]);
+				// its button logs out: back to the title
+				Assert.Contains("-- scene UI_003_Title", screens[1]);
+			}
+		}
+
+		[Fact]
 		public void AnHttpFailureIsRetriedFromItsPopup()
 		{
 			using (GameRun.Server("GAME_SERVER_FAIL=LOBBY_CHAPTER=500*1"))
