@@ -165,7 +165,8 @@ public class SendKeyView : PageViewBase
 		ClearTargetsToSendKey();
 
 		if(_json.Has("result") == true){
-			List<Dictionary<string, object>> infos = _json["result"] as List<Dictionary<string, object>>;
+			List<object> raw = _json["result"] as List<object>;
+			List<Dictionary<string, object>> infos = raw == null ? null : raw.ConvertAll(o => o as Dictionary<string, object>);
 
 			if(infos.IsNullOrEmpty() == false){
 
