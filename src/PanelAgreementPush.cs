@@ -52,7 +52,11 @@ public class PanelAgreementPush : BasePanel {
             msgIOSList[i].SetActive(false);
         }
 
+#if UNITY_IOS
+        msgIOSList[(int)pushType].SetActive(true);
+#else
         msgAOSList[(int)pushType].SetActive(true);
+#endif
     }
 
     private void InitDate() {
