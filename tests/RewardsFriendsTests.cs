@@ -226,12 +226,16 @@ namespace Tests
 			{
 				string data = LoginTests.NewAccount();
 				string output = GameRun.Play(data, LobbyTests.ENTER.Concat(new[] { "tap BtnHome", "wait 3", "tap BtnNickname", "wait 2",
-					"type InputNick Racer", "tap BtnSubmit", "wait 3", "screen", "type InputNick The GM Racer", "tap BtnSubmit", "wait 3", "screen" }).ToArray());
+					"type InputNick Racer", "tap BtnSubmit", "wait 3", "screen", "type InputNick The GM Racer", "tap BtnSubmit", "wait 3", "screen",
+					"type InputNick Racers", "tap BtnSubmit", "wait 3", "screen" }).ToArray());
 				string[] screens = output.Split("== screen");
 				Assert.Contains("Lbl: label \"@UI_NICK_ERROR_LENGTH\"", screens[1]);
 				Assert.DoesNotContain("@UI_NICK_ERROR_BADWORD", screens[1]);
 				Assert.Contains("Lbl: label \"@UI_NICK_ERROR_BADWORD\"", screens[2]);
 				Assert.Contains("PanelNickname(Clone)", screens[2]);
+				// six letters are the shortest name taken
+				Assert.DoesNotContain("PanelNickname(Clone)", screens[3]);
+				Assert.Contains("LblName: label \"Racers\"", screens[3]);
 			}
 		}
 
