@@ -153,7 +153,7 @@ namespace Tests
 				string output = GameRun.Play(data, Script(
 					new[] { "tap BtnStart", "wait 8" },
 					DRIVE.Concat(DRIVE).ToArray(),
-					new[] { "wait 8", "tap BtnSkip", "wait 3", "screen", "wait 2", "tap PanelAdvChapterClearReward(Clone)/Window/Btn", "wait 2", "tap BtnClose", "wait 1", "screen", "wait 8" },
+					new[] { "wait 8", "tap BtnSkip", "wait 3", "screen", "wait 2", "tap PanelAdvChapterClearReward(Clone)/Window/Btn", "wait 2", "tap BtnClose", "wait 1", "screen", "wait 8", "key Escape", "wait 2", "screen", "tap BtnNo", "wait 2" },
 					READY,
 					new[] { "screen" }));
 				string[] screens = output.Split("== screen");
@@ -164,7 +164,9 @@ namespace Tests
 				// back in the lobby the stage world shows chapter 3 unlocked, then the cubie stands on its first stage
 				Assert.Contains("PanelStageWorld(Clone)", screens[2]);
 				Assert.Contains("LblChapterName: label \"@CHAPTER_NAME_3\"", screens[2]);
-				Assert.Contains("LblStageNum: label \"@UI_0019 21\"", screens[3]);
+				// the lobby's start has ended: the back key offers the exit
+				Assert.Contains("Panel05B_PopExitApp", screens[3]);
+				Assert.Contains("LblStageNum: label \"@UI_0019 21\"", screens[4]);
 			}
 		}
 
