@@ -162,9 +162,11 @@ public class SendKeyView : PageViewBase
 	void OnSuccess_RequestSendKey(Dictionary<string, object> _json)
 	{
 		PopupControl.ToggleMiniLoadingPopup( false );
+		ClearTargetsToSendKey();
 
 		if(_json.Has("result") == true){
-			List<Dictionary<string, object>> infos = _json["result"] as List<Dictionary<string, object>>;
+			List<object> raw = _json["result"] as List<object>;
+			List<Dictionary<string, object>> infos = raw == null ? null : raw.ConvertAll(o => o as Dictionary<string, object>);
 
 			if(infos.IsNullOrEmpty() == false){
 
