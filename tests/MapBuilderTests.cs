@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// B1, the map builder developer tool: it has no scene, so its root is made from a prefab here and
+	/// The map builder developer tool: it has no scene, so its root is made from a prefab here and
 	/// driven through its commands.
 	/// </summary>
 	public class MapBuilderTests
