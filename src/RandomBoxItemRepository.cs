@@ -18,7 +18,7 @@ public class RandomBoxItemRepository : SingletonMB2<RandomBoxItemRepository>
 	public TYPE_ITEM Pick(TYPE_RANDOM_ITEM _type)
 	{
 		if (_type != TYPE_RANDOM_ITEM.random)
-			return (TYPE_ITEM)(int)_type;
+			return (TYPE_ITEM)_type;
 		if (items.Count == 0)
 			Init();
 		return items[Random.Range(0, items.Count)];

@@ -6,7 +6,7 @@ public static class NGUITools
 	// Instantiates the prefab under the parent with a reset local transform.
 	public static GameObject AddChild(GameObject _parent, GameObject _prefab)
 	{
-		GameObject go = Object.Instantiate(_prefab) as GameObject;
+		GameObject go = Object.Instantiate(_prefab);
 		if (go != null && _parent != null)
 		{
 			Transform t = go.transform;
