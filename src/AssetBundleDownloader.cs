@@ -9,7 +9,7 @@ public class AssetBundleDownloader : MonoBehaviour {
 
     private AssetBundleInfo downloadInfo;
 
-    private AssetBundleMultipleDownloadHandler multiHandler;
+    private List<AssetBundleMultipleDownloadHandler> multiHandlers = new List<AssetBundleMultipleDownloadHandler>();
 
     private bool isRunning;
 
@@ -34,7 +34,7 @@ public class AssetBundleDownloader : MonoBehaviour {
             this.queue.Add(_infos[q]);
         }
         
-        this.multiHandler = new AssetBundleMultipleDownloadHandler(abs, _onProgress, _onSuccess);
+        this.multiHandlers.Add(new AssetBundleMultipleDownloadHandler(abs, _onProgress, _onSuccess));
 
         if (!this.isRunning) {
             this.ProcDownload(); // start
@@ -68,8 +68,8 @@ public class AssetBundleDownloader : MonoBehaviour {
             if (this.queue[q].name == _abName) {
                 this.queue.RemoveAt(q);
 
-                if (null != this.multiHandler) {
-                    this.multiHandler.OnComplete(_abName, false);
+                foreach (AssetBundleMultipleDownloadHandler handler in this.multiHandlers.ToArray()) {
+                    handler.OnComplete(_abName, false);
                 }
             }
         }
@@ -79,8 +79,8 @@ public class AssetBundleDownloader : MonoBehaviour {
             this.requests[_abName].Kill();
             this.requests.Remove(_abName);
 
-            if (null != this.multiHandler) {
-                this.multiHandler.OnComplete(_abName, false);
+            foreach (AssetBundleMultipleDownloadHandler handler in this.multiHandlers.ToArray()) {
+                handler.OnComplete(_abName, false);
             }
 
             this.StartCoroutine(ProcDownload_Next());
@@ -115,7 +115,7 @@ public class AssetBundleDownloader : MonoBehaviour {
             }
 
         } else {
-            this.multiHandler = null;
+            this.multiHandlers.Clear();
             this.handlers.Clear();
 
             this.isRunning = false;
@@ -148,9 +148,9 @@ public class AssetBundleDownloader : MonoBehaviour {
 
     private void OnCompleteDownload(AssetBundleInfo _info, AssetBundle _bundle)
     {
-        // multi handler
-        if (null != this.multiHandler) {
-            this.multiHandler.OnComplete(_info.name, null != _bundle);
+        // multi handlers
+        foreach (AssetBundleMultipleDownloadHandler handler in this.multiHandlers.ToArray()) {
+            handler.OnComplete(_info.name, null != _bundle);
         }
 
         // handler

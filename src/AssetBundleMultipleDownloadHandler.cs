@@ -41,10 +41,10 @@ public class AssetBundleMultipleDownloadHandler {
             if (null != this.onProgress) {
                 this.onProgress(this.progress);
             }
-        }
-    
-        if (0 == this.bundles.Count && null != this.onSuccess) {
-            this.onSuccess(done == total);
+
+            if (0 == this.bundles.Count && null != this.onSuccess) {
+                this.onSuccess(done == total);
+            }
         }
     }
 

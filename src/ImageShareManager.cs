@@ -14,6 +14,12 @@ public class ImageShareManager : SingletonMB<ImageShareManager>
 
 	private void Awake()
 	{
+#if UNITY_EDITOR
+		this.imageShare = new ImageShareEditor ();
+#elif UNITY_IOS
+		this.imageShare = new ImageShareIOS ();
+#else
 		this.imageShare = new ImageShareAndroid ();
+#endif
 	}
 }

@@ -74,8 +74,8 @@ public abstract class InvenGroupDetailListBase : ScrollViewBase
 		};
 		// Must run first: GetDataID and SetFocusData read the lists it builds.
 		SetInvenItemDatas( _gid );
-		InitWithSortToShowTarget( GetItemPrefabPath(), invenItemDatas, GetDataID( _pid ) );
 		SetFocusData( _pid );
+		InitWithSortToShowTarget( GetItemPrefabPath(), invenItemDatas, GetDataID( _pid ) );
 		SetScrollMark();
 	}
 

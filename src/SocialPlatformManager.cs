@@ -232,11 +232,10 @@ public class SocialPlatformManager : SingletonMB<SocialPlatformManager>
     {
         if (spFriend.isLoggedIn)
             spFriend.Unregister(ProcUnregister_OnNext);
-
-        if (spGame.isLoggedIn)
+        else if (spGame.isLoggedIn)
             spGame.Unregister(ProcUnregister_OnNext);
         else
-            ProcUnregister_OnComplete(false);
+            ProcUnregister_OnComplete(_success);
     }
 
     private void ProcUnregister_OnComplete(bool _success)

@@ -4,7 +4,8 @@
  * methods try the persistent copy first, then wait on a WWW request, because bundled assets on
  * Android sit inside the package and File cannot open them. A successful fetch is written back, so
  * later calls take the fast branch. If that write fails, the error goes to Crashlytics and the
- * read methods show a notice, but the fetched content is still returned.
+ * read methods show a notice, but the fetched content is still returned. A failed fetch caches
+ * nothing and returns null, so a later call tries again.
  */
 using UnityEngine;
 using System.IO;
@@ -38,15 +39,6 @@ public class StreamingAssetUtil
 				PopupControl.ShowGameNotification("@UI_DYN_ERROR_DESC_8", 5.0f);
 			}
 			return www.text;
-		} else {
-			// A failed fetch leaves an empty cached file, so later calls find it and return an
-			// empty string instead of null.
-			try {
-				File.WriteAllText(_inputPath, string.Empty);
-			} catch (System.Exception ex) {
-				Crashlytics.RecordCustomException(ex.GetType().Name, ex.Message, ex.StackTrace);
-				PopupControl.ShowGameNotification("@UI_DYN_ERROR_DESC_8", 5.0f);
-			}
 		}
 		return null;
 	}
@@ -71,15 +63,6 @@ public class StreamingAssetUtil
 				PopupControl.ShowGameNotification("@UI_DYN_ERROR_DESC_8", 5.0f);
 			}
 			return www.bytes;
-		} else {
-			try {
-				// As in ReadText, the empty file is found on later calls, which then return an
-				// empty array.
-				File.WriteAllText(_inputPath, string.Empty);
-			} catch (System.Exception ex) {
-				Crashlytics.RecordCustomException(ex.GetType().Name, ex.Message, ex.StackTrace);
-				PopupControl.ShowGameNotification("@UI_DYN_ERROR_DESC_8", 5.0f);
-			}
 		}
 		return null;
 	}
